@@ -1,0 +1,15 @@
+namespace System.Deployment
+{
+    internal class Application
+    {
+        public static object ApplicationDeployment
+        {
+            get;
+            internal set;
+        }
+
+        public Application()
+        {
+        }
+    }
+}

@@ -1,0 +1,85 @@
+using DalviTraTools;
+using System;
+using System.Windows;
+using System.Windows.Input;
+
+namespace DalviTra
+{
+    /// <summary>
+    /// Interaction logic for QualityCourseDetail.xaml
+    /// </summary>
+    public partial class QualityCourseDetail
+    {
+        /// <summary>
+        /// Set when the view loads and cleared when it unloads, so it is null whenever no detail
+        /// view is on screen.
+        /// </summary>
+        public static QualityCourseDetail Instance { get; set; }
+        public QualityCourseDetail()
+        {
+            InitializeComponent();
+            // All instances of this view share the same view-model instance.
+            DataContext = QualityCourseDetailVM.Instance;
+            this.Loaded += QualityCourseDetail_Loaded;
+            this.Unloaded += (d, e) => {
+                Instance = null;
+            };
+            MessengerHelper.Register(this, CommonEvents.KeyCode_Down, KeyCodeDownEvent);
+        }
+
+        void KeyCodeDownEvent(MsgBase msg)
+        {
+            if (msg.msgId.Equals(CommonEvents.KeyCode_Down))
+            {
+                // The cast yields null if the message data is not a KeyEventArgs, and the Key
+                // reads that follow would then throw.
+                KeyEventArgs args = msg.data as KeyEventArgs;
+                if (args.Key == Key.Up || args.Key == Key.Left)
+                {
+                    this.pictureView.ToPreviousPage();
+                }
+                if (args.Key == Key.Down || args.Key == Key.Right)
+                {
+                    this.pictureView.ToNextPage();
+                }
+            }
+        }
+
+        private void QualityCourseDetail_Loaded(object sender, RoutedEventArgs e)
+        {
+            Instance = this;
+            // Brings the character count up to date for text that was already in the box before
+            // the TextChanged event could fire.
+            if (txtLength != null) {
+                txtLength.Text = txtContent.Text.Length.ToString();
+            }
+        }
+
+        private void TxtContent_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
+        {
+            if (txtLength != null)
+            {
+                txtLength.Text = txtContent.Text.Length.ToString();
+            }
+        }
+
+        private void ScrollViewer_ScrollChanged(object sender, System.Windows.Controls.ScrollChangedEventArgs e)
+        {
+            // Closes the evaluation popup on scroll. A Popup does not move with the scrolled
+            // content, so it would otherwise be left floating away from its anchor.
+            if (PopUpEvaluation.IsOpen)
+            {
+                PopUpEvaluation.IsOpen = false;
+            }
+        }
+
+        /// <summary>
+        /// Position of the download button's top-left corner, given in the coordinates of the main
+        /// window content.
+        /// </summary>
+        public Point GetDownloadButtonPoint()
+        {
+            return btnDownLoad.TranslatePoint(new Point(0, 0), ToolsGlobalParams.MainWindowContent);
+        }
+    }
+}
