@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace DalviTra
+{
+    /// <summary>
+    /// 主窗口：首页选项和备课编辑页面
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        [ImportMany("IHomeTabItem", typeof(IHomeTabItem))]
+        public List<IHomeTabItem> HomeTabItems { get; set; }
+
+        [ImportMany("IShapeManager", typeof(IShapeManager))]
+        public List<IShapeManager> ShapeManagers { get; set; }
+
+        private WindowState lastState;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            ShapesEditParams.MainWindow = this;
+
+            // 导入程序各程序集中的首页选项和元素管理器
+            var catalog = new AggregateCatalog(new AssemblyCatalog(typeof(MainWindow).Assembly),
+                new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "DalviTra*.dll"));
+            new CompositionContainer(catalog).ComposeParts(this);
+
+            foreach (var tab in HomeTabItems.OrderBy(t => t.TabType))
+            {
+                homeTabs.Items.Add(new TabItem { Header = tab.TabType.ToString(), Content = tab.TabView, Tag = tab });
+            }
+
+            ShapesEditParams.ShapeManagers = ShapeManagers;
+            foreach (var manager in ShapeManagers)
+            {
+                var button = new Button { Content = manager.ShapeType.ToString(), Tag = manager };
+                button.Click += (s, e) => CreateShape(manager, new Point(pageCanvas.ActualWidth / 2, pageCanvas.ActualHeight / 2));
+                button.PreviewMouseMove += (s, e) =>
+                {
+                    if (e.LeftButton == MouseButtonState.Pressed)
+                    {
+                        DragDrop.DoDragDrop(button, new DataObject("IShapeManager", manager), DragDropEffects.Copy);
+                    }
+                };
+                shapeToolBar.Items.Add(button);
+            }
+        }
+
+        private void HomeTabs_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource != homeTabs)
+            {
+                return;
+            }
+            foreach (TabItem item in e.RemovedItems)
+            {
+                var tab = (IHomeTabItem)item.Tag;
+                tab.IsShowing = false;
+                // 离开时刷新，只有定义了RefreshHide的选项才有
+                var refreshHide = tab.GetType().GetMethod("RefreshHide", Type.EmptyTypes);
+                if (refreshHide != null)
+                {
+                    refreshHide.Invoke(tab, null);
+                }
+            }
+            foreach (TabItem item in e.AddedItems)
+            {
+                var tab = (IHomeTabItem)item.Tag;
+                tab.RefreshShow();
+                tab.IsShowing = true;
+            }
+        }
+
+        private void Window_StateChanged(object sender, EventArgs e)
+        {
+            // 从最小化恢复显示
+            if (lastState == WindowState.Minimized && WindowState != WindowState.Minimized)
+            {
+                MessengerHelper.Send(HomeEvents.ResumeShowShareDisk);
+            }
+            lastState = WindowState;
+        }
+
+        /// <summary>
+        /// 由管理器创建默认元素，需要时移到放下的位置，加到页面并选中
+        /// </summary>
+        private void CreateShape(IShapeManager manager, Point location)
+        {
+            var dropCreate = manager as IShapeDropCreate;
+            if (dropCreate == null)
+            {
+                return;
+            }
+            Shape shape = dropCreate.CreateDefaultShape(new ShapeButton { ShapeType = manager.ShapeType });
+            if (dropCreate.IfSetLocation)
+            {
+                shape.shapeStyle.X += location.X;
+                shape.shapeStyle.Y += location.Y;
+            }
+            ShapesEditParams.PrepareEditorVM.AddNewShape(shape, -1, true);
+        }
+
+        private void PageCanvas_Drop(object sender, DragEventArgs e)
+        {
+            var manager = e.Data.GetData("IShapeManager") as IShapeManager;
+            if (manager != null)
+            {
+                CreateShape(manager, e.GetPosition(pageCanvas));
+            }
+        }
+
+        private void PageCanvas_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            var vm = (e.OriginalSource as FrameworkElement)?.DataContext as IShapeBaseVM;
+            if (vm != null)
+            {
+                SelectShapeVMManager.Select(vm);
+            }
+        }
+    }
+}
