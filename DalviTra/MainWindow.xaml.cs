@@ -25,7 +25,6 @@ namespace DalviTra
         public MainWindow()
         {
             InitializeComponent();
-            ShapesEditParams.MainWindow = this;
 
             // 导入程序各程序集中的首页选项和元素管理器
             var catalog = new AggregateCatalog(new AssemblyCatalog(typeof(MainWindow).Assembly),

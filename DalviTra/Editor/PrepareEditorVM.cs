@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 
@@ -17,8 +18,6 @@ namespace DalviTra
         /// 导入的元素管理器
         /// </summary>
         public static List<IShapeManager> ShapeManagers { get; set; } = new List<IShapeManager>();
-
-        public static MainWindow MainWindow { get; set; }
     }
 
     /// <summary>
@@ -106,7 +105,7 @@ namespace DalviTra
                 index = ShapeVMs.Count;
             }
             ShapeVMs.Insert(index, vm);
-            ShapesEditParams.MainWindow.pageCanvas.Children.Insert(index, view);
+            ((MainWindow)Application.Current.MainWindow).pageCanvas.Children.Insert(index, view);
             if (ifSelect)
             {
                 SelectShapeVMManager.Select(vm);
