@@ -124,6 +124,17 @@ namespace Module.Faits.View
         {
             return _selectedArea;
         }
+
+        // 个例窗口的"选择"按钮：确定后把选择的区域写入 box
+        public static void SelectInto(TextBox box, int areaType)
+        {
+            FormAffectAreaSelect form = new FormAffectAreaSelect(areaType);
+            if (form.ShowDialog() == DialogResult.OK)
+            {
+                box.Text = form.getCheckAreas();
+            }
+            form.Dispose();
+        }
         #endregion
 
         #region 处理界面事件

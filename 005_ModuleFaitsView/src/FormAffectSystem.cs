@@ -23,5 +23,16 @@ namespace Module.Faits.View
         {
             return _Systems;
         }
+
+        // 个例窗口的"选择"按钮：确定后把输入的影响系统写入 box
+        public static void SelectInto(TextBox box)
+        {
+            FormAffectSystem form = new FormAffectSystem();
+            if (form.ShowDialog() == DialogResult.OK)
+            {
+                box.Text = form.GetImpactSystem();
+            }
+            form.Dispose();
+        }
     }
 }

@@ -265,6 +265,16 @@ namespace Module.Faits.View
             this.DialogResult = DialogResult.OK;
         }
 
+        private void butArea_Click(object sender, EventArgs e)
+        {
+            FormAffectAreaSelect.SelectInto(txtArea, 0);
+        }
+
+        private void butSystems_Click(object sender, EventArgs e)
+        {
+            FormAffectSystem.SelectInto(txtSystems);
+        }
+
         #region 自动生成 
         protected override void Dispose(bool disposing)
         {
@@ -297,6 +307,8 @@ namespace Module.Faits.View
             this.label15 = new System.Windows.Forms.Label();
             this.butCancel = new System.Windows.Forms.Button();
             this.ButOK = new System.Windows.Forms.Button();
+            this.butArea = new System.Windows.Forms.Button();
+            this.butSystems = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // txtDateTime
@@ -525,11 +537,31 @@ namespace Module.Faits.View
             this.ButOK.UseVisualStyleBackColor = false;
             this.ButOK.Click += new System.EventHandler(this.ButOK_Click);
             // 
+            // butArea
+            // 
+            this.butArea.Location = new System.Drawing.Point(458, 407);
+            this.butArea.Name = "butArea";
+            this.butArea.Size = new System.Drawing.Size(80, 23);
+            this.butArea.TabIndex = 37;
+            this.butArea.Text = "选择区域";
+            this.butArea.Click += new System.EventHandler(this.butArea_Click);
+            // 
+            // butSystems
+            // 
+            this.butSystems.Location = new System.Drawing.Point(458, 457);
+            this.butSystems.Name = "butSystems";
+            this.butSystems.Size = new System.Drawing.Size(80, 23);
+            this.butSystems.TabIndex = 38;
+            this.butSystems.Text = "选择系统";
+            this.butSystems.Click += new System.EventHandler(this.butSystems_Click);
+            // 
             // FormRainyProcess
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(8F, 15F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(542, 553);
+            this.Controls.Add(this.butArea);
+            this.Controls.Add(this.butSystems);
             this.Controls.Add(this.txtSystems);
             this.Controls.Add(this.txtArea);
             this.Controls.Add(this.label16);
@@ -584,6 +616,8 @@ namespace Module.Faits.View
         private Label label15;
         private Button butCancel;
         private Button ButOK;
+        private Button butArea;
+        private Button butSystems;
         private int _OpenMode;
     }
 }
