@@ -51,6 +51,7 @@ namespace DalviTra
                 };
                 shapeToolBar.Items.Add(button);
             }
+            InitShapeDialogs();
         }
 
         private void HomeTabs_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -93,6 +94,12 @@ namespace DalviTra
         /// </summary>
         private void CreateShape(IShapeManager manager, Point location)
         {
+            var createDialog = manager as IShapeDropShowCreateDialog;
+            if (createDialog != null)
+            {
+                ShowCreateDialog(manager, createDialog);
+                return;
+            }
             var dropCreate = manager as IShapeDropCreate;
             if (dropCreate == null)
             {

@@ -191,6 +191,12 @@ namespace DalviTra
                                 // Related angles are cleared before the guide is removed so no
                                 // angle keeps pointing at a guide that is gone.
                                 geometryGuids.Guides.Remove(curData);
+
+                                // The removed guide is no longer selected on the shape or in its
+                                // editor panel, and the deletion is one undo step.
+                                geometryGuids.currentSelectGuide = null;
+                                GuidesLineView.SetVMData(shapeBaseVM as BaseVM, false, curData);
+                                ShapesEditParams.PrepareEditorVM.AddAction(DalviTra.ActionType.DrawAction);
                                 e.Handled = true;
                             }
                         }

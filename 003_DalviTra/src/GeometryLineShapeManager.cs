@@ -2,6 +2,7 @@ namespace DalviTra
 {
     using System.Collections.Generic;
     using System.ComponentModel.Composition;
+    using System.Windows;
     using System.Windows.Controls;
 
     /// <summary>
@@ -9,7 +10,7 @@ namespace DalviTra
     /// other shape managers through MEF.
     /// </summary>
     [Export("IShapeManager", typeof(IShapeManager))]
-    public class GeometryLineShapeManager : IShapeManager, IShapeAttribute
+    public class GeometryLineShapeManager : IShapeManager, IShapeAttribute, IShapeDropCreate
     {
         #region IShapeManager接口 实现
         public ShapeType ShapeType
@@ -58,6 +59,16 @@ namespace DalviTra
         }
         #endregion IShapeAttribute接口 实现
 
-        
+        // 由编辑器移到放下的位置
+        public bool IfSetLocation
+        {
+            get { return true; }
+        }
+
+        // 创建一个默认的形状对象（以原点为中心的水平线段）
+        public Shape CreateDefaultShape(ShapeButton shapeButton)
+        {
+            return ShapeFactory.GeometryLine(new Point(-100, 0), new Point(100, 0));
+        }
     }
 }

@@ -104,7 +104,7 @@ namespace DalviTra
         }
 
         // 这里与组态编辑器耦合在一起，不好解耦
-        private void SetVMData(BaseVM vm, bool isSelected, GeometryGuideModel model)
+        internal static void SetVMData(BaseVM vm, bool isSelected, GeometryGuideModel model)
         {
             // Each shape kind has its own editor singleton; an unrecognised view model type leaves
             // all editors untouched.

@@ -214,6 +214,8 @@ namespace DalviTra
                 }
                 else
                 {
+                    // One point has no fill yet (also after Ctrl+Z back to one point).
+                    this.FillPath = "";
                     this.BorderPath = string.Format("M {0:f1},{1:f1} L {2:f1},{3:f1}", PointList[0].X, PointList[0].Y, MovingPoint.X, MovingPoint.Y);
                     var point_prev = this.PointList[this.PointList.Count - 1];
                     // With one point the angle is measured against the positive X axis.

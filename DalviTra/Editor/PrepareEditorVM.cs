@@ -24,7 +24,7 @@ namespace DalviTra
     /// <summary>
     /// 当前选中的元素
     /// </summary>
-    public static class SelectShapeVMManager
+    public static partial class SelectShapeVMManager
     {
         public static ObservableCollection<IShapeBaseVM> CurrentSelectShapeVMs { get; } = new ObservableCollection<IShapeBaseVM>();
 

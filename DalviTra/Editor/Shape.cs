@@ -83,7 +83,7 @@ namespace DalviTra
     /// <summary>
     /// 元素的位置和大小
     /// </summary>
-    public class ShapeStyle : ObservableObject
+    public partial class ShapeStyle : ObservableObject
     {
         private double x, y, width, height;
         public double X { get { return x; } set { Set(ref x, value); } }

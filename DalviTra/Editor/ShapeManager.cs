@@ -39,7 +39,7 @@ namespace DalviTra
     /// <summary>
     /// 元素VM基类
     /// </summary>
-    public class ShapeBaseVM : BaseVM, IShapeBaseVM
+    public partial class ShapeBaseVM : BaseVM, IShapeBaseVM
     {
         private Shape shape;
         public Shape Shape

@@ -3,7 +3,7 @@ namespace DalviTra
     /// <summary>
     /// 属性编辑页面的单例基类
     /// </summary>
-    public class EditorInstance<T> : BaseVM where T : class, new()
+    public partial class EditorInstance<T> : BaseVM where T : class, new()
     {
         protected static T instance;
         /// <summary>

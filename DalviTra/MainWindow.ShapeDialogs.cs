@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+namespace DalviTra
+{
+    /// <summary>
+    /// 备课编辑页面：选中元素的属性面板，盖在页面上的创建对话框和编辑对话框
+    /// </summary>
+    public partial class MainWindow
+    {
+        private readonly Dictionary<IShapeManager, UserControl> attributeViews = new Dictionary<IShapeManager, UserControl>();
+        private List<IShapeBaseVM> lastSelectShapeVMs = new List<IShapeBaseVM>();
+        private ShapeEditView shapeEditView;
+
+        private void InitShapeDialogs()
+        {
+            foreach (var manager in ShapeManagers.OfType<IShapeDropShowCreateDialog>())
+            {
+                AddDialog(manager.ShapeCreateDialogVM, manager.ShapeCreateDialogView);
+            }
+            foreach (var manager in ShapeManagers.OfType<IShapeOpenDialog>())
+            {
+                foreach (var vm in manager.GetShapeOpenDialogVMs())
+                {
+                    AddDialog(vm, manager.GetShapeOpenDialogView(vm));
+                }
+            }
+            SelectShapeVMManager.CurrentSelectShapeVMs.CollectionChanged += (s, e) => SelectShapeVMsChanged();
+        }
+
+        /// <summary>
+        /// 对话框盖满页面（坐标与页面相同），IsShow时显示
+        /// </summary>
+        private void AddDialog(IShapeDialogVM vm, UserControl view)
+        {
+            view.SetBinding(WidthProperty, new Binding("ActualWidth") { Source = pageCanvas });
+            view.SetBinding(HeightProperty, new Binding("ActualHeight") { Source = pageCanvas });
+            Panel.SetZIndex(view, int.MaxValue);
+            view.Visibility = vm.IsShow ? Visibility.Visible : Visibility.Collapsed;
+            vm.IsShowChangedEvent = () => view.Visibility = vm.IsShow ? Visibility.Visible : Visibility.Collapsed;
+            pageCanvas.Children.Add(view);
+        }
+
+        /// <summary>
+        /// 工具栏创建：先弹出创建对话框，由它加入元素
+        /// </summary>
+        private void ShowCreateDialog(IShapeManager manager, IShapeDropShowCreateDialog createDialog)
+        {
+            createDialog.ShowShapeCreateDialog(new ShapeButton { ShapeType = manager.ShapeType }, new Point(), new Point());
+        }
+
+        private void SelectShapeVMsChanged()
+        {
+            var current = SelectShapeVMManager.CurrentSelectShapeVMs.ToList();
+            foreach (var vm in lastSelectShapeVMs.Except(current).OfType<ShapeBaseVM>())
+            {
+                vm.IfSelect = false;
+                vm.OnUnSelected();
+            }
+            foreach (var vm in current.OfType<ShapeBaseVM>())
+            {
+                vm.IfSelect = true;
+            }
+            lastSelectShapeVMs = current;
+
+            // 属性面板：通用面板和元素管理器的"format"面板
+            attributePane.Children.Clear();
+            var selected = SelectShapeVMManager.CurrentSelectShapeVM;
+            if (selected == null)
+            {
+                return;
+            }
+            attributePane.Children.Add(shapeEditView ?? (shapeEditView = new ShapeEditView()));
+            EditorInstance<ShapeEditVM>.Instance.Show();
+            var manager = ShapeManagers.FirstOrDefault(m => m.ShapeType == selected.ShapeType);
+            var attribute = manager as IShapeAttribute;
+            if (attribute != null)
+            {
+                UserControl view;
+                if (!attributeViews.TryGetValue(manager, out view))
+                {
+                    attributeViews[manager] = view = attribute.CreateAttributeView("format");
+                }
+                if (view != null)
+                {
+                    attributePane.Children.Add(view);
+                }
+                attribute.ShowAttribute();
+            }
+        }
+    }
+}
