@@ -8,10 +8,15 @@ namespace DalviTra
     /// </summary>
     public partial class ShapeBaseVM
     {
+        // 用时才创建（字段不写Visibility类型，VM不显示界面时不需要PresentationCore）
+        private object thumbVisibilities;
         /// <summary>
         /// 选中框的10个拖动点是否显示
         /// </summary>
-        public Visibility[] ThumbVisibilities { get; } = Enumerable.Repeat(Visibility.Visible, 10).ToArray();
+        public Visibility[] ThumbVisibilities
+        {
+            get { return (Visibility[])(thumbVisibilities ?? (thumbVisibilities = Enumerable.Repeat(Visibility.Visible, 10).ToArray())); }
+        }
 
         private bool ifSelect;
         public bool IfSelect
