@@ -103,6 +103,7 @@ namespace DalviTra
         {
             ShapeStyle copy = new ShapeStyle();
             copy.SetRect(X, Y, Width, Height);
+            CopyStyleTo(copy);
             return copy;
         }
     }

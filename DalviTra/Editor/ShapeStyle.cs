@@ -37,6 +37,17 @@ namespace DalviTra
         private string background = "#01FFFFFF";
         public string Background { get { return background; } set { Set(ref background, value); } }
 
+        // 副本（撤销记录）也带上这些值
+        private void CopyStyleTo(ShapeStyle copy)
+        {
+            copy.Rotation = Rotation;
+            copy.ScaleRatio = ScaleRatio;
+            copy.IsUseBorder = IsUseBorder;
+            copy.BorderThickness = BorderThickness;
+            copy.BorderColor = BorderColor;
+            copy.Background = Background;
+        }
+
         public void SetRect(Rect rect)
         {
             SetRect(rect.X, rect.Y, rect.Width, rect.Height);
