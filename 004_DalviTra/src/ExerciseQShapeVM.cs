@@ -33,6 +33,16 @@ namespace DalviTra
         {
             return $"{Value}次";
         }
+
+        public override bool Equals(object obj)
+        {
+            return obj is IntVal other && other.Value == Value;
+        }
+
+        public override int GetHashCode()
+        {
+            return Value;
+        }
     }
 
     public class ExerciseQShapeVM : ShapeBaseVM
@@ -152,6 +162,7 @@ namespace DalviTra
             set
             {
                 Set(ref _ifUsePen, value);
+                ExtStyle.IfUsePen = value;
             }
         }
 

@@ -149,6 +149,7 @@ namespace DalviTra
         #region 获取分类
         private void RequirePageList(ExerciseBookModel book)
         {
+            IsShowLodingPic = true;
             HttpHelper.Post(HttpParam.GetBookCatalogByBookId(book.id, _subjectId), (result, response) =>
             {
                 var lists = response.GetListData<BookCatalogModel>() ?? new List<BookCatalogModel>();

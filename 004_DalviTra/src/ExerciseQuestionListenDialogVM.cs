@@ -170,7 +170,7 @@ namespace DalviTra
             HttpHelper.Post(
                 HttpParam.GetKTBSimpleDigitalBooks(isNeedCriteria ? (SelectedGrade == null ? 0 : SelectedGrade.id) : 0,
                     isNeedCriteria ? (SelectedVolume == null ? 0 : SelectedVolume.id) : -1,
-                    isNeedCriteria ? (SelectedBookType == null ? 0 : SelectedBookType.id) : 0, SearchText, (int)UserSubject.Question, _subjectId), (result, response) =>
+                    isNeedCriteria ? (SelectedBookType == null ? 0 : SelectedBookType.id) : 0, SearchText, 1, _subjectId), (result, response) =>
                 {
                     var books = response.GetListData<ExerciseBookModel>();
                     foreach (var book in books)

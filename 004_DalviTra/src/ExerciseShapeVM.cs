@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -55,6 +56,9 @@ namespace DalviTra
                 }
             }
         }
+
+        /* 选项区域，答案按钮的列表 */
+        public List<ExerciseClickAreaModel> AreaList => (this.Shape.extensionStyle as ExerciseExtStyle).questionInfo.area;
 
         bool isPlayingAudio = false;
 
@@ -265,22 +269,28 @@ namespace DalviTra
             this.RaisePropertyChanged("IfRightAudioEnable");
             this.RaisePropertyChanged("IfLeftAudioEnable");
             ExerciseQuestionModel question = (this.Shape.extensionStyle as ExerciseExtStyle).questionInfo;/* 主题图片 */
-            // A missing title or content image is downloaded in the background; the callback
-            // stores the new local name and notifies so bound images refresh.
-            if (!FileManager.IsFileExist(FileManager.GetPresentationPath(FileManager.GetPresentationPath(question.title_image_local_path))))
+            // A missing title or content image is downloaded in the background; on success the
+            // callback stores the new local name and notifies so bound images refresh.
+            if (!FileManager.IsFileExist(FileManager.GetPresentationPath(question.title_image_local_path)))
             {
                 HttpDownloadHelper.DownloadFileToPresentation(question.title_image_url, (titleImageName, ifContentDownSuccess) =>
                 {
-                    question.title_image_local_path = titleImageName;
-                    question.RaisePropertyChanged("title_image_local_path");
+                    if (ifContentDownSuccess)
+                    {
+                        question.title_image_local_path = titleImageName;
+                        question.RaisePropertyChanged("title_image_local_path");
+                    }
                 }, null, "", false, "");
             }
-            if (!FileManager.IsFileExist(FileManager.GetPresentationPath(FileManager.GetPresentationPath(question.content_image_local_path))))
+            if (!FileManager.IsFileExist(FileManager.GetPresentationPath(question.content_image_local_path)))
             {
                 HttpDownloadHelper.DownloadFileToPresentation(question.content_image_url, (contentImageName, ifContentDownSuccess) =>
                 {
-                    question.content_image_local_path = contentImageName;
-                    question.RaisePropertyChanged("content_image_local_path");
+                    if (ifContentDownSuccess)
+                    {
+                        question.content_image_local_path = contentImageName;
+                        question.RaisePropertyChanged("content_image_local_path");
+                    }
                 }, null, "", false, "");
             }
         }
