@@ -51,6 +51,56 @@ namespace DalviTra
                 };
                 shapeToolBar.Items.Add(button);
             }
+            var solutionButton = new Button { Content = "方案" };
+            solutionButton.Click += (s, e) => new SolutionShapePickDialog { Owner = this }.Show();
+            shapeToolBar.Items.Add(solutionButton);
+
+            SelectShapeVMManager.CurrentSelectShapeVMs.CollectionChanged += (s, e) => ShowAttribute();
+        }
+
+        /// <summary>
+        /// 选中一个元素时显示它的属性页面（"format"、"function"）
+        /// </summary>
+        private void ShowAttribute()
+        {
+            attributePanel.Children.Clear();
+            var vm = SelectShapeVMManager.CurrentSelectShapeVM;
+            var attribute = vm == null ? null : ShapeManagers.First(m => m.ShapeType == vm.ShapeType) as IShapeAttribute;
+            if (attribute == null)
+            {
+                return;
+            }
+            foreach (var type in new[] { "format", "function" })
+            {
+                var view = attribute.CreateAttributeView(type);
+                if (view != null)
+                {
+                    attributePanel.Children.Add(view);
+                }
+            }
+            attribute.ShowAttribute();
+        }
+
+        /// <summary>
+        /// 离开编辑页面时页面上的元素不再显示，回来时重新载入
+        /// </summary>
+        private void MainTabs_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource != sender)
+            {
+                return;
+            }
+            foreach (ShapeBaseVM vm in ShapesEditParams.PrepareEditorVM.ShapeVMs.OfType<ShapeBaseVM>())
+            {
+                if (e.RemovedItems.Contains(editorTab))
+                {
+                    vm.OnUnUsed();
+                }
+                else if (e.AddedItems.Contains(editorTab))
+                {
+                    vm.OnDataLoaded();
+                }
+            }
         }
 
         private void HomeTabs_SelectionChanged(object sender, SelectionChangedEventArgs e)

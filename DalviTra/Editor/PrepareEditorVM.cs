@@ -19,6 +19,11 @@ namespace DalviTra
         public static List<IShapeManager> ShapeManagers { get; set; } = new List<IShapeManager>();
 
         public static MainWindow MainWindow { get; set; }
+
+        /// <summary>
+        /// 方案对话框
+        /// </summary>
+        public static SolutionShapePickDialogVM SolutionShapePickDialogVM { get; } = new SolutionShapePickDialogVM();
     }
 
     /// <summary>
@@ -69,6 +74,11 @@ namespace DalviTra
         public Stack<UndoAction> UndoActions { get; } = new Stack<UndoAction>();
 
         /// <summary>
+        /// 当前课件的学科，方案对话框按它查书
+        /// </summary>
+        public int SelectShapeSubjectTypeId { get; set; }
+
+        /// <summary>
         /// 记录一步撤销：保存选中元素当前的副本；没有选中时不记录
         /// </summary>
         public UndoAction AddAction(ActionType type = ActionType.ShapeChanged, string name = null)
@@ -88,13 +98,15 @@ namespace DalviTra
         }
 
         /// <summary>
-        /// 把元素加到页面：由它的管理器创建VM和界面，界面以VM为DataContext
+        /// 把元素加到页面：由它的管理器创建VM和界面，界面以VM为DataContext。
+        /// 最后两个参数照调用方所传接收，这里的页面不因它们而不同
         /// </summary>
-        public IShapeBaseVM AddNewShape(Shape shape, int index = -1, bool ifSelect = true)
+        public IShapeBaseVM AddNewShape(Shape shape, int index = -1, bool ifSelect = true, bool flag1 = true, bool flag2 = true)
         {
             IShapeManager manager = ShapesEditParams.ShapeManagers.First(m => m.ShapeType == shape.shapeType);
             IShapeBaseVM vm = manager.CreateShapeVM();
             vm.Shape = shape;
+            (vm as ShapeBaseVM)?.OnDataLoaded();
             UserControl view = manager.CreateShapeView();
             view.DataContext = vm;
             view.SetBinding(Canvas.LeftProperty, new Binding("Shape.shapeStyle.X"));

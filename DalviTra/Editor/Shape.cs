@@ -110,8 +110,23 @@ namespace DalviTra
     /// <summary>
     /// 工具栏上创建元素的按钮
     /// </summary>
-    public class ShapeButton
+    public class ShapeButton : ObservableObject
     {
         public ShapeType ShapeType { get; set; }
+
+        /// <summary>
+        /// 名称（方案按钮为方案名）
+        /// </summary>
+        public string Name { get; set; }
+
+        private bool isNextView;
+        /// <summary>
+        /// 方案对话框是否在下一步
+        /// </summary>
+        public bool IsNextView
+        {
+            get { return isNextView; }
+            set { Set(ref isNextView, value); }
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace DalviTra
@@ -64,6 +66,25 @@ namespace DalviTra
         public virtual string SmartIcon
         {
             get { return string.Empty; }
+        }
+
+        /// <summary>
+        /// 选中时各控制点（0-9）是否显示
+        /// </summary>
+        public Visibility[] ThumbVisibilities { get; } = Enumerable.Repeat(Visibility.Visible, 10).ToArray();
+
+        /// <summary>
+        /// 元素的数据载入后（加到页面、回到编辑页面）
+        /// </summary>
+        public virtual void OnDataLoaded()
+        {
+        }
+
+        /// <summary>
+        /// 元素不再显示时（离开编辑页面）
+        /// </summary>
+        public virtual void OnUnUsed()
+        {
         }
     }
 }

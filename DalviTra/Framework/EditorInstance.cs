@@ -15,6 +15,23 @@ namespace DalviTra
         }
 
         /// <summary>
+        /// 注册属性页面：选中的元素改变时刷新它的属性
+        /// </summary>
+        protected void RegisterPage(T page)
+        {
+            EditorInstance<T> editor = page as EditorInstance<T>;
+            SelectShapeVMManager.CurrentSelectShapeVMs.CollectionChanged += (s, e) => editor.RaiseProperty();
+        }
+
+        /// <summary>
+        /// 显示属性页面：按当前选中的元素刷新
+        /// </summary>
+        public void Show()
+        {
+            RaiseProperty();
+        }
+
+        /// <summary>
         /// 刷新所有属性
         /// </summary>
         public virtual void RaiseProperty()

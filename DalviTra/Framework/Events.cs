@@ -43,6 +43,15 @@ namespace DalviTra
     }
 
     /// <summary>
+    /// 登录消息
+    /// </summary>
+    public enum LoginEvents
+    {
+        FinishLogin,
+        LoginSuccess,
+    }
+
+    /// <summary>
     /// 窗口消息
     /// </summary>
     public enum WindowMessageType
