@@ -68,10 +68,15 @@ namespace DalviTra
             get { return string.Empty; }
         }
 
+        // 字段不用WPF类型，没有WPF时（Mono下的测试）元素VM照样能载入
+        private object thumbVisibilities;
         /// <summary>
         /// 选中时各控制点（0-9）是否显示
         /// </summary>
-        public Visibility[] ThumbVisibilities { get; } = Enumerable.Repeat(Visibility.Visible, 10).ToArray();
+        public Visibility[] ThumbVisibilities
+        {
+            get { return (Visibility[])(thumbVisibilities ?? (thumbVisibilities = Enumerable.Repeat(Visibility.Visible, 10).ToArray())); }
+        }
 
         /// <summary>
         /// 元素的数据载入后（加到页面、回到编辑页面）

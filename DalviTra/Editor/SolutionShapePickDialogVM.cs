@@ -2,7 +2,6 @@ using GalaSoft.MvvmLight.Command;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace DalviTra
 {
@@ -43,8 +42,11 @@ namespace DalviTra
             }
         }
 
-        private UserControl solutionView;
-        public UserControl SolutionView
+        private object solutionView;
+        /// <summary>
+        /// 当前方案的界面
+        /// </summary>
+        public object SolutionView
         {
             get { return solutionView; }
             set { Set(ref solutionView, value); }
