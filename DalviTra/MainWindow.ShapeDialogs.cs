@@ -11,7 +11,7 @@ namespace DalviTra
     /// </summary>
     public partial class MainWindow
     {
-        private readonly Dictionary<IShapeManager, UserControl> attributeViews = new Dictionary<IShapeManager, UserControl>();
+        private readonly Dictionary<string, UserControl> attributeViews = new Dictionary<string, UserControl>();
         private List<IShapeBaseVM> lastSelectShapeVMs = new List<IShapeBaseVM>();
         private ShapeEditView shapeEditView;
 
@@ -66,7 +66,7 @@ namespace DalviTra
             }
             lastSelectShapeVMs = current;
 
-            // 属性面板：通用面板和元素管理器的"format"面板
+            // 属性面板：通用面板和元素管理器的"format"、"function"面板
             attributePane.Children.Clear();
             var selected = SelectShapeVMManager.CurrentSelectShapeVM;
             if (selected == null)
@@ -79,14 +79,17 @@ namespace DalviTra
             var attribute = manager as IShapeAttribute;
             if (attribute != null)
             {
-                UserControl view;
-                if (!attributeViews.TryGetValue(manager, out view))
+                foreach (var type in new[] { "format", "function" })
                 {
-                    attributeViews[manager] = view = attribute.CreateAttributeView("format");
-                }
-                if (view != null)
-                {
-                    attributePane.Children.Add(view);
+                    UserControl view;
+                    if (!attributeViews.TryGetValue(manager.ShapeType + type, out view))
+                    {
+                        attributeViews[manager.ShapeType + type] = view = attribute.CreateAttributeView(type);
+                    }
+                    if (view != null)
+                    {
+                        attributePane.Children.Add(view);
+                    }
                 }
                 attribute.ShowAttribute();
             }

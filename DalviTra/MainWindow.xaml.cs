@@ -51,6 +51,32 @@ namespace DalviTra
                 shapeToolBar.Items.Add(button);
             }
             InitShapeDialogs();
+            var solutionButton = new Button { Content = "方案" };
+            solutionButton.Click += (s, e) => new SolutionShapePickDialog { Owner = this }.Show();
+            shapeToolBar.Items.Add(solutionButton);
+
+        }
+
+        /// <summary>
+        /// 离开编辑页面时页面上的元素不再显示，回来时重新载入
+        /// </summary>
+        private void MainTabs_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource != sender)
+            {
+                return;
+            }
+            foreach (ShapeBaseVM vm in ShapesEditParams.PrepareEditorVM.ShapeVMs.OfType<ShapeBaseVM>())
+            {
+                if (e.RemovedItems.Contains(editorTab))
+                {
+                    vm.OnUnUsed();
+                }
+                else if (e.AddedItems.Contains(editorTab))
+                {
+                    vm.OnDataLoaded();
+                }
+            }
         }
 
         private void HomeTabs_SelectionChanged(object sender, SelectionChangedEventArgs e)
