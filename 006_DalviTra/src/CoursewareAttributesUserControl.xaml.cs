@@ -479,7 +479,7 @@ namespace DalviTra
                         _str = data.Name;
                     }
                 }
-                foreach (CatalogInfoModel item in data.Child_list)
+                foreach (CatalogInfoModel item in data.Child_list ?? new ObservableCollection<CatalogInfoModel>())
                 {
                     if (item.If_select != 0)
                     {
@@ -510,10 +510,11 @@ namespace DalviTra
             if (button.Tag is CatalogInfoModel)
             {
                 var list = (CatalogInfoModel)button.Tag;
-                // A non-zero newStackCount means at least one child column is already open. When
-                // it is zero (the first open, or a caller that reset it), the else branch runs
-                // instead and rebuilds the columns from column 0.
-                if (newStackCount > 0)
+                // A non-zero newStackCount means at least one child column is already open, and a
+                // numeric GroupName means the click was in one of them. Otherwise (the first open, a
+                // caller that reset it, or a click in list5) the else branch runs instead and
+                // rebuilds the columns from column 0.
+                if (newStackCount > 0 && int.TryParse(button.GroupName, out int column))
                 {
                     if (!string.IsNullOrEmpty(button.GroupName))
                     {
@@ -581,6 +582,11 @@ namespace DalviTra
                     newStackCount = 0;
                     NewListBox.Children.Clear();
                     CatalogInfoSelected = (CatalogInfoModel)button.Tag;
+                    if (CatalogInfoSelected.Child_list == null || CatalogInfoSelected.Child_list.Count == 0)
+                    {
+                        Comboxbutton.IsChecked = false;
+                        return;
+                    }
                     foreach (CatalogInfoModel item in CatalogInfoSelected.Child_list)
                     {
                         item.If_select = 0;
@@ -786,22 +792,16 @@ namespace DalviTra
                                 var model5 = model4.Catalog_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
                                 if (model5 != null)
                                 {
-                                    // In this path the text continues with the catalog's flagged
-                                    // child. The child's subtree is rendered by
+                                    // In this path the text continues with the catalog and its
+                                    // flagged child. The child's subtree is rendered by
                                     // SetViesibleCountByChilden into _str.
+                                    builder.Append(model5.Name);
                                     var model6 = model5.Child_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
                                     if (model6 != null)
                                     {
+                                        builder.Append(" > ");
                                         SetViesibleCountByChilden(model6, true);
                                         builder.Append(_str);
-                                    }
-                                    else
-                                    {
-                                        // The last two characters, "> ", are dropped. The
-                                        // separator's leading space is kept. Example: "Primary >
-                                        // Math > " (17 characters) becomes "Primary > Math " (15
-                                        // characters).
-                                        builder = new StringBuilder(builder.ToString().Substring(0, builder.Length - 2));
                                     }
                                 }
                                 else
@@ -821,9 +821,11 @@ namespace DalviTra
                         var model3 = model2.Catalog_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
                         if (model3 != null)
                         {
+                            builder.Append(model3.Name);
                             var model4 = model3.Child_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
                             if (model4 != null)
                             {
+                                builder.Append(" > ");
                                 SetViesibleCountByChilden(model4, true);
                                 builder.Append(_str);
                             }

@@ -616,10 +616,9 @@ namespace DalviTra
             HttpHelper.Post(HttpParam.SubmitCommentInfo(QualityCoursewareId, CommtentContent, list, score),
                 (result, response) =>
                 {
-                    // The reward is also written into total_count, the comment pager's total. The
-                    // tip shows reward / 100 with integer division, so 250 shows as 2 coins and 50
+                    // The tip shows reward / 100 with integer division, so 250 shows as 2 coins and 50
                     // shows nothing extra.
-                    int reward = total_count = Convert.ToInt32(((Dictionary<string, object>)response.data)["reward"]);
+                    int reward = Convert.ToInt32(((Dictionary<string, object>)response.data)["reward"]);
                     string str = string.Empty;
                     if (reward != 0)
                     {

@@ -210,6 +210,7 @@ namespace DalviTra
         /// <summary>
         /// 懂得币备注数据
         /// </summary>
+        [JsonIgnore]
         public DetailsOfGradenerCoinComBoxModel SubmitDetailGradenerMulitSelected
         {
             get => _submitDetailGradenerMulitSelected;

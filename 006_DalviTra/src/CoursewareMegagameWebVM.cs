@@ -49,7 +49,7 @@ namespace DalviTra
                         if (IsShow)
                         {
                             var url = HtmlManager.GetHtml(GlobalConfig.CourseWareContest, true);
-                            MessengerHelper.Send(HomeEvents.Load, url);
+                            MessengerHelper.Send(HomeEvents.OPEN_MEGAGAME, url);
                         }
                     }
                 });
@@ -77,17 +77,17 @@ namespace DalviTra
             IsShow = true;
             var url = HtmlManager.GetHtml(GlobalConfig.CourseWareContest, true);
             Singleton<CoursewareMegagameDetailVM>.Instance.IsShow = false;
-            MessengerHelper.Send(HomeEvents.Load, url);
+            MessengerHelper.Send(HomeEvents.OPEN_MEGAGAME, url);
         }
 
         public void Hide()
         {
-            // CbtLoadUrl is sent only when leaving a shown page, so repeated Hide calls do not
+            // CLOSE_MEGAGAME is sent only when leaving a shown page, so repeated Hide calls do not
             // resend it. IsShow is still set to false each time.
             if (IsShow)
             {
                 Singleton<CoursewareMegagameDetailVM>.Instance.IsShow = false;
-                MessengerHelper.Send(HomeEvents.CbtLoadUrl);
+                MessengerHelper.Send(HomeEvents.CLOSE_MEGAGAME);
             }
             IsShow = false;
         }

@@ -448,7 +448,7 @@ namespace DalviTra
                             // nIndex is shared by all callbacks through the closure and is
                             // incremented atomically.
                             Interlocked.Increment(ref nIndex);
-                            if (nIndex == CoursewareMegagameMulitList.Count)
+                            if (nIndex == CoursewareMegagameMulitList.Count(r => r.type.Equals(1)))
                             {
                                 UpBackstageIpload(CoursewareMegagameMulitList);
                             }

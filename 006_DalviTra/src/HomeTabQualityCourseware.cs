@@ -12,12 +12,14 @@ namespace DalviTra
     public class HomeTabQualityCourseware : IHomeTabItem, IHomeTabItemNeedAlert
     {
         /// <summary>
-        /// Both view-model singletons receive this tab's type once, when the tab is composed.
+        /// Both view-model singletons receive this tab's type once, when the tab is composed. The
+        /// courseware downloads the detail pages ask for are taken from then on.
         /// </summary>
         public HomeTabQualityCourseware()
         {
             QualityCoursewareVM.Instance.TabType = TabType;
             QualityCourseDetailVM.Instance.TabType = TabType;
+            CoursewareDownloader.Register();
         }
         public HomeTabType TabType
         {

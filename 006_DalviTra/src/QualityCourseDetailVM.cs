@@ -544,8 +544,8 @@ namespace DalviTra
         /// </summary>
         public void SubmitCoursewareCollection()
         {
-            // The flag blocks a second request while one is pending. The success callback turns it
-            // back on.
+            // The flag blocks a second request while one is pending. Either callback turns it back
+            // on.
             if (!IsCollectionEnabled)
             {
                 return;
@@ -564,6 +564,7 @@ namespace DalviTra
                 IsCollectionEnabled = true;
             }, (errorStr) =>
             {
+                IsCollectionEnabled = true;
                 TipManager.Tips(errorStr);
             });
         }
@@ -619,7 +620,7 @@ namespace DalviTra
             HttpHelper.Post(HttpParam.SubmitCommentInfo(QualityCoursewareId, CommtentContent, commentListDetails,score),
             (result, response) =>
             {
-                int reward = total_count = Convert.ToInt32(response.data["reward"]);
+                int reward = Convert.ToInt32(response.data["reward"]);
                 string description = string.Empty;
                 if (reward!=0)
                 {

@@ -85,7 +85,7 @@ namespace DalviTra
                 selectPage = value;
 
                 // The scroll message is sent before the request starts, not after results arrive.
-                MessengerHelper.Send(QualityCoursewareEvents.ScrollQualityCourseware, ScrollLocationEnum.Bottom); //设置课件滚动条到底部
+                MessengerHelper.Send(QualityCoursewareEvents.MainWindowScrollChanged, ScrollLocationEnum.Bottom); //设置课件滚动条到底部
                 FindData(); //进行搜索
             }
         }
@@ -168,6 +168,9 @@ namespace DalviTra
             this.editionId = editionId;
             this.book_type = book_type;
             this.searchText = text;//获取搜索文本
+            // A new search starts at the first page.
+            selectPage = 0;
+            RaisePropertyChanged("SelectPage");
 
 
             // Models may still be null before the first successful search. Clearing the list and

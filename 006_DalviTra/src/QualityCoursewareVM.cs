@@ -649,7 +649,7 @@ namespace DalviTra
             QualityCourseSelectVM.Instance.Find(text, subjectId, periodId, editionId, bookType);
 
             //进入精选课件页
-            MessengerHelper.Send(QualityCoursewareEvents.SearchCourseware, text);
+            MessengerHelper.Send(QualityCoursewareEvents.SearchSelected, text);
         }
 
         /// <summary>
@@ -776,12 +776,14 @@ namespace DalviTra
                     GetClassify(info =>
                     {
                         QualityCourseHomeVM.Instance.GetFirstPageCoursewareList();
-                        // success(true) therefore runs only after a filter change and its
-                        // classification reload, and again on every later change. It does not run
-                        // when the saved picker is loaded.
+                        // success(true) runs again after every filter change and its
+                        // classification reload.
                         success?.Invoke(true);
                     });
                 };
+                // The saved picker loads the category bar and the home list at once.
+                GetClassify(info => QualityCourseHomeVM.Instance.GetFirstPageCoursewareList());
+                success?.Invoke(true);
             }
             else
             {

@@ -171,7 +171,7 @@ namespace DalviTra
             }
 
             //发布跳转事件消息
-            MessengerHelper.Send(QualityCoursewareEvents.NavigateToTarget, args.ToArray());
+            MessengerHelper.Send(QualityCoursewareEvents.NavigatePageChange, args.ToArray());
 
             if (string.IsNullOrEmpty(pagePath)) return;
 

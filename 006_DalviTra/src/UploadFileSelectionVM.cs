@@ -144,8 +144,10 @@ namespace DalviTra
                                                                                                                                                                     {
                                                                                                                                                                         TipManager.Tips("上传课件数量超过限制，最多上传6个课件哦");
                                                                                                                                                                         if (CoursewareMegagameMulitList.Count == 0)
+                                                                                                                                                                        {
                                                                                                                                                                             UploadData.IsEnableBasicInformationButton = false;
-                                                                                                                                                                        UploadData.IsCloudSubjectUpload = false;
+                                                                                                                                                                            UploadData.IsCloudSubjectUpload = false;
+                                                                                                                                                                        }
                                                                                                                                                                     }
                                                                                                                                                                     else
                                                                                                                                                                     {

@@ -269,9 +269,8 @@ namespace DalviTra
             // positions must be set before BeginAnim.
             rollAnim.FillBehavior = FillBehavior.Stop;
             rollAnim.Begin();
-            // interval.Milliseconds is 300, so the argument here is 30; Prev and Next are ignored
-            // until the callback clears the flag.
-            TimerHelper.Deley(interval.Milliseconds / 10, () =>
+            // The flag clears when the 300 ms roll ends; Prev and Next are ignored until then.
+            TimerHelper.Deley(interval.Milliseconds, () =>
             {
                 isPlayingAnim = false;
             });
@@ -364,7 +363,7 @@ namespace DalviTra
         {
             try
             {
-                // Dots share this handler, so any click acts on the banner at selectedIndex.
+                // Opens the banner at selectedIndex; a dot click only selects its banner.
                 var model = this.BannerList[this.selectedIndex];
                 var redirect_url = model.redirect_url;
                 //创客竞赛

@@ -7,7 +7,7 @@ namespace DalviTra
     /// <summary>
     /// VM基类：注册和处理消息
     /// </summary>
-    public class BaseVM : ViewModelBase
+    public partial class BaseVM : ViewModelBase
     {
         /// <summary>
         /// 注册要接收的消息，收到时交给ProcessEvent

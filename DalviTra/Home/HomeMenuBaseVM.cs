@@ -26,7 +26,7 @@ namespace DalviTra
     /// <summary>
     /// 首页菜单页面的VM基类；容器页面通过ParentMenu连着它的子页面
     /// </summary>
-    public class HomeMenuBaseVM : BaseVM
+    public partial class HomeMenuBaseVM : BaseVM
     {
         private readonly List<HomeMenuBaseVM> childMenus = new List<HomeMenuBaseVM>();
 

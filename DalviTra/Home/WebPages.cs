@@ -11,7 +11,7 @@ namespace DalviTra
     /// <summary>
     /// 网页地址，取自配置文件
     /// </summary>
-    public static class GlobalConfig
+    public static partial class GlobalConfig
     {
         /// <summary>
         /// 教学数据网页
@@ -87,7 +87,7 @@ namespace DalviTra
     /// <summary>
     /// 神策埋点
     /// </summary>
-    public static class SensorsInfoManager
+    public static partial class SensorsInfoManager
     {
         public static SensorsHelp SensorsHelp { get; } = new SensorsHelp();
 

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 
 namespace CefSharpWeb
 {
-    public class CefBrowser : ContentControl
+    public partial class CefBrowser : ContentControl
     {
         private readonly WebBrowser webBrowser = new WebBrowser();
 

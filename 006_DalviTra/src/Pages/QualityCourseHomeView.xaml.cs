@@ -22,7 +22,7 @@ namespace DalviTra
         {
             var tag = (sender as FrameworkElement).Tag as string;
             //打开课程列表页
-            MessengerHelper.Send(QualityCoursewareEvents.切换子分类, tag);
+            MessengerHelper.Send(QualityCoursewareEvents.TargetSelected, tag);
         }
 
     }

@@ -106,7 +106,7 @@ namespace DalviTra
                 var eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
                 eventArg.RoutedEvent = ScrollViewer.MouseWheelEvent;
                 eventArg.Source = sender;
-                scrollViewer.RaiseEvent(eventArg);
+                ((UIElement)scrollViewer.Parent).RaiseEvent(eventArg);
             }
         }
 
@@ -119,7 +119,7 @@ namespace DalviTra
                 var eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
                 eventArg.RoutedEvent = ScrollViewer.MouseWheelEvent;
                 eventArg.Source = sender;
-                scrollViewer.RaiseEvent(eventArg);
+                ((UIElement)scrollViewer.Parent).RaiseEvent(eventArg);
             }
         }
     }

@@ -1,0 +1,13 @@
+// Namespaces that part 006 imports and whose types no part of the program uses yet.
+namespace DalviTra.Bos { }
+namespace DalviTra.Common { }
+namespace DalviTra.Courware { }
+namespace DalviTra.Manage { }
+namespace DalviTra.Model { }
+namespace ResourceManager.DalviTra.Manager { }
+namespace DalviTraModel.Entity { }
+namespace DalviTraModel.CommonModel { }
+namespace DalviTraTools.Expand { }
+namespace DalviTraTools.Log { }
+namespace DalviTraDB.CoursewareDB { }
+namespace PPT_Maker { }
