@@ -36,6 +36,7 @@ namespace DalviTra
             {
                 homeTabs.Items.Add(new TabItem { Header = tab.TabType.ToString(), Content = tab.TabView, Tag = tab });
             }
+            alertLayer.AddAlerts(HomeTabItems);
 
             ShapesEditParams.ShapeManagers = ShapeManagers;
             foreach (var manager in ShapeManagers)

@@ -62,12 +62,4 @@ namespace DalviTra
 
         void Refresh(string content);
     }
-
-    /// <summary>
-    /// 不参与JSON序列化的属性
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-    public class JsonIgnoreAttribute : Attribute
-    {
-    }
 }

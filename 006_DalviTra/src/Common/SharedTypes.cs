@@ -1,3 +1,5 @@
+using System;
+
 namespace DalviTra
 {
     /// <summary>
@@ -14,5 +16,13 @@ namespace DalviTra
         LoginSuccess,
         UserInfoSetSuccess,
         loginEvent2,
+    }
+
+    /// <summary>
+    /// 不参与JSON序列化的属性
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    public class JsonIgnoreAttribute : Attribute
+    {
     }
 }

@@ -12,17 +12,14 @@ namespace DalviTra
             选择课件
         }
 
-        private static string Filter(LocalFileType type)
-        {
-            return "课件|*.ppt;*.pptx;*.qj";
-        }
+        private const string CoursewareFilter = "课件|*.ppt;*.pptx;*.qj";
 
         /// <summary>
         /// 选择多个文件, 取消时为 null
         /// </summary>
         public static string[] ImportMulitiFileByType(LocalFileType type)
         {
-            var dialog = new OpenFileDialog { Filter = Filter(type), Multiselect = true };
+            var dialog = new OpenFileDialog { Filter = CoursewareFilter, Multiselect = true };
             return dialog.ShowDialog() == true ? dialog.FileNames : null;
         }
 
@@ -31,7 +28,7 @@ namespace DalviTra
         /// </summary>
         public static string ImportFileByType(LocalFileType type, bool restoreDirectory)
         {
-            var dialog = new OpenFileDialog { Filter = Filter(type), RestoreDirectory = restoreDirectory };
+            var dialog = new OpenFileDialog { Filter = CoursewareFilter, RestoreDirectory = restoreDirectory };
             return dialog.ShowDialog() == true ? dialog.FileName : null;
         }
     }
