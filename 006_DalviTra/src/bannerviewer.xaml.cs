@@ -370,7 +370,7 @@ namespace DalviTra
                 if (redirect_url == GlobalConfig.CourseWareContest)
                 {
                     // The contest link opens the dock panel instead of the embedded page.
-                    MessengerHelper.Send(HomeEvents.DisplayWebBrowserDockPanel, true);
+                    MessengerHelper.Send(HomeEvents.GalacticWebShow, true);
                 }
                 else
                 {
