@@ -369,7 +369,7 @@ namespace DalviTra
                 //创客竞赛
                 if (redirect_url == GlobalConfig.CourseWareContest)
                 {
-                    // The contest link opens the dock panel instead of the embedded page.
+                    // The contest link opens the contest dialog instead of the embedded page.
                     MessengerHelper.Send(HomeEvents.GalacticWebShow, true);
                 }
                 else
