@@ -10,7 +10,6 @@ using System.IO;
 using System.Text;
 using Database;
 using Module.Faits.Model;
-using CMA.MICAPS.GMap;
 
 namespace Module.Faits.View
 {

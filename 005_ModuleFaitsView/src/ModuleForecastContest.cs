@@ -10,7 +10,6 @@ using System.Globalization;
 using CMA.MICAPS.CompositeUI.WinForms;
 using Module.Faits.Model;
 using Module.Faits.Properties;
-using CMA.MICAPS.GMap;
 
 namespace Module.Faits.View
 {

@@ -1,12 +1,6 @@
-using CMA.MICAPS.CompositeUI.Configuration;
 using CMA.MICAPS.CompositeUI.Modularity;
 using CMA.MICAPS.CompositeUI.Regions;
-using CMA.MICAPS.CompositeUI.WorkItems;
-using CMA.MICAPS.Configuration.Services;
 using CMA.MICAPS.Infrastructures;
-using Meteo.Extensions.Configuration;
-using Meteo.Extensions.Logging;
-using Meteo.Extensions.Logging.Trace;
 using System;
 using System.Data;
 using System.ComponentModel;
@@ -300,13 +294,11 @@ namespace Module.Faits
 
                         if (tab.Rows[0]["BeginTime"] != System.DBNull.Value)
                         {
-                            str = tab.Rows[0]["BeginTime"].ToString();
-                            _testBeginTime = DateTime.ParseExact(str, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
+                            _testBeginTime = (DateTime)tab.Rows[0]["BeginTime"];
                         }
                         if (tab.Rows[0]["EndTime"] != System.DBNull.Value)
                         {
-                            str = tab.Rows[0]["EndTime"].ToString();
-                            _testEndTime = DateTime.ParseExact(str, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
+                            _testEndTime = (DateTime)tab.Rows[0]["EndTime"];
                         }
                     }
                     tab.Clear();
