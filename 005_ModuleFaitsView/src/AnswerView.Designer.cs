@@ -47,7 +47,6 @@ namespace Module.Faits.View
             this.Controls.Add(this.grdAnswer);
             this.Name = "AnswerView";
             this.Size = new System.Drawing.Size(727, 221);
-            this.Load += new System.EventHandler(this.AnswerView_Load);
             ((System.ComponentModel.ISupportInitialize)(this.grdAnswer)).EndInit();
             this.ResumeLayout(false);
 

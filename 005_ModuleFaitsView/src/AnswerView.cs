@@ -24,6 +24,7 @@ namespace Module.Faits.View
         {
             InitializeComponent();
             _type = tyoe;
+            InitGridViewCtrl();
         }
 
         public object Content
@@ -37,10 +38,6 @@ namespace Module.Faits.View
         }
 
         #region - 初始化 -
-        private void AnswerView_Load(object sender, EventArgs e)
-        {
-            InitGridViewCtrl();
-        }
         /// <summary>
         /// 初始化表格
         /// </summary>
@@ -142,7 +139,7 @@ namespace Module.Faits.View
                 else
                 {
                     begin = rows;
-                    end = Count;
+                    end = rows + rows;
                 }
             }
 

@@ -286,7 +286,7 @@ namespace Module.Faits.View
                     string v3 = dt1.Rows[i]["Unit"].ToString();
                     string v1 = dt1.Rows[i]["Name"].ToString();
                     string v2 = dt1.Rows[i]["ID"].ToString();
-                    // The "C" before the ID is removed again on import, for 7-character IDs only.
+                    // The "C" before the ID is removed again on import.
                     str.Append( "\r\n" + v3 + "," + v1 + ",C" + v2);
                 }
                 dt1.Clear();
@@ -427,7 +427,7 @@ namespace Module.Faits.View
                 string unit1 = br.ReadString();
                 string name1 = br.ReadString();
                 // A submission whose embedded unit or name differs from the database row is not
-                // scored. The message is shown and 0 is returned.
+                // scored. The message is shown and -1 is returned, so that nothing is stored.
                 if (unit != unit1 || name != name1) throw new Exception("文件名的单位或姓名与答案的单位或姓名不符！\r\n文件名的单位: " + unit + ",  姓名: " + name
                     + "\r\n答案的单位: " + unit1 + ",  姓名: " + name1);
 
@@ -486,7 +486,7 @@ namespace Module.Faits.View
                 score += sc.CalulateScore(this._testType2, answer_2, sk2, out scoremark, null);
 
             }
-            catch (Exception exc) { MessageBox.Show(exc.Message); }
+            catch (Exception exc) { MessageBox.Show(exc.Message); score = -1; }
             if (br != null) br.Close();
 
             return score;
@@ -549,11 +549,12 @@ namespace Module.Faits.View
                     if (bin != null)   // 评分
                     {
                         float sc = this.CalculateScore(bin, grid1, grid2, grid3, v3, v1);
+                        if (sc < 0) continue;
 
 
                         // 装入 成绩
                         sql1 = "select [Unit], [Name], [ID] from [" + dbTable + "] where [TestID]='"
-                            + SqlEscape(this.txtTestID.Text) + "' and [Name]='" + SqlEscape(v1) + "'";
+                            + SqlEscape(this.txtTestID.Text) + "' and [Unit]='" + SqlEscape(v3) + "' and [Name]='" + SqlEscape(v1) + "' and [ID]='" + SqlEscape(v2) + "'";
                         DataTable dt2 = db.ExecSQLToDataTable(sql1, dbTable);
                         if (dt2 == null) throw new Exception(db.Message);
                         if (dt2.Rows.Count == 1)
@@ -634,7 +635,7 @@ namespace Module.Faits.View
                         this.gridScore.Rows[i].Cells["ScoreTotal"].Value = dt.Rows[i]["ScoreTotal"];
 
                     // Update [Score].[ScoreTotal] value
-                    sql = "update [" + dbTable1 + "] set [ScoreTotal]=" + dt.Rows[i]["ScoreTotal"]
+                    sql = "update [" + dbTable1 + "] set [ScoreTotal]=" + (dt.Rows[i]["ScoreTotal"] == System.DBNull.Value ? "null" : dt.Rows[i]["ScoreTotal"])
                         + " where [unit]='" + SqlEscape(v2) + "' and [name]='" + SqlEscape(v3) + "' and [TestID]='" + SqlEscape(v1) + "' and [ID]='" + SqlEscape(v4) + "'";
                     db.ExecSQL(sql);
                 }
@@ -679,16 +680,15 @@ namespace Module.Faits.View
                         // Fields are split on commas and spaces, with empty entries removed. A
                         // unit or name containing a space therefore yields more than six fields
                         // and is rejected.
-                        string[] txt = str.Split(new char[] { ',', ' ', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] txt = str.Split(new char[] { ',', ' ', '　' }, StringSplitOptions.RemoveEmptyEntries);
                         // A bad line stops the import. Lines before it have already been written
                         // to the database.
                         if (txt.Length != 6) throw new Exception("该条记录有问题: " + str);
 
                         // 身份证号，去掉导出花名册时加的前缀 C
                         string id = txt[2].ToUpper();
-                        // "C123456" or "c123456" becomes "123456". Any ID of another length keeps
-                        // its prefix, and all IDs are upper-cased.
-                        if (id.Length == 7 && id.Substring(0, 1) == "C") id = id.Substring(1, 6);
+                        // "C123456" or "c123456" becomes "123456", and all IDs are upper-cased.
+                        if (id.Substring(0, 1) == "C") id = id.Substring(1);
                         float v1 = 0.0f, v2 = 0.0f, v3 = 0.0f;
                         bool b1 = float.TryParse(txt[3], out v1);
                         bool b2 = float.TryParse(txt[4], out v2);
@@ -900,7 +900,10 @@ namespace Module.Faits.View
         private void butExportMemory_Click(object sender, EventArgs e)
         {
             if (this.txtTestID.Text == "")
+            {
                 MessageBox.Show("请输入考试编号!");
+                return;
+            }
 
             string str = this.GetSortedScore("\t");
             if (str == "") str = "no data";
@@ -911,7 +914,10 @@ namespace Module.Faits.View
         private void butExportFile_Click(object sender, EventArgs e)
         {
             if (this.txtTestID.Text == "")
+            {
                 MessageBox.Show("请输入考试编号!");
+                return;
+            }
             string str = this.GetSortedScore(",");
             if (str == "") str = "no data";
             SaveFileDialog dlg = new SaveFileDialog();
