@@ -159,7 +159,7 @@ namespace Module.Faits.View
                         if (answer[row, col] != "")
                         {
                             // 从表格中获取对应的ComboBox控件
-                            (grdAnswer.Rows[row].Cells[col] as DataGridViewComboBoxCell).Value = answer[row, col];
+                            grdAnswer.Rows[row].Cells[col].Value = answer[row, col];
                         }
                     }
                     catch (Exception)

@@ -118,8 +118,9 @@ namespace Module.Faits.View
                 }
                 else
                 {
-                    // A failed resume restores the type 4 defaults and leaves the candidate to
-                    // start afresh.
+                    // A failed resume restores the type 4 defaults and the test is loaded afresh
+                    // below.
+                    IniReader.WriteIniValue(parent._iniFile, "testing", "teststate", "0");
                     _testType = 4;
                     _testType1 = 1;
                     _testType2 = 2;
@@ -130,7 +131,7 @@ namespace Module.Faits.View
                     _isTesting = false;
                 }
             }
-            else
+            if (!_isTesting)
             {
                 // TestItem 0 gives type 4, which has the 3-hour and 24-hour cards. TestItem 1
                 // gives type 5, which has two 1-hour cards. InitCard must run before
@@ -263,6 +264,7 @@ namespace Module.Faits.View
             string filecontent2 = "";
             bool rtn = false;
             _staList1.Clear();
+            _staList2.Clear();
             char[] m_aryDelimite = { ';', ',', '；', '，' };  // 通过引号里面的字符切割字符串
             try
             {
@@ -486,7 +488,7 @@ namespace Module.Faits.View
                 _testType1 = br.ReadInt32();
                 testStaN1 = br.ReadInt32();
                 testItemN1 = br.ReadInt32();			//答案站点和条目参数
-                if (iy < 1970 || testItemN1 < 1 || testItemN1 < 1 || txtCasePath1.Text == "")
+                if (iy < 1970 || testStaN1 < 1 || testItemN1 < 1 || txtCasePath1.Text == "")
                 {
                     throw new Exception(errmsg);
                 }
