@@ -2,14 +2,18 @@
 // handing the work on to Newtonsoft.Json. Member names are matched case-insensitively when
 // reading, as fastJSON does.
 using Newtonsoft.Json;
+using System.Linq;
 
 namespace fastJSON
 {
     public static class JSON
     {
+        // 标了 [JsonIgnore]（程序自己的特性）的成员不写出
+        private static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new IgnoreResolver() };
+
         public static string ToJSON(object obj)
         {
-            return JsonConvert.SerializeObject(obj);
+            return JsonConvert.SerializeObject(obj, settings);
         }
 
         public static T ToObject<T>(string json)
@@ -20,6 +24,16 @@ namespace fastJSON
         public static T DeepCopy<T>(T obj)
         {
             return ToObject<T>(ToJSON(obj));
+        }
+    }
+
+    internal class IgnoreResolver : Newtonsoft.Json.Serialization.DefaultContractResolver
+    {
+        protected override Newtonsoft.Json.Serialization.JsonProperty CreateProperty(System.Reflection.MemberInfo member, MemberSerialization memberSerialization)
+        {
+            var property = base.CreateProperty(member, memberSerialization);
+            property.Ignored |= member.GetCustomAttributes(true).Any(a => a.GetType().Name == "JsonIgnoreAttribute");
+            return property;
         }
     }
 }
