@@ -49,6 +49,8 @@ namespace DalviTra
     {
         FinishLogin,
         LoginSuccess,
+        UserInfoSetSuccess,
+        loginEvent2,
     }
 
     /// <summary>
