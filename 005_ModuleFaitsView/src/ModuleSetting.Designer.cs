@@ -236,6 +236,8 @@ namespace Module.Faits.View
             this.txtScoringRule.Name = "txtScoringRule";
             this.txtScoringRule.Size = new System.Drawing.Size(333, 25);
             this.txtScoringRule.TabIndex = 20;
+            this.txtScoringRule.TextChanged += new System.EventHandler(this.txtScoringRule_TextChanged);
+            this.txtScoringRule.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.txtScoringRule_KeyPress);
             // 
             // butSaveTestContent
             // 

@@ -385,7 +385,7 @@ namespace Module.Faits.View
                 MessageBox.Show("对不起，您没有权限。");
                 return;
             }
-            if (GridCaseList.Rows.Count == 0) return;
+            if (GridCaseList.Columns["DT"] == null) return;
             string update1 = "";
             string update2 = "";
             string value = "";
@@ -695,7 +695,7 @@ namespace Module.Faits.View
                         form.Systems = dt.Rows[0]["Systems"].ToString();
                     }
                     form.SetCaseType(parent._subTypes03, _caseSubType);
-                    form.SetWindowTitle("编辑强对流个例");
+                    form.SetWindowTitle("编辑精细化预报个例");
 
                     if (form.ShowDialog() == DialogResult.OK)
                     {
@@ -756,7 +756,7 @@ namespace Module.Faits.View
                     }
                 }
                 dt.Clear();
-                if (db.ExecSQL(query) != 1)
+                if (query.StartsWith("update") && db.ExecSQL(query) != 1)
                 {
                     throw new Exception(db.Message);
                 }
@@ -834,7 +834,7 @@ namespace Module.Faits.View
                 MessageBox.Show("对不起，您没有权限。");
                 return;
             }
-            if (GridCaseList.Rows.Count == 0) return;
+            if (GridCaseList.Columns["DT"] == null) return;
             var fileDialog = new OpenFileDialog();
             fileDialog.Title = "批量导入个例";
             fileDialog.Filter = "CSV(*.csv)|*.csv";
@@ -993,7 +993,7 @@ namespace Module.Faits.View
                 {
                     throw new Exception(db.Message);
                 }
-                string pwd = Login.Encrypt.EncryptDES(txtRolePwd.Text, parent._encodeKey);
+                string pwd = Login.Encrypt.EncryptDES(txtRolePwd.Text, "ENCODE_KEY");
                 string strSQL = "update [SystemInfo] set [RolePassWord]='" + SqlText(pwd) + "'";
                 if (db.ExecSQL(strSQL) != 1)
                 {
@@ -1045,11 +1045,11 @@ namespace Module.Faits.View
                 }
                 if (dt.Rows.Count == 0)
                 {
-                    sql = "insert into [TestInfo] values('" + SqlText(parent._userUnit) + "', '" + txtTestNumber.Text + "','" + SqlText(path) + "', '" + cmbTestItem.SelectedIndex + "','" + bdateTime + "', '" + edateTime + "')";
+                    sql = "insert into [TestInfo] values('" + SqlText(parent._userUnit) + "', '" + txtTestNumber.Text + "','" + SqlText(path) + "', '" + cmbTestItem.SelectedIndex + "','" + bdateTime.ToString("yyyy-MM-dd HH:mm:ss") + "', '" + edateTime.ToString("yyyy-MM-dd HH:mm:ss") + "')";
                 }
                 else
                 {
-                    sql = "update [TestInfo] set [TestNumber]= '" + txtTestNumber.Text + "', [TestDataPath]='" + SqlText(path) + "', [TestContent]=" + cmbTestItem.SelectedIndex + ", [BeginTime]='" + bdateTime + "', [EndTime]='" + edateTime + "' where [Unit]='" + SqlText(parent._userUnit) + "'";
+                    sql = "update [TestInfo] set [TestNumber]= '" + txtTestNumber.Text + "', [TestDataPath]='" + SqlText(path) + "', [TestContent]=" + cmbTestItem.SelectedIndex + ", [BeginTime]='" + bdateTime.ToString("yyyy-MM-dd HH:mm:ss") + "', [EndTime]='" + edateTime.ToString("yyyy-MM-dd HH:mm:ss") + "' where [Unit]='" + SqlText(parent._userUnit) + "'";
                 }
                 Console.Write(sql);
                 if (db.ExecSQL(sql) != 1)
@@ -1118,7 +1118,7 @@ namespace Module.Faits.View
             {
                 labNewVersion.Text = "最新版本：" + _versionNew;
                 var ov = this._versionOld.Split('.');
-                var nv = this._versionNew.Split('.');
+                var nv = (this._versionNew + ".0.0.0").Split('.');
                 short oldmain = 0, oldsub = 0, oldb1 = 0, oldb2 = 0;
                 short newmain = 0, newsub = 0, newb1 = 0, newb2 = 0;
                 short.TryParse(ov[0], out oldmain);
