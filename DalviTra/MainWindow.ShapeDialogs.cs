@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
+using System.Windows.Media;
 
 namespace DalviTra
 {
@@ -32,24 +32,15 @@ namespace DalviTra
         }
 
         /// <summary>
-        /// 对话框盖满页面（坐标与页面相同），IsShow时显示
+        /// 对话框盖满页面，IsShow时显示；它的画布像页面画布一样放在页面中心，坐标与页面相同
         /// </summary>
         private void AddDialog(IShapeDialogVM vm, UserControl view)
         {
-            view.SetBinding(WidthProperty, new Binding("ActualWidth") { Source = pageCanvas });
-            view.SetBinding(HeightProperty, new Binding("ActualHeight") { Source = pageCanvas });
-            Panel.SetZIndex(view, int.MaxValue);
+            view.Background = view.Background ?? Brushes.Transparent;
+            ((FrameworkElement)view.Content).Width = ((FrameworkElement)view.Content).Height = 0;
             view.Visibility = vm.IsShow ? Visibility.Visible : Visibility.Collapsed;
             vm.IsShowChangedEvent = () => view.Visibility = vm.IsShow ? Visibility.Visible : Visibility.Collapsed;
-            pageCanvas.Children.Add(view);
-        }
-
-        /// <summary>
-        /// 工具栏创建：先弹出创建对话框，由它加入元素
-        /// </summary>
-        private void ShowCreateDialog(IShapeManager manager, IShapeDropShowCreateDialog createDialog)
-        {
-            createDialog.ShowShapeCreateDialog(new ShapeButton { ShapeType = manager.ShapeType }, new Point(), new Point());
+            page.Children.Add(view);
         }
 
         private void SelectShapeVMsChanged()

@@ -41,7 +41,8 @@ namespace DalviTra
             foreach (var manager in ShapeManagers)
             {
                 var button = new Button { Content = manager.ShapeType.ToString(), Tag = manager };
-                button.Click += (s, e) => CreateShape(manager, new Point(pageCanvas.ActualWidth / 2, pageCanvas.ActualHeight / 2));
+                // 工具栏创建放在页面中心，即页面坐标(0,0)
+                button.Click += (s, e) => CreateShape(manager, new Point());
                 button.PreviewMouseMove += (s, e) =>
                 {
                     if (e.LeftButton == MouseButtonState.Pressed)
@@ -116,14 +117,15 @@ namespace DalviTra
         }
 
         /// <summary>
-        /// 由管理器创建默认元素，需要时移到放下的位置，加到页面并选中
+        /// 由管理器创建默认元素，需要时移到放下的位置，加到页面并选中；
+        /// 有创建对话框的先弹出对话框，从放下的位置开始（工具栏为(0,0)）
         /// </summary>
         private void CreateShape(IShapeManager manager, Point location)
         {
             var createDialog = manager as IShapeDropShowCreateDialog;
             if (createDialog != null)
             {
-                ShowCreateDialog(manager, createDialog);
+                createDialog.ShowShapeCreateDialog(new ShapeButton { ShapeType = manager.ShapeType }, location, location);
                 return;
             }
             var dropCreate = manager as IShapeDropCreate;
@@ -155,6 +157,11 @@ namespace DalviTra
             if (vm != null)
             {
                 SelectShapeVMManager.Select(vm);
+            }
+            else if (e.OriginalSource == page)
+            {
+                // 点在页面空白处取消选中
+                SelectShapeVMManager.CurrentSelectShapeVMs.Clear();
             }
         }
     }

@@ -38,10 +38,14 @@ namespace DalviTra
         }
 
         /// <summary>
-        /// 只选中这一个元素
+        /// 只选中这一个元素；已是唯一选中的元素时不变（不当作取消选中）
         /// </summary>
         public static void Select(IShapeBaseVM vm)
         {
+            if (CurrentSelectShapeVMs.Count == 1 && CurrentSelectShapeVMs[0] == vm)
+            {
+                return;
+            }
             CurrentSelectShapeVMs.Clear();
             CurrentSelectShapeVMs.Add(vm);
         }

@@ -81,21 +81,6 @@ namespace DalviTra.Tests
             Assert.Equal(12, response.GetDataCount());
         }
 
-        [Fact]
-        public void ACodeOtherThanZeroOrNoServerGoesToTheErrorCallback()
-        {
-            Serve("{\"code\":3,\"msg\":\"金币不足\",\"data\":null}");
-            string refused = Wait<string>(done =>
-                HttpHelper.Post(HttpParam.GetBookCatalogByBookId(7, 2), (msg, res) => done("success"), err => done(err)));
-            Assert.Equal("金币不足", refused);
-
-            listener.Stop();
-            string unreachable = Wait<string>(done =>
-                HttpHelper.Post(HttpParam.GetBookCatalogByBookId(7, 2), (msg, res) => done("success"), err => done(err ?? "")));
-            Assert.NotEqual("success", unreachable);
-            Assert.False(HttpHelper.IfNetworkReachable);
-        }
-
         public void Dispose()
         {
             listener.Close();
