@@ -37,7 +37,8 @@ namespace DalviTra
         private void AddDialog(IShapeDialogVM vm, UserControl view)
         {
             view.Background = view.Background ?? Brushes.Transparent;
-            ((FrameworkElement)view.Content).Width = ((FrameworkElement)view.Content).Height = 0;
+            var content = (FrameworkElement)view.Content;
+            content.Width = content.Height = 0;
             view.Visibility = vm.IsShow ? Visibility.Visible : Visibility.Collapsed;
             vm.IsShowChangedEvent = () => view.Visibility = vm.IsShow ? Visibility.Visible : Visibility.Collapsed;
             page.Children.Add(view);

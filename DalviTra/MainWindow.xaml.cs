@@ -117,6 +117,18 @@ namespace DalviTra
         }
 
         /// <summary>
+        /// 按键交给页面（课件预览翻页）；Esc取消正在进行的操作（如逐点创建多边形）
+        /// </summary>
+        private void Window_KeyDown(object sender, KeyEventArgs e)
+        {
+            MessengerHelper.Send(CommonEvents.KeyCode_Down, e);
+            if (e.Key == Key.Escape)
+            {
+                MessengerHelper.Send(CommonEvents.CancelAll);
+            }
+        }
+
+        /// <summary>
         /// 由管理器创建默认元素，需要时移到放下的位置，加到页面并选中；
         /// 有创建对话框的先弹出对话框，从放下的位置开始（工具栏为(0,0)）
         /// </summary>
