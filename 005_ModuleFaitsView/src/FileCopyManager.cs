@@ -238,7 +238,7 @@ namespace Module.Faits.View
                             var yy = fname.Substring(0, 10);
                             dtime = DateTime.ParseExact(yy, "yyMMddHHmm", CultureInfo.CurrentCulture);
                         }
-                        else if (Regex.IsMatch(fname, @"^\d{8}.\d{6}.\d{2}.\d{2}|d{3}.\d{3}$"))   //雷达图形文件
+                        else if (Regex.IsMatch(fname, @"^\d{8}.\d{6}.\d{2}.\d{2}|\d{3}.\d{3}$"))   //雷达图形文件
                         {
                             // Radar files are taken from the 2 hours before the case time.
                             dta = _caseDate.AddHours(-2);
@@ -268,10 +268,11 @@ namespace Module.Faits.View
             }
             if (fileNames.Count > 0)
             {
-                // One event is shared by every file queued for this directory. A worker sets it
-                // when the shared counter drops to zero, or at once on any failure.
+                // One event is shared by every file queued for this directory. The counter holds
+                // the files left; the worker that ends the last one, done or failed, sets it.
                 waitObject = new ManualResetEvent(false);
                 int cnt_2 = fileNames.Count;
+                iThreads = cnt_2;
                 // Pool limits are process-wide and are set again for every directory, so at most
                 // 10 workers run at once.
                 ThreadPool.SetMinThreads(1, 1);        //设置线程池中最小线程数为1
@@ -320,10 +321,6 @@ namespace Module.Faits.View
             FtpClient cl = new FtpClient();
             try
             {
-                // The counter is static, so it is shared by every instance of this dialog and
-                // every queued file.
-                System.Threading.Interlocked.Increment(ref iThreads);
-
                 string tarfilename = Path.Combine(state.LocalPath, state.FileName);
                 string remotpath = Path.Combine(state.RemotePath, state.FileName);
 
@@ -339,19 +336,16 @@ namespace Module.Faits.View
                 fs.Flush();
                 fs.Close();
                 
-                System.Threading.Interlocked.Decrement(ref iThreads);
                 UpdateLabellText(0, remotpath, l.ToString());
-                //使用Interlocked增加和减少共用开销较小的整数值，Interlocked的所有方法都可以执行成功，而不会被操作系统抢占。
-                if (iThreads == 0)
-                {
-                    state.OperationComplete.Set();
-                }
             }
             catch (Exception ex)
             {
-                // A failed download releases the waiting directory loop immediately. The exception
-                // is only stored on the state object.
+                // The exception is only stored on the state object.
                 state.OperationException = ex;
+            }
+            //使用Interlocked增加和减少共用开销较小的整数值，Interlocked的所有方法都可以执行成功，而不会被操作系统抢占。
+            if (System.Threading.Interlocked.Decrement(ref iThreads) == 0)
+            {
                 state.OperationComplete.Set();
             }
             cl.Disconnect();
@@ -404,7 +398,7 @@ namespace Module.Faits.View
                         }
                         else if (len > 20) //雷达图片文件
                         {
-                            if (fpath.IndexOf("radar/" + _radarID) != -1)
+                            if (fpath.IndexOf("radar") != -1)
                             {
                                 Regex reg = new Regex(@"\d{8}.\d{6}.*", RegexOptions.IgnoreCase);
                                 if (!reg.IsMatch(fname))
@@ -931,7 +925,6 @@ namespace Module.Faits.View
             // butKeepOnDown
             // 
             this.butKeepOnDown.BackColor = System.Drawing.Color.White;
-            this.butKeepOnDown.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.butKeepOnDown.ForeColor = System.Drawing.Color.Black;
             this.butKeepOnDown.Location = new System.Drawing.Point(223, 241);
             this.butKeepOnDown.Name = "butKeepOnDown";

@@ -123,6 +123,7 @@ namespace Module.Faits.View
                 // event is live at a time.
                 waitObject = new ManualResetEvent(false);
                 var _NumberOfFiles = fileNames.Count;
+                iThreads = _NumberOfFiles;
                 // These limits apply to the whole process's thread pool.
                 ThreadPool.SetMinThreads(1, 1);
                 ThreadPool.SetMaxThreads(500, 500);
@@ -169,14 +170,13 @@ namespace Module.Faits.View
         }
 
         /// <summary>
-        /// One work item per file, each with its own FTP client; iThreads counts transfers in
-        /// flight.
+        /// One work item per file, each with its own FTP client; iThreads counts the files of the
+        /// folder not yet ended.
         /// </summary>
         private void DownLoadFiles(object obj)
         {
             var state = (FtpState) obj;
             var client = new FluentFTP.FtpClient();
-            Interlocked.Increment(ref iThreads);
             var localName = System.IO.Path.Combine(state.LocalPath, System.IO.Path.GetFileName(state.FileName));
             var romoteName = System.IO.Path.Combine(state.RemotePath, state.FileName);
             UpdateLabellText(localName);
@@ -192,17 +192,15 @@ namespace Module.Faits.View
                     System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
                 fs.Write(bytes, 0, bytes.Length);
                 fs.Close();
-                Interlocked.Decrement(ref iThreads);
             }
             catch (Exception ex)
             {
                 state.OperationException = ex;
-                waitObject.Set();
             }
 
             client.Disconnect();
             client.Dispose();
-            if (iThreads == 0) state.OperationComplete.Set();
+            if (Interlocked.Decrement(ref iThreads) == 0) state.OperationComplete.Set();
         }
 
         public class FtpState

@@ -171,7 +171,7 @@ namespace Module.Faits.View
                 _workPath = IniReader.ReadIniValue(_iniFile, "Faits", "workPath");
                 _scorineRules = IniReader.ReadIniValue(_iniFile, "Faits", "scoringrule");
 
-                if (_workPath.Substring(_workPath.Length - 1) != @"\")
+                if (!_workPath.EndsWith(@"\"))
                 {
                     _workPath += @"\";
                 }

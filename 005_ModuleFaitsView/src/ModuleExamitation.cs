@@ -346,8 +346,8 @@ namespace Module.Faits.View
                 tableName = "DisasterProcess";
             }
 
-            // The range is compared as 'yyyy-MM-dd' text, and both ends are inclusive.
-            string timeLimit = "[DT]>='" + DtBeginTime.Value.ToString("yyyy-MM-dd") + "' and [DT]<='" + DtEndTime.Value.ToString("yyyy-MM-dd") + "'";
+            // The range is compared as 'yyyyMMdd' text, and both ends are inclusive.
+            string timeLimit = "[DT]>='" + DtBeginTime.Value.ToString("yyyyMMdd") + "' and [DT]<='" + DtEndTime.Value.ToString("yyyyMMdd") + "'";
             sql = "select [DT] from [" + tableName + "]" + " where [Type]='" + EscapeSql(cmbSubType.Text) + "' and " + timeLimit;
 
             SQLDB sqldb = new SQLDB();
@@ -645,12 +645,12 @@ namespace Module.Faits.View
             try
             {
                 // Stopping at n - 2 keeps at least one later position for the second station.
-                for (i = 0; i < n - 2; i++)
+                for (int o = 0, cnt = n; o < cnt - 2; o++)
                 {
                     bEnough = false;
-                    aryStaNum[0] = splitSta[aryOrderNum[i]];
+                    aryStaNum[0] = splitSta[aryOrderNum[o]];
                     getCoordinateByNo(aryStaNum[0], out staLongitude[0], out staLatitude[0], out aryStaName[0], out aryStaCity[0]);
-                    for (int j = i + 1; j < n; j++)
+                    for (int j = o + 1; j < cnt; j++)
                     {
                         aryStaNum[1] = splitSta[aryOrderNum[j]];
                         getCoordinateByNo(aryStaNum[1], out staLongitude[1], out staLatitude[1], out aryStaName[1], out aryStaCity[1]);
@@ -676,7 +676,7 @@ namespace Module.Faits.View
                             aryRunNum.Add(i);
                         }
                         Random ran = new Random((int)DateTime.Now.Ticks);
-                        while (true)
+                        while (aryRunNum.Count() > 0)
                         {
                             //这样生成的随机数每次都不一样
                             n = ran.Next(aryRunNum.Count());
@@ -720,7 +720,7 @@ namespace Module.Faits.View
                                 aryRunNum.Add(i);
                             }
                             Random ran2 = new Random((int)DateTime.Now.Ticks); ;      //按相同的毫秒数看，一定一样
-                            while (true)
+                            while (aryRunNum.Count() > 0)
                             {
                                 //这样生成的随机数每次都不一样
                                 n = ran2.Next(aryRunNum.Count());
@@ -2228,6 +2228,8 @@ namespace Module.Faits.View
                 TxtReader reader = new TxtReader(path);
                 if (reader.OpenSuccess)
                 {
+                    // The first line is the old test number, not a flag line.
+                    reader.ReadLine();
                     string line = reader.ReadLine();
                     while (line != null)
                     {
@@ -2337,9 +2339,8 @@ namespace Module.Faits.View
         }
 
         /// <summary>
-        /// GetFullCasePath reads _testType and _testSubType as last set by
-        /// butCreateTestPaper_Click, not the current combos. Only _caseDate is refreshed here, from
-        /// the text box.
+        /// _testType, _testSubType and _caseDate are taken from the combos and the text box, as
+        /// GetFullCasePath reads the fields.
         /// </summary>
         private void butDownLoadCase_Click(object sender, EventArgs e)
         {
@@ -2349,9 +2350,16 @@ namespace Module.Faits.View
                 return;
             }
 
+            _testType = cmbTestType.SelectedIndex;
+            _testSubType = cmbSubType.SelectedIndex;
             _caseDate = DateTime.ParseExact(txtProcessDate.Text, "yyyyMMddHH", CultureInfo.CurrentCulture);
 
             string strDir = GetFullCasePath();
+            if (strDir == "")
+            {
+                MessageBox.Show("获取远程目录失败!");
+                return;
+            }
 
             string radarid = GetRadarSiteID(txtRadarSite.Text);
 
