@@ -10,7 +10,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using CMA.MICAPS.CompositeUI.WinForms;
-using Mono.Data.Sqlite;
 using Module.Faits.Login;
 using Module.Faits.Model;
 using Module.Faits.View;
@@ -20,64 +19,27 @@ namespace Faits.Tests
 {
     /// <summary>
     /// The FTP data server (pyftpdlib on 127.0.0.1:21: FileCopyManager and FormDownLoadCase give
-    /// FluentFTP no port) serving a copy of tests/data/ftp, set.ini pointing at it, and the case
-    /// rows and radar sites in the SQLite stand-in.
+    /// FluentFTP no port) serving a copy of tests/data/ftp.
     /// </summary>
-    public class ExamServer : IDisposable
+    public class FtpServer : IDisposable
     {
-        public readonly string FtpRoot = Path.Combine(Path.GetTempPath(), "faits-ftp-" + Guid.NewGuid().ToString("N"));
-        public readonly string WorkPath = Path.Combine(Path.GetTempPath(), "faits-work-" + Guid.NewGuid().ToString("N"));
-        public readonly string AppPath = Application.StartupPath + @"\Modules\Faits\";
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "faits-ftp-" + Guid.NewGuid().ToString("N"));
         private readonly Process _ftp;
 
-        public ExamServer()
+        public FtpServer()
         {
             string data = AppDomain.CurrentDomain.BaseDirectory;
             while (!Directory.Exists(Path.Combine(data, "tests", "data", "ftp")))
                 data = Path.GetDirectoryName(data);
-            CopyTree(Path.Combine(data, "tests", "data", "ftp"), FtpRoot);
+            CopyTree(Path.Combine(data, "tests", "data", "ftp"), Root);
 
-            string python = File.Exists("/usr/bin/python3") ? "/usr/bin/python3" : "python3";
-            _ftp = Process.Start(new ProcessStartInfo(python, "-m pyftpdlib -i 127.0.0.1 -p 21 -u faits -P ftp123 -d " + FtpRoot)
-            { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
-            _ftp.ErrorDataReceived += (s, e) => { };
-            _ftp.BeginErrorReadLine();
+            // its log goes to a file: a log through a pipe of this process would outlive it
+            _ftp = Process.Start(new ProcessStartInfo("/bin/sh", "-c 'exec /usr/bin/python3 -m pyftpdlib -i 127.0.0.1 -p 21 -u faits -P faits -d " + Root + " 2>" + Root + ".log'")
+            { UseShellExecute = false });
             for (int i = 0; ; i++)
             {
                 try { using (new TcpClient("127.0.0.1", 21)) break; }
                 catch (SocketException) { if (i > 50) throw; Thread.Sleep(100); }
-            }
-
-            Directory.CreateDirectory(AppPath);
-            WriteIni("DataBaseInfo", "serverip", Encrypt.EncryptDES("127.0.0.1", "dktanqx"));
-            WriteIni("DataBaseInfo", "user", Encrypt.EncryptDES("faits", "dktanqx"));
-            WriteIni("DataBaseInfo", "password", Encrypt.EncryptDES("ftp123", "dktanqx"));
-            WriteIni("DataBaseInfo", "datapath", Encrypt.EncryptDES("/", "dktanqx"));
-            WriteIni("Faits", "distance", "1.5");
-
-            // the cases of the FTP tree and the radar sites
-            var db = new Database.SQLDB();
-            db.OpenDB("127.0.0.1", "Faits", "", "");
-            var c = (SqliteConnection)db.Connection;
-            Exec(c, "delete from [ConvectiveProcess]; delete from [RainyProcess]; delete from [DisasterProcess]; delete from [RadarSiteInfo]");
-            Exec(c, "insert into [ConvectiveProcess] ([DT],[Type],[BeginTime],[LastHours],[ConvectiveType],[RadarSites],[Area],[Systems],[Editor]) values (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8)",
-                "20160410", "全国", "11", "6", "冰雹;雷暴大风", "长沙;常德", "湖南", "飑线", "test");
-            Exec(c, "insert into [RainyProcess] ([DT],[Type],[nStations],[nRain0p1],[StaRain0p1],[nRain10],[StaRain10],[nRain25],[StaRain25],[nRain50],[StaRain50],[Area],[Systems],[Editor]) values (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13)",
-                "20150612", "晴雨转换", 9, 2, "57745;57866", 2, "57679;57972", 3, "57584;57687;57766", 2, "57872;57662", "湖南", "低涡", "test");
-            Exec(c, "insert into [DisasterProcess] ([DT],[Type],[nStations],[StationList],[Area],[Systems],[Editor]) values (@p0,@p1,@p2,@p3,@p4,@p5,@p6)",
-                "20160705", "暴雨", 4, "57584;57687;57766;57872", "湖南", "切变线", "test");
-            Exec(c, "insert into [RadarSiteInfo] ([ID],[name]) values (@p0,@p1)", "Z9731", "长沙");
-            Exec(c, "insert into [RadarSiteInfo] ([ID],[name]) values (@p0,@p1)", "Z9736", "常德");
-            db.Close();
-        }
-
-        static void Exec(SqliteConnection c, string sql, params object[] values)
-        {
-            using (var cmd = new SqliteCommand(sql, c))
-            {
-                for (int i = 0; i < values.Length; i++)
-                    cmd.Parameters.AddWithValue("@p" + i, values[i]);
-                cmd.ExecuteNonQuery();
             }
         }
 
@@ -90,83 +52,92 @@ namespace Faits.Tests
                 CopyTree(d, Path.Combine(to, Path.GetFileName(d)));
         }
 
-        public void WriteIni(string section, string key, string value)
-        {
-            IniReader.WriteIniValue(AppPath + "set.ini", section, key, value);
-        }
-
         public void Dispose()
         {
             _ftp.Kill();
             _ftp.WaitForExit();
-            Directory.Delete(FtpRoot, true);
+            Directory.Delete(Root, true);
+            File.Delete(Root + ".log");
         }
     }
 
     /// <summary>
-    /// Answers the dialogs that the jobs open: every message box is noted and closed with Answer;
-    /// the module's own dialogs are handed to OnDialog.
+    /// What the dialogs of a job said: every message box is noted and answered with Answer; the
+    /// module's own dialogs are handed to OnDialog.
     /// </summary>
-    public sealed class Robot : IDisposable
+    public class Dialogs
     {
         public readonly List<string> Messages = new List<string>();
         public DialogResult Answer = DialogResult.OK;
         public Action<Form> OnDialog = f => { };
-        private readonly System.Windows.Forms.Timer _timer = new System.Windows.Forms.Timer { Interval = 100 };
-
-        public Robot()
-        {
-            _timer.Tick += (s, e) =>
-            {
-                foreach (Form f in new ArrayList(Application.OpenForms))
-                {
-                    if (f.GetType().Name == "MessageBoxForm")
-                    {
-                        lock (Messages)
-                            Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                        f.DialogResult = Answer;
-                    }
-                    else if (f.Modal)
-                        OnDialog(f);
-                }
-            };
-            _timer.Start();
-        }
 
         public bool Said(string text)
         {
-            lock (Messages)
-                return Messages.Any(m => m.Contains(text));
-        }
-
-        public void Dispose()
-        {
-            _timer.Dispose();
+            return Messages.Any(m => m.Contains(text));
         }
     }
 
-    [Collection("Faits")]
-    public class ExamTests : IClassFixture<ExamServer>
+    [Collection("module folder")]
+    public class ExamTests : IClassFixture<FtpServer>
     {
-        private readonly ExamServer _server;
+        private readonly string _ftp;
+        private readonly string _work = Path.Combine(Path.GetTempPath(), "faits-work");
 
-        public ExamTests(ExamServer server)
+        /// <summary>
+        /// set.ini pointing at the FTP server and the work path, and the cases of the FTP tree
+        /// and their radar sites in a new database.
+        /// </summary>
+        public ExamTests(FtpServer ftp)
         {
-            _server = server;
-            if (WinFormBootstrapper.Current == null)
-                new WinFormBootstrapper();
-            if (Directory.Exists(server.WorkPath))
-                Directory.Delete(server.WorkPath, true);
-            server.WriteIni("Faits", "workPath", server.WorkPath);
-            server.WriteIni("testing", "teststate", "0");
-            File.Delete(server.AppPath + "answer.dat");
+            _ftp = ftp.Root;
+            ModuleFixture.Reset();
+            if (Directory.Exists(_work))
+                Directory.Delete(_work, true);
+            File.Delete(Path.Combine(ModuleFixture.Dir, "answer.dat"));
+            IniReader.WriteIniValue(ModuleFixture.Ini, "Faits", "workPath", _work);
+            IniReader.WriteIniValue(ModuleFixture.Ini, "Faits", "distance", "1.5");
+            foreach (var v in new[] { new[] { "serverip", "127.0.0.1" }, new[] { "user", "faits" }, new[] { "password", "faits" }, new[] { "datapath", "/" } })
+                IniReader.WriteIniValue(ModuleFixture.Ini, "DataBaseInfo", v[0], Encrypt.EncryptDES(v[1], "dktanqx"));
+
+            ModuleFixture.Exec("insert into [ConvectiveProcess] values (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8)",
+                "20160410", "全国", "11", 6, "冰雹;雷暴大风", "长沙;常德", "湖南", "飑线", "test");
+            ModuleFixture.Exec("insert into [RainyProcess] values (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15)",
+                "20150612", "晴雨转换", 9, 2, "57745;57866", 2, "57679;57972", 3, "57584;57687;57766", 2, "57872;57662", null, null, "湖南", "低涡", "test");
+            ModuleFixture.Exec("insert into [DisasterProcess] values (@p0,@p1,@p2,@p3,@p4,@p5,@p6)",
+                "20160705", "暴雨", 4, "57584;57687;57766;57872", "湖南", "切变线", "test");
+            ModuleFixture.Exec("insert into [RadarSiteInfo] values (@p0,@p1)", "Z9731", "长沙");
+            ModuleFixture.Exec("insert into [RadarSiteInfo] values (@p0,@p1)", "Z9736", "常德");
+        }
+
+        /// <summary>
+        /// Runs a job on the exam tab of a main window of the role, on the UI thread, its dialogs
+        /// answered as Dialogs says.
+        /// </summary>
+        private static void Run(int role, Action<Dialogs, MainWindow> job)
+        {
+            var d = new Dialogs();
+            ModuleFixture.RunUI(() =>
+            {
+                var host = new WinFormBootstrapper();
+                using (var main = Open(role))
+                    job(d, main);
+                host.Shell.Dispose();
+            }, (f, text) =>
+            {
+                if (text == null)
+                {
+                    d.OnDialog(f);
+                    return;
+                }
+                d.Messages.Add(text);
+                f.DialogResult = d.Answer;
+            });
         }
 
         [Fact]
         public void SelectRadar_OffersTheCaseRadarSites()
         {
-            using (var robot = new Robot())
-            using (var main = Open(3))
+            Run(3, (robot, main) =>
             {
                 var offered = new List<string>();
                 robot.OnDialog = f =>
@@ -185,14 +156,13 @@ namespace Faits.Tests
                 Paper(main, 0, 0, true, "2016041111");
                 Click(main, "butSelectRadar");
                 Assert.True(robot.Said("找不到对应的强对流个例：20160411"));
-            }
+            });
         }
 
         [Fact]
         public void DownLoadCase_CopiesTheCaseWithTheChosenRadarOnly()
         {
-            using (var robot = new Robot())
-            using (var main = Open(3))
+            Run(3, (robot, main) =>
             {
                 var keptOpen = new List<bool>();
                 Download(robot, "butOK", keptOpen);
@@ -217,14 +187,13 @@ namespace Faits.Tests
                 Click(main, "butDownLoadCase");
                 Assert.True(robot.Said("获取远程目录失败!"));
                 Assert.Equal(2, keptOpen.Count);
-            }
+            });
         }
 
         [Fact]
         public void CreatePaper_ExaminerGetsAnswerAndStationFiles()
         {
-            using (var robot = new Robot())
-            using (var main = Open(2))
+            Run(2, (robot, main) =>
             {
                 // 3h, automatic: the case from [RainyProcess] by its yyyyMMdd [DT]
                 Paper(main, 1, 0, false);
@@ -268,13 +237,13 @@ namespace Faits.Tests
                 Paper(main, 0, 0, false);
                 Click(main, "butCreateTestPaper");
                 Assert.True(robot.Said("1h强对流天气临近预报只能人工出题！"));
-            }
+            });
         }
 
         /// <summary>The values of one station's line in an answer file of the 3h case.</summary>
         private string Line(string ext, string station, int from, int count)
         {
-            string file = Path.Combine(_server.FtpRoot, "RefinedCase/rainfallconversion/20150611-0613/surface/answer/20150612" + ext);
+            string file = Path.Combine(_ftp, "RefinedCase/rainfallconversion/20150611-0613/surface/answer/20150612" + ext);
             string id = station.Substring(station.Length - 5);
             return string.Join(",", File.ReadAllLines(file).First(l => l.StartsWith(id)).Split(' ').Skip(1 + from).Take(count));
         }
@@ -282,8 +251,7 @@ namespace Faits.Tests
         [Fact]
         public void CreatePaper_1hByHandForAnAdministrator()
         {
-            using (var robot = new Robot())
-            using (var main = Open(3))
+            Run(3, (robot, main) =>
             {
                 Paper(main, 0, 0, true, "2016041011", "岳阳57584;长沙57687;邵阳57766;株洲57780");
                 Find<TextBox>(main, "txtRadarSite").Text = "长沙";
@@ -293,14 +261,13 @@ namespace Faits.Tests
                 Assert.Equal(4, Card(main, "_AnswerCardYb").GetAnswer().GetLength(0));
                 Assert.False(File.Exists(Work("答案_强对流预报1.txt")));
                 Assert.Equal("/ConvectiveCase/china/20160410/", Find<TabPage>(main, "ExamForm").Controls[0] is IExamitatinCase e ? e.GetTestingPath() : null);
-            }
+            });
         }
 
         [Fact]
         public void DownLoadData_ShiftsTheTimesOfA3hCase()
         {
-            using (var robot = new Robot())
-            using (var main = Open(2))
+            Run(2, (robot, main) =>
             {
                 var keptOpen = new List<bool>();
                 Paper(main, 1, 0, false);
@@ -334,14 +301,13 @@ namespace Faits.Tests
                 byte[] a = File.ReadAllBytes(Path.Combine(dir, "satellite/awx/" + awx + ".000"));
                 DateTime utc = shift(new DateTime(2015, 6, 11, 6, 0, 0)).AddHours(-8);
                 Assert.Equal(new[] { utc.Year, utc.Month, utc.Day, utc.Hour }, Enumerable.Range(0, 4).Select(i => (int)BitConverter.ToInt16(a, 48 + 2 * i)));
-            }
+            });
         }
 
         [Fact]
         public void DownLoadData_KeepsTheTimeWindowOfA1hCase()
         {
-            using (var robot = new Robot())
-            using (var main = Open(2))
+            Run(2, (robot, main) =>
             {
                 var keptOpen = new List<bool>();
                 Paper(main, 0, 0, true, "2016041011", "岳阳57584;长沙57687;邵阳57766;株洲57780");
@@ -360,7 +326,7 @@ namespace Faits.Tests
                 Assert.Equal(new[] { "ec_thin/1604100800.003", "radar/z9731/20160410.013000.00.19.731",
                     "radar/z9731/20160410.020000.100.037", "satellite/m13/16041006.000" }, Files(Work("20160410")));
                 Assert.Equal(new[] { true, true }, keptOpen);
-            }
+            });
         }
 
         private static string[,] Answer24(string file, List<string> stations)
@@ -380,41 +346,38 @@ namespace Faits.Tests
         public void AnswerSaveAndResume_AfterTheWindowIsClosed()
         {
             var stations = new List<string> { "岳阳57584", "长沙57687", "邵阳57766", "衡阳57872" };
-            string[,] given;
-            using (var robot = new Robot())
+            string[,] given = null;
+            Run(0, (robot, main) =>
             {
-                var main = Open(0);
                 Paper(main, 2, 0, true, "2016070508", string.Join(";", stations));
                 Click(main, "butCreateTestPaper");
                 Click(main, "butBeginTest");
-                Assert.Equal("1", IniReader.ReadIniValue(_server.AppPath + "set.ini", "testing", "teststate"));
-                given = Answer24(Path.Combine(_server.FtpRoot, "DisasterCase/heavyrain/20160705/surface/answer/20160705.024"), stations);
+                Assert.Equal("1", IniReader.ReadIniValue(ModuleFixture.Ini, "testing", "teststate"));
+                given = Answer24(Path.Combine(_ftp, "DisasterCase/heavyrain/20160705/surface/answer/20160705.024"), stations);
                 Card(main, "_AnswerCardYb").SetAnswer(given);
                 Click(main, "butSaveAnswer");
-                Assert.True(File.Exists(_server.AppPath + "answer.dat"));
+                Assert.True(File.Exists(Path.Combine(ModuleFixture.Dir, "answer.dat")));
                 given[0, 0] = "9";
                 Card(main, "_AnswerCardYb").SetAnswer(given);
                 main.Close();
                 Assert.True(robot.Said("正在考试中..."));
                 Assert.True(main.IsDisposed);
-            }
+            });
 
-            using (var robot = new Robot())
-            using (var main = Open(0))
+            Run(0, (robot, main) =>
             {
                 Assert.True(robot.Said("请继续答题!"));
                 Assert.Equal(given, Card(main, "_AnswerCardYb").GetAnswer());
                 Assert.True(Find<Button>(main, "butEndTest").Enabled);
                 Assert.False(Find<Button>(main, "butCreateTestPaper").Enabled);
-            }
+            });
         }
 
         [Fact]
         public void SubmitAndScore_24hWithTheOfficialAnswer()
         {
             var stations = new List<string> { "岳阳57584", "长沙57687", "邵阳57766", "衡阳57872" };
-            using (var robot = new Robot())
-            using (var main = Open(3))
+            Run(3, (robot, main) =>
             {
                 Paper(main, 2, 0, true, "2016070508", string.Join(";", stations));
                 Click(main, "butCreateTestPaper");
@@ -422,23 +385,22 @@ namespace Faits.Tests
                 // the case-search tab is locked to the test's case while it runs
                 Assert.False(Find<GroupBox>(main, "grpSearch").Enabled);
                 Assert.Equal("/DisasterCase/heavyrain/20160705/", Find<Label>(main, "labPath").Text);
-                string[,] key = Answer24(Path.Combine(_server.FtpRoot, "DisasterCase/heavyrain/20160705/surface/answer/20160705.024"), stations);
+                string[,] key = Answer24(Path.Combine(_ftp, "DisasterCase/heavyrain/20160705/surface/answer/20160705.024"), stations);
                 Card(main, "_AnswerCardYb").SetAnswer(key);
                 Click(main, "butEndTest");
-                Assert.Equal(key, Card(main, "_AnswerCardSk").GetAnswer());
+                Assert.Equal(key, (string[,])Field(Find<TabPage>(main, "ExamForm").Controls[0], "_answerSk"));
                 Click(main, "butDoScore");
                 Assert.True(robot.Said("本次测试成绩为：100.0分"), string.Join("|", robot.Messages));
-                Assert.Equal("0", IniReader.ReadIniValue(_server.AppPath + "set.ini", "testing", "teststate"));
+                Assert.Equal("0", IniReader.ReadIniValue(ModuleFixture.Ini, "testing", "teststate"));
                 Assert.True(Find<Button>(main, "butCreateTestPaper").Enabled);
                 Assert.True(Find<GroupBox>(main, "grpSearch").Enabled);
-            }
+            });
         }
 
         [Fact]
         public void SubmitAndScore_3hColoursTheRainfallByGrapes()
         {
-            using (var robot = new Robot())
-            using (var main = Open(3))
+            Run(3, (robot, main) =>
             {
                 Paper(main, 1, 0, true, "2015061208", "长沙57687;岳阳57584;邵阳57766");
                 Click(main, "butCreateTestPaper");
@@ -453,7 +415,7 @@ namespace Faits.Tests
                 }
                 Card(main, "_AnswerCardYb").SetAnswer(key);
                 Click(main, "butEndTest");
-                Assert.Equal(key, Card(main, "_AnswerCardSk").GetAnswer());
+                Assert.Equal(key, (string[,])Field(Find<TabPage>(main, "ExamForm").Controls[0], "_answerSk"));
                 Assert.Equal(Line(".gps", "57687", 0, 16), string.Join(",", Enumerable.Range(0, 16).Select(j => Card(main, "_AnswerCardGrapes").GetAnswer()[0, j])));
                 Click(main, "butDoScore");
                 Assert.StartsWith("本次测试成绩为：", robot.Messages.Last());
@@ -464,14 +426,13 @@ namespace Faits.Tests
                 Assert.Equal(System.Drawing.Color.FromArgb(187, 255, 187), grid.Rows[0].Cells[1].Style.BackColor);
                 Assert.Equal(System.Drawing.Color.FromArgb(134, 255, 134), grid.Rows[0].Cells[2].Style.BackColor);
                 Assert.Equal(System.Drawing.Color.FromArgb(0, 180, 0), grid.Rows[1].Cells[0].Style.BackColor);
-            }
+            });
         }
 
         [Fact]
         public void SubmitAndScore_1hWithoutAnAnswerFile()
         {
-            using (var robot = new Robot())
-            using (var main = Open(3))
+            Run(3, (robot, main) =>
             {
                 Paper(main, 0, 0, true, "2016041011", "岳阳57584;长沙57687;邵阳57766;株洲57780");
                 Find<TextBox>(main, "txtRadarSite").Text = "长沙";
@@ -486,18 +447,18 @@ namespace Faits.Tests
                 Card(main, "_AnswerCardSk").SetAnswer(key);
                 Click(main, "butDoScore");
                 Assert.True(robot.Messages.Last().StartsWith("本次测试成绩为："), robot.Messages.Last());
-            }
+            });
         }
 
         [Fact]
         public void EmptyWorkPath_KeepsTheDataServerSettings()
         {
-            _server.WriteIni("Faits", "workPath", "");
-            using (var main = new MainWindow("127.0.0.1", "Faits", "sa", "", "湖南省气象台", "考官甲", 2))
+            IniReader.WriteIniValue(ModuleFixture.Ini, "Faits", "workPath", "");
+            Run(2, (robot, main) =>
             {
                 Assert.Equal("127.0.0.1", main._dataServerIP);
                 Assert.Equal("/", main._dataPath);
-            }
+            });
         }
 
         /// <summary>
@@ -544,7 +505,7 @@ namespace Faits.Tests
 
         // ---- helpers: the exam tab as MainWindow builds it ----
 
-        private MainWindow Open(int role, string testNumber = "520001")
+        private static MainWindow Open(int role, string testNumber = "520001")
         {
             var main = new MainWindow("127.0.0.1", "Faits", "sa", "", "湖南省气象台", "考官甲", role);
             if (role == 2)
@@ -556,9 +517,12 @@ namespace Faits.Tests
             return main;
         }
 
+        /// <summary>The control of that name on the exam tab, else anywhere in root.</summary>
         private static T Find<T>(Control root, string name) where T : Control
         {
-            return (T)root.Controls.Find(name, true)[0];
+            Control[] exam = root.Controls.Find("ExamForm", true);
+            Control[] found = exam.Length > 0 ? exam[0].Controls.Find(name, true) : new Control[0];
+            return (T)(found.Length > 0 ? found[0] : root.Controls.Find(name, true)[0]);
         }
 
         private static object Field(object o, string name)
@@ -599,7 +563,7 @@ namespace Faits.Tests
         /// Drives a download dialog: starts it with its first button, and closes it once the
         /// download is done, noting whether 继续下载 closed it.
         /// </summary>
-        private static void Download(Robot robot, string start, List<bool> keptOpen)
+        private static void Download(Dialogs robot, string start, List<bool> keptOpen)
         {
             var started = new HashSet<Form>();
             var ended = new HashSet<Form>();
@@ -628,7 +592,7 @@ namespace Faits.Tests
 
         private string Work(string name)
         {
-            return Path.Combine(_server.WorkPath, name);
+            return Path.Combine(_work, name);
         }
     }
 }
