@@ -183,7 +183,7 @@ namespace Module.Faits.View
 
                 float.TryParse(IniReader.ReadIniValue(this._iniFile, "Faits", "distance"), out _distance);
                 IniReader.ReadIniValue(this._iniFile, "Faits", "savescore");
-                if (_userRole < 2)
+                if (_userRole != 2)
                 {
                     int.TryParse(IniReader.ReadIniValue(this._iniFile, "testing", "teststate"), out this._testState);
                 }

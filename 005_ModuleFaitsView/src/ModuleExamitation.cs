@@ -2099,6 +2099,7 @@ namespace Module.Faits.View
             bool bGrapes = false;
 
             //精细化要素预报，读取Grapes
+            _answerGrapes = null;
             if (_testType == 1)
             {
                 _answerGrapes = GetAnswerFromFile(str1 + ".gps");

@@ -226,6 +226,7 @@ namespace Faits.Tests
                 Assert.StartsWith("1;" + testDate.ToString("yyyyMMddHH") + ";" + stations[0], sta[1]);
                 Assert.StartsWith("2;", sta[2]);
                 Assert.Equal(5, File.ReadAllLines(Work("答案_灾害性天气预报.txt"), Encoding.Default).Length);
+                Assert.Null(Card(main, "_AnswerCardGrapes"));
 
                 // the mistakes the code checks for
                 Range(main, 2000);
@@ -347,7 +348,7 @@ namespace Faits.Tests
         {
             var stations = new List<string> { "岳阳57584", "长沙57687", "邵阳57766", "衡阳57872" };
             string[,] given = null;
-            Run(0, (robot, main) =>
+            Run(3, (robot, main) =>
             {
                 Paper(main, 2, 0, true, "2016070508", string.Join(";", stations));
                 Click(main, "butCreateTestPaper");
@@ -364,7 +365,7 @@ namespace Faits.Tests
                 Assert.True(main.IsDisposed);
             });
 
-            Run(0, (robot, main) =>
+            Run(3, (robot, main) =>
             {
                 Assert.True(robot.Said("请继续答题!"));
                 Assert.Equal(given, Card(main, "_AnswerCardYb").GetAnswer());
