@@ -4,12 +4,11 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using Newtonsoft.Json;
 
 namespace DalviTra
 {
     /// <summary>
-    /// 程序的服务器客户端：把 HttpParam 的请求以 JSON POST 到服务器地址（设置 ServerUrl）。
+    /// 程序的服务器客户端：把 HttpParam 的请求以 JSON（fastJSON，标了 [JsonIgnore] 的成员不发）POST 到服务器地址（设置 ServerUrl）。
     /// 应答 code 为 0 时调 success，否则（或请求失败）调 fail 并给出消息；回调回到发请求的线程（界面线程）上执行
     /// </summary>
     public static class HttpHelper
@@ -45,7 +44,7 @@ namespace DalviTra
         private static void Send(HttpParamModel param, Action<string, ResponseModel> success, Action<string, ResponseModel> fail)
         {
             SynchronizationContext context = SynchronizationContext.Current;
-            string body = JsonConvert.SerializeObject(param.param);
+            string body = fastJSON.JSON.ToJSON(param.param);
             Task.Run(() =>
             {
                 ResponseModel response = null;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -60,7 +59,7 @@ namespace DalviTra.Tests
             row.SubmitDetailGradenerMulitSelected = new DetailsOfGradenerCoinComBoxModel { ValueId = 5 };
 
             var param = HttpParam.SubmitCoursewareInfoBatch(new ObservableCollection<CoursewareMegagameMulitModel> { row });
-            var sent = (JObject)JObject.Parse(JsonConvert.SerializeObject(param.param))["courseware_list"].Single();
+            var sent = (JObject)JObject.Parse(fastJSON.JSON.ToJSON(param.param))["courseware_list"].Single();
 
             Assert.Equal("/api/SubmitCoursewareInfoBatch", param.url);
             Assert.Equal(500, (int)sent["price"]);

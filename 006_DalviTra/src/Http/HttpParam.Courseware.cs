@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
-using System.Reflection;
 
 namespace DalviTra
 {
@@ -139,12 +137,11 @@ namespace DalviTra
         }
 
         /// <summary>
-        /// 批量提交课件信息; 每个课件只发没有 [JsonIgnore] 的成员
+        /// 批量提交课件信息; 每个课件只发没有 [JsonIgnore] 的成员(HttpHelper 不写出它们)
         /// </summary>
         public static HttpParamModel SubmitCoursewareInfoBatch(ObservableCollection<CoursewareMegagameMulitModel> courseware_list)
         {
-            var members = typeof(CoursewareMegagameMulitModel).GetProperties().Where(p => !p.IsDefined(typeof(JsonIgnoreAttribute), true)).ToList();
-            return Build(nameof(SubmitCoursewareInfoBatch), new { courseware_list = courseware_list.Select(c => members.ToDictionary(p => p.Name, p => p.GetValue(c))).ToList() });
+            return Build(nameof(SubmitCoursewareInfoBatch), new { courseware_list });
         }
 
         /// <summary>
