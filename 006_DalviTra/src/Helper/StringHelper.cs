@@ -20,7 +20,7 @@ namespace DalviTra
         /// </summary>
         public static T Clone<T>(T obj)
         {
-            return obj == null ? default(T) : fastJSON.JSON.ToObject<T>(fastJSON.JSON.ToJSON(obj));
+            return fastJSON.JSON.DeepCopy(obj);
         }
 
         public static bool StackTryPop<T>(Stack<T> stack, out T item)
