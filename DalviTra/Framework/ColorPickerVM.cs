@@ -25,13 +25,6 @@ namespace DalviTra
         private Popup popup;
         private Action<string> pickedAction;
 
-        private string currentColor;
-        public string CurrentColor
-        {
-            get { return currentColor; }
-            set { Set(ref currentColor, value); }
-        }
-
         RelayCommand<string> pickCommand;
         public RelayCommand<string> PickCommand
         {
@@ -47,7 +40,6 @@ namespace DalviTra
 
         public void Show(FrameworkElement anchor, string current, Action<string> picked)
         {
-            CurrentColor = current;
             pickedAction = picked;
             popup = popup ?? new Popup { StaysOpen = false, Placement = PlacementMode.Bottom, Child = new ColorPickerView { DataContext = this } };
             popup.PlacementTarget = anchor;
