@@ -80,7 +80,7 @@ namespace DalviTra
                     var back = Farther(hit, start, end) - hit;
                     var forward = Farther(hit, edge[0], edge[1]) - hit;
                     var angle = new GeometryAngleModel(hit.X, hit.Y);
-                    angle.Reset(new Point(back.X, back.Y), new Point(forward.X, forward.Y), (PositionHelper.GetAngle(new Point(back.X, back.Y), new Point(forward.X, forward.Y)) + 360) % 360 > 180);
+                    angle.Reset(back, forward, (PositionHelper.GetAngle(new Point(back.X, back.Y), new Point(forward.X, forward.Y)) + 360) % 360 > 180);
                     guide.Angles.Add(angle);
                 }
             }

@@ -45,7 +45,7 @@ namespace DalviTra
             {
                 var back = points[(i + points.Count - 1) % points.Count] - points[i];
                 var forward = points[(i + 1) % points.Count] - points[i];
-                Angles[i].Reset(new Point(back.X, back.Y), new Point(forward.X, forward.Y), area > 0);
+                Angles[i].Reset(back, forward, area > 0);
             }
         }
 
