@@ -6,8 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using CMA.MICAPS.CompositeUI.WinForms;
-using Module.Faits;
 using Module.Faits.Login;
 using Module.Faits.Model;
 using Module.Faits.View;
@@ -54,23 +52,7 @@ namespace Faits.Tests
         static List<string> Contest(Action<ModuleForecastContest> job, Action<Form> onForm = null, bool random = false)
         {
             var messages = new List<string>();
-            ModuleFixture.RunUI(() =>
-            {
-                var host = new WinFormBootstrapper();
-                new FaitsModule(host).Initialize();
-                host.Shell.Controls.OfType<ToolStrip>().Single().Items[0].PerformClick();
-                MainWindow main = Application.OpenForms.OfType<MainWindow>().Single();
-                try
-                {
-                    job(Get<ModuleForecastContest>(main, "ModuleForecastContest"));
-                }
-                finally
-                {
-                    main.Close();
-                    main.Dispose();
-                    host.Shell.Dispose();
-                }
-            }, (form, text) =>
+            ModuleFixture.ClickModuleButton(main => job(Get<ModuleForecastContest>(main, "ModuleForecastContest")), (form, text) =>
             {
                 if (text != null)
                 {

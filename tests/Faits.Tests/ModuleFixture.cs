@@ -5,8 +5,11 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using CMA.MICAPS.CompositeUI.WinForms;
+using Module.Faits;
 using Module.Faits.Login;
 using Module.Faits.Model;
+using Module.Faits.View;
 using Xunit;
 
 namespace Faits.Tests
@@ -50,6 +53,34 @@ namespace Faits.Tests
             IniReader.WriteIniValue(Ini, "Login", "name", name);
             IniReader.WriteIniValue(Ini, "Login", "password", Encrypt.EncryptDES(password, Key));
             IniReader.WriteIniValue(Ini, "Login", "role", role.ToString());
+        }
+
+        /// <summary>
+        /// Starts the module in the host stand-in, clicks its one toolbar button and runs act on the main window that
+        /// opened (null if none), which is then closed; dialogs go to onDialog as in RunUI.
+        /// </summary>
+        public static void ClickModuleButton(Action<MainWindow> act, Action<Form, string> onDialog)
+        {
+            RunUI(() =>
+            {
+                var host = new WinFormBootstrapper();
+                new FaitsModule(host).Initialize();
+                host.Shell.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single().PerformClick();
+                MainWindow main = Application.OpenForms.OfType<MainWindow>().SingleOrDefault();
+                try
+                {
+                    act(main);
+                }
+                finally
+                {
+                    if (main != null)
+                    {
+                        main.Close();
+                        main.Dispose();
+                    }
+                    host.Shell.Dispose();
+                }
+            }, onDialog);
         }
 
         /// <summary>

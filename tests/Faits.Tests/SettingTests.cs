@@ -4,8 +4,6 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using CMA.MICAPS.CompositeUI.WinForms;
-using Module.Faits;
 using Module.Faits.Login;
 using Module.Faits.Model;
 using Module.Faits.View;
@@ -40,18 +38,12 @@ namespace Faits.Tests
         {
             var messages = new List<string>();
             var answered = new HashSet<Form>();
-            ModuleFixture.RunUI(() =>
+            ModuleFixture.ClickModuleButton(main =>
             {
-                var host = new WinFormBootstrapper();
-                new FaitsModule(host).Initialize();
-                host.Shell.Controls.OfType<ToolStrip>().Single().Items[0].PerformClick();
-                MainWindow main = Application.OpenForms.OfType<MainWindow>().Single();
                 var tabs = Find<TabControl>(main, "tabControl1");
                 tabs.SelectedTab = tabs.TabPages["SetingForm"];
                 Application.DoEvents();
                 act(main, tabs.SelectedTab.Controls[0]);
-                main.Close();
-                host.Shell.Dispose();
             }, (form, text) =>
             {
                 if (!answered.Add(form))

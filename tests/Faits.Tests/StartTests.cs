@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using CMA.MICAPS.CompositeUI.WinForms;
-using Module.Faits;
 using Module.Faits.Login;
 using Module.Faits.Model;
 using Module.Faits.View;
@@ -15,24 +13,13 @@ namespace Faits.Tests
     public class StartTests
     {
         /// <summary>
-        /// Starts the module in the host stand-in, clicks its toolbar button and returns the message boxes shown;
-        /// the login dialog is answered with OK (accept) or Cancel. The main window that opened, if any, is closed.
+        /// Clicks the module's button, runs check on the main window and returns the message boxes shown;
+        /// the login dialog is answered with OK (accept) or Cancel.
         /// </summary>
         static List<string> ClickButton(bool accept, Action<MainWindow> check)
         {
             var messages = new List<string>();
-            ModuleFixture.RunUI(() =>
-            {
-                var host = new WinFormBootstrapper();
-                new FaitsModule(host).Initialize();
-                ToolStripItem button = host.Shell.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single();
-                button.PerformClick();
-                MainWindow main = Application.OpenForms.OfType<MainWindow>().SingleOrDefault();
-                check(main);
-                if (main != null)
-                    main.Close();
-                host.Shell.Dispose();
-            }, (form, text) =>
+            ModuleFixture.ClickModuleButton(check, (form, text) =>
             {
                 if (text != null)
                 {
