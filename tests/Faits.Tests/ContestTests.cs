@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -231,10 +230,7 @@ namespace Faits.Tests
                 Assert.True(Get<GroupBox>(tab.FindForm(), "grpSearch").Enabled);
             }, random: random);
 
-            var db = new Database.SQLDB();
-            db.OpenDB("127.0.0.1", "Faits", "faits", "faits");
-            DataTable rows = db.ExecSQLToDataTable("select * from [" + table + "] where [Name]=@p0", table, new SqlParameter("@p0", Name));
-            db.Close();
+            DataTable rows = ModuleFixture.Select("select * from [" + table + "] where [Name]=@p0", Name);
             DataRow row = Assert.Single(rows.Rows.Cast<DataRow>());
             Assert.Equal(new object[] { "201905", Unit, Id }, new[] { row["TestID"], row["Unit"], row["ID"] });
             Assert.Equal(File.ReadAllBytes(AnswerFile), (byte[])row[column]);

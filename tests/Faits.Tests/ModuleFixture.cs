@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
@@ -39,6 +40,15 @@ namespace Faits.Tests
             int n = db.ExecSQL(sql, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToArray());
             db.Close();
             return n;
+        }
+
+        public static DataTable Select(string sql, params object[] values)
+        {
+            var db = new Database.SQLDB();
+            db.OpenDB("127.0.0.1", "Faits", "faits", "faits");
+            DataTable table = db.ExecSQLToDataTable(sql, "t", values.Select((v, i) => new SqlParameter("@p" + i, v)).ToArray());
+            db.Close();
+            return table;
         }
 
         public static void AddUser(string unit, string name, string role, string id, string password)

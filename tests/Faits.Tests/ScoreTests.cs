@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using CMA.MICAPS.CompositeUI.WinForms;
-using Database;
 using Module.Faits.Model;
 using Module.Faits.View;
 using Xunit;
@@ -107,15 +106,6 @@ namespace Faits.Tests
         static void Submit(string table, string unit, string name, string id, string column, byte[] bin)
         {
             Assert.Equal(1, ModuleFixture.Exec("insert into [" + table + "] ([TestID], [Unit], [Name], [ID], [" + column + "]) values ('201901', @p0, @p1, @p2, @p3)", unit, name, id, bin));
-        }
-
-        static DataTable Rows(string sql)
-        {
-            SQLDB db = new SQLDB();
-            db.OpenDB("127.0.0.1", "Faits", "faits", "faits");
-            DataTable t = db.ExecSQLToDataTable(sql, "t");
-            db.Close();
-            return t;
         }
 
         // the program's start for an examiner: FaitsModule opens MainWindow and sets the test number
@@ -224,7 +214,7 @@ namespace Faits.Tests
 
                 Assert.Single(_messages);
                 Assert.Contains("王六", _messages[0]);
-                DataTable t = Rows("select [Name], [ScoreHistoryCase], [ScoreTotal] from [Score] where [TestID]='201901' order by [ScoreHistoryCase] desc");
+                DataTable t = ModuleFixture.Select("select [Name], [ScoreHistoryCase], [ScoreTotal] from [Score] where [TestID]='201901' order by [ScoreHistoryCase] desc");
                 Assert.Equal(2, t.Rows.Count);
                 // Grapes was one class off where 张三 hit the key: 11 there, 10 elsewhere
                 Assert.Equal("张三", t.Rows[0][0]);
@@ -242,7 +232,7 @@ namespace Faits.Tests
                 Find<RadioButton>("radTestType02").Checked = true;
                 Click("butLoadAnswer1");
                 Click("butDoScore");
-                t = Rows("select [Name], [ScoreStrongConvection_F], [ScoreTotal] from [Score] where [Name]='赵六'");
+                t = ModuleFixture.Select("select [Name], [ScoreStrongConvection_F], [ScoreTotal] from [Score] where [Name]='赵六'");
                 Assert.Equal(1, t.Rows.Count);
                 Assert.Equal(50 / 0.6 + 100, (double)t.Rows[0][1], 3);
                 Assert.Equal(60 + 50 / 0.6 + 100 + 5 + 90 + 80, (double)t.Rows[0][2], 3);
@@ -262,7 +252,7 @@ namespace Faits.Tests
                 Open("长沙市气象台");
                 Click("butLoadAnswer1");
                 Click("butDoScore");
-                Assert.Equal(1, Rows("select * from [SimulateScore]").Rows.Count);
+                Assert.Equal(1, ModuleFixture.Select("select * from [SimulateScore]").Rows.Count);
 
                 // 预报处 scores both into [Score], as two rows however often it scores
                 Submit("Answer", "长沙市气象台", "张三", "1", "AnswerHistoryCase", AnswerFile(4, "长沙市气象台", "张三", "", 1, Key3h, 2, Key24h));
@@ -271,7 +261,7 @@ namespace Faits.Tests
                 Click("butLoadAnswer1");
                 Click("butDoScore");
                 Click("butDoScore");
-                DataTable t = Rows("select [Unit], [ScoreHistoryCase] from [Score] order by [Unit]");
+                DataTable t = ModuleFixture.Select("select [Unit], [ScoreHistoryCase] from [Score] order by [Unit]");
                 Assert.Equal(2, t.Rows.Count);
                 Assert.All(t.Rows.Cast<DataRow>(), r => Assert.Equal(200.3125, (double)r[1], 3));
                 Assert.Empty(_messages);
@@ -290,7 +280,7 @@ namespace Faits.Tests
                 Click("butDoScore");
                 Click("butExportMemory");
                 Assert.Equal(new[] { "请输入考试编号!", "请输入考试编号!" }, _messages);
-                Assert.Equal(0, Rows("select * from [Score]").Rows.Count);
+                Assert.Equal(0, ModuleFixture.Select("select * from [Score]").Rows.Count);
             });
         }
 
@@ -310,7 +300,7 @@ namespace Faits.Tests
                 File.WriteAllLines(_file, new[] { roster[0], roster[1] + ",10,80,70", "株洲市气象台 李四 C430202199002021234 5 90 80" });
                 Click("butLoadScore");
                 Assert.Empty(_messages);
-                DataTable t = Rows("select [Name], [ID], [ScoreStrongConvection_R], [ScoreTheoryTest], [ScoreLiveAnswer], [ScoreTotal] from [Score] order by [Name] desc");
+                DataTable t = ModuleFixture.Select("select [Name], [ID], [ScoreStrongConvection_R], [ScoreTheoryTest], [ScoreLiveAnswer], [ScoreTotal] from [Score] order by [Name] desc");
                 Assert.Equal(2, t.Rows.Count);
                 Assert.Equal(new object[] { "张三", "43010119900101123X", 10.0, 80.0, 70.0, 90 + 60 + 10 + 80 + 70.0 }, t.Rows[1].ItemArray);
                 Assert.Equal(new object[] { "李四", "430202199002021234", 5.0, 90.0, 80.0, DBNull.Value }, t.Rows[0].ItemArray);

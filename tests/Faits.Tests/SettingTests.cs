@@ -70,15 +70,6 @@ namespace Faits.Tests
             Application.DoEvents();
         }
 
-        static DataTable Select(string sql)
-        {
-            var db = new Database.SQLDB();
-            db.OpenDB("127.0.0.1", "Faits", "faits", "faits");
-            DataTable table = db.ExecSQLToDataTable(sql, "t");
-            db.Close();
-            return table;
-        }
-
         // 个例管理页: 类型与子类型, 2016年内检索
         static void ShowCases(Control tab, int caseType, int subType)
         {
@@ -136,7 +127,7 @@ namespace Faits.Tests
                 Click(tab, "butSetRolePwd");
             });
             Assert.Equal(new[] { "角色注册密码设置成功！" }, said);
-            Assert.Equal("role-pw2", Encrypt.DecryptDES(Select("select [RolePassWord] from [SystemInfo]").Rows[0][0].ToString(), ModuleFixture.Key));
+            Assert.Equal("role-pw2", Encrypt.DecryptDES(ModuleFixture.Select("select [RolePassWord] from [SystemInfo]").Rows[0][0].ToString(), ModuleFixture.Key));
 
             string shown = null;
             InTab((main, tab) => shown = Find<TextBox>(tab, "txtRolePwd").Text);
@@ -166,7 +157,7 @@ namespace Faits.Tests
             });
             Assert.Equal(new[] { " 考试编号为6位数字!", "考试信息设置成功！", "考试信息设置成功！" }, said);
             Assert.Equal("000002", scoringTestID);
-            DataTable rows = Select("select * from [TestInfo] where [Unit]='长沙气象台'");
+            DataTable rows = ModuleFixture.Select("select * from [TestInfo] where [Unit]='长沙气象台'");
             Assert.Equal(1, rows.Rows.Count);
             Assert.Equal("000002", rows.Rows[0]["TestNumber"]);
             Assert.Equal("/tmp/test\\", rows.Rows[0]["TestDataPath"]);
@@ -223,7 +214,7 @@ namespace Faits.Tests
                 shown = Find<DataGridView>(tab, "GridCaseList").Rows.Count;
             }, OpenFile(Path.Combine(Data, csv)));
             Assert.Equal(1, said.Count);    // 第一次检索: 无个例
-            Assert.Equal(2, Select("select * from [" + table + "] where [Type]='" + subType + "'").Rows.Count);
+            Assert.Equal(2, ModuleFixture.Select("select * from [" + table + "] where [Type]='" + subType + "'").Rows.Count);
             Assert.Equal(2, shown);
         }
 
@@ -241,7 +232,7 @@ namespace Faits.Tests
                 Click(tab, "butAddMultiCase");
             }, OpenFile(csv));
             Assert.Equal(message, said.Last());
-            Assert.Equal(0, Select("select * from [DisasterProcess]").Rows.Count);
+            Assert.Equal(0, ModuleFixture.Select("select * from [DisasterProcess]").Rows.Count);
         }
 
         [Fact]
@@ -268,8 +259,8 @@ namespace Faits.Tests
                 Assert.Equal(0, grid.Rows.Count);
             }, f => dialogs.Dequeue()(f));
             Assert.Equal(new[] { "Exception of type 'System.Exception' was thrown.", "删除后不能恢复，确定要删除该个例吗？" }, said);
-            Assert.Equal(0, Select("select * from [RainyProcess]").Rows.Count);
-            DataTable back = Select("select * from [Back_RainyProcess]");
+            Assert.Equal(0, ModuleFixture.Select("select * from [RainyProcess]").Rows.Count);
+            DataTable back = ModuleFixture.Select("select * from [Back_RainyProcess]");
             Assert.Equal(1, back.Rows.Count);
             Assert.Equal("57584", back.Rows[0]["StaRain25"]);
             Assert.Equal("3", back.Rows[0]["nStations"].ToString());
