@@ -34,9 +34,7 @@ namespace Faits.Tests
             ModuleFixture.AddUser(Unit, Name, "预报员", Id, "yb123");
             ModuleFixture.Exec("insert into [TestInfo] values (@p0, @p1, @p2, @p3, @p4, @p5)", testUnit, "201905", Data, item,
                 begin.ToString("yyyy-MM-dd HH:mm:ss"), end.ToString("yyyy-MM-dd HH:mm:ss"));
-            ModuleFixture.SetLogin("0", Unit, Name, "yb123", 1);
-            IniReader.WriteIniValue(ModuleFixture.Ini, "Login", "savepassword", "1");
-            IniReader.WriteIniValue(ModuleFixture.Ini, "Login", "id", Encrypt.EncryptDES(Id, ModuleFixture.Key));
+            ModuleFixture.SetLogin("0", Unit, Name, "yb123", 1, Id);
         }
 
         static void AddContest(int item)

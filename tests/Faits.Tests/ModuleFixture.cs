@@ -56,13 +56,19 @@ namespace Faits.Tests
             Exec("insert into [UserInfo] values (@p0, @p1, @p2, @p3, @p4)", unit, name, role, Encrypt.EncryptDES(id, Key), Encrypt.EncryptDES(password, Key));
         }
 
-        public static void SetLogin(string autologin, string unit, string name, string password, int role)
+        /// <summary>The login set.ini keeps; a forecaster's id is saved with the password (savepassword=1).</summary>
+        public static void SetLogin(string autologin, string unit, string name, string password, int role, string id = null)
         {
             IniReader.WriteIniValue(Ini, "Login", "autologin", autologin);
             IniReader.WriteIniValue(Ini, "Login", "unit", unit);
             IniReader.WriteIniValue(Ini, "Login", "name", name);
             IniReader.WriteIniValue(Ini, "Login", "password", Encrypt.EncryptDES(password, Key));
             IniReader.WriteIniValue(Ini, "Login", "role", role.ToString());
+            if (id != null)
+            {
+                IniReader.WriteIniValue(Ini, "Login", "savepassword", "1");
+                IniReader.WriteIniValue(Ini, "Login", "id", Encrypt.EncryptDES(id, Key));
+            }
         }
 
         /// <summary>

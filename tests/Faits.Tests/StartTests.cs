@@ -80,9 +80,7 @@ namespace Faits.Tests
         {
             ModuleFixture.Reset();
             ModuleFixture.AddUser("长沙气象台", "张预报", "预报员", "430102199001011234", "yb123");
-            ModuleFixture.SetLogin("1", "长沙气象台", "张预报", "yb123", 1);
-            IniReader.WriteIniValue(ModuleFixture.Ini, "Login", "savepassword", "1");
-            IniReader.WriteIniValue(ModuleFixture.Ini, "Login", "id", Encrypt.EncryptDES("430102199001011234", ModuleFixture.Key));
+            ModuleFixture.SetLogin("1", "长沙气象台", "张预报", "yb123", 1, "430102199001011234");
 
             ClickButton(true, main =>
             {
