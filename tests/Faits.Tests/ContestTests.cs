@@ -20,7 +20,7 @@ namespace Faits.Tests
     public class ContestTests
     {
         const string Unit = "长沙气象台", Name = "张预报", Id = "430102199001011234";
-        static readonly string Data = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../data/contest")) + "/";
+        static readonly string Data = Path.Combine(ModuleFixture.Data, "contest") + "/";
         static string AnswerFile { get { return Path.Combine(ModuleFixture.Dir, "answer", "answer_" + Unit + "_" + Name + ".dat"); } }
 
         /// <summary>

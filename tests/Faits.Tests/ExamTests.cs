@@ -28,10 +28,7 @@ namespace Faits.Tests
 
         public FtpServer()
         {
-            string data = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(data, "tests", "data", "ftp")))
-                data = Path.GetDirectoryName(data);
-            CopyTree(Path.Combine(data, "tests", "data", "ftp"), Root);
+            CopyTree(Path.Combine(ModuleFixture.Data, "ftp"), Root);
 
             // its log goes to a file: a log through a pipe of this process would outlive it
             _ftp = Process.Start(new ProcessStartInfo("/bin/sh", "-c 'exec /usr/bin/python3 -m pyftpdlib -i 127.0.0.1 -p 21 -u faits -P faits -d " + Root + " 2>" + Root + ".log'")

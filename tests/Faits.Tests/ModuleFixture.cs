@@ -24,6 +24,8 @@ namespace Faits.Tests
         public const string Key = "ENCODE_KEY";
         public static readonly string Dir = Path.Combine(Application.StartupPath, "Modules", "Faits");
         public static string Ini { get { return Path.Combine(Dir, "set.ini"); } }
+        /// <summary>tests/data: the contest cases, the FTP tree and the scoring keys.</summary>
+        public static readonly string Data = Path.GetFullPath(Path.Combine(Application.StartupPath, "..", "..", "data"));
 
         public static void Reset()
         {

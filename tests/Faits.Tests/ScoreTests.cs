@@ -41,15 +41,7 @@ namespace Faits.Tests
             }, AnswerDialog);
         }
 
-        static string Data
-        {
-            get
-            {
-                string dir = Path.GetDirectoryName(typeof(ScoreTests).Assembly.Location);
-                while (!Directory.Exists(Path.Combine(dir, "tests", "data", "score"))) dir = Path.GetDirectoryName(dir);
-                return Path.Combine(dir, "tests", "data", "score");
-            }
-        }
+        static readonly string Data = Path.Combine(ModuleFixture.Data, "score");
 
         static string[,] Grid(params string[] rows)
         {
