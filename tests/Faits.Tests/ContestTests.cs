@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using CMA.MICAPS.CompositeUI.WinForms;
-using Module.Faits;
 using Module.Faits.Login;
 using Module.Faits.Model;
 using Module.Faits.View;
@@ -23,7 +20,7 @@ namespace Faits.Tests
     public class ContestTests
     {
         const string Unit = "长沙气象台", Name = "张预报", Id = "430102199001011234";
-        static readonly string Data = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../data/contest")) + "/";
+        static readonly string Data = Path.Combine(ModuleFixture.Data, "contest") + "/";
         static string AnswerFile { get { return Path.Combine(ModuleFixture.Dir, "answer", "answer_" + Unit + "_" + Name + ".dat"); } }
 
         /// <summary>
@@ -37,9 +34,7 @@ namespace Faits.Tests
             ModuleFixture.AddUser(Unit, Name, "预报员", Id, "yb123");
             ModuleFixture.Exec("insert into [TestInfo] values (@p0, @p1, @p2, @p3, @p4, @p5)", testUnit, "201905", Data, item,
                 begin.ToString("yyyy-MM-dd HH:mm:ss"), end.ToString("yyyy-MM-dd HH:mm:ss"));
-            ModuleFixture.SetLogin("0", Unit, Name, "yb123", 1);
-            IniReader.WriteIniValue(ModuleFixture.Ini, "Login", "savepassword", "1");
-            IniReader.WriteIniValue(ModuleFixture.Ini, "Login", "id", Encrypt.EncryptDES(Id, ModuleFixture.Key));
+            ModuleFixture.SetLogin("0", Unit, Name, "yb123", 1, Id);
         }
 
         static void AddContest(int item)
@@ -54,23 +49,7 @@ namespace Faits.Tests
         static List<string> Contest(Action<ModuleForecastContest> job, Action<Form> onForm = null, bool random = false)
         {
             var messages = new List<string>();
-            ModuleFixture.RunUI(() =>
-            {
-                var host = new WinFormBootstrapper();
-                new FaitsModule(host).Initialize();
-                host.Shell.Controls.OfType<ToolStrip>().Single().Items[0].PerformClick();
-                MainWindow main = Application.OpenForms.OfType<MainWindow>().Single();
-                try
-                {
-                    job(Get<ModuleForecastContest>(main, "ModuleForecastContest"));
-                }
-                finally
-                {
-                    main.Close();
-                    main.Dispose();
-                    host.Shell.Dispose();
-                }
-            }, (form, text) =>
+            ModuleFixture.ClickModuleButton(main => job(Get<ModuleForecastContest>(main, "ModuleForecastContest")), (form, text) =>
             {
                 if (text != null)
                 {
@@ -249,10 +228,7 @@ namespace Faits.Tests
                 Assert.True(Get<GroupBox>(tab.FindForm(), "grpSearch").Enabled);
             }, random: random);
 
-            var db = new Database.SQLDB();
-            db.OpenDB("127.0.0.1", "Faits", "faits", "faits");
-            DataTable rows = db.ExecSQLToDataTable("select * from [" + table + "] where [Name]=@p0", table, new SqlParameter("@p0", Name));
-            db.Close();
+            DataTable rows = ModuleFixture.Select("select * from [" + table + "] where [Name]=@p0", Name);
             DataRow row = Assert.Single(rows.Rows.Cast<DataRow>());
             Assert.Equal(new object[] { "201905", Unit, Id }, new[] { row["TestID"], row["Unit"], row["ID"] });
             Assert.Equal(File.ReadAllBytes(AnswerFile), (byte[])row[column]);

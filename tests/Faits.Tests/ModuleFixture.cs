@@ -1,12 +1,16 @@
 using System;
+using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using CMA.MICAPS.CompositeUI.WinForms;
+using Module.Faits;
 using Module.Faits.Login;
 using Module.Faits.Model;
+using Module.Faits.View;
 using Xunit;
 
 namespace Faits.Tests
@@ -20,6 +24,8 @@ namespace Faits.Tests
         public const string Key = "ENCODE_KEY";
         public static readonly string Dir = Path.Combine(Application.StartupPath, "Modules", "Faits");
         public static string Ini { get { return Path.Combine(Dir, "set.ini"); } }
+        /// <summary>tests/data: the contest cases, the FTP tree and the scoring keys.</summary>
+        public static readonly string Data = Path.GetFullPath(Path.Combine(Application.StartupPath, "..", "..", "data"));
 
         public static void Reset()
         {
@@ -38,18 +44,61 @@ namespace Faits.Tests
             return n;
         }
 
+        public static DataTable Select(string sql, params object[] values)
+        {
+            var db = new Database.SQLDB();
+            db.OpenDB("127.0.0.1", "Faits", "faits", "faits");
+            DataTable table = db.ExecSQLToDataTable(sql, "t", values.Select((v, i) => new SqlParameter("@p" + i, v)).ToArray());
+            db.Close();
+            return table;
+        }
+
         public static void AddUser(string unit, string name, string role, string id, string password)
         {
             Exec("insert into [UserInfo] values (@p0, @p1, @p2, @p3, @p4)", unit, name, role, Encrypt.EncryptDES(id, Key), Encrypt.EncryptDES(password, Key));
         }
 
-        public static void SetLogin(string autologin, string unit, string name, string password, int role)
+        /// <summary>The login set.ini keeps; a forecaster's id is saved with the password (savepassword=1).</summary>
+        public static void SetLogin(string autologin, string unit, string name, string password, int role, string id = null)
         {
             IniReader.WriteIniValue(Ini, "Login", "autologin", autologin);
             IniReader.WriteIniValue(Ini, "Login", "unit", unit);
             IniReader.WriteIniValue(Ini, "Login", "name", name);
             IniReader.WriteIniValue(Ini, "Login", "password", Encrypt.EncryptDES(password, Key));
             IniReader.WriteIniValue(Ini, "Login", "role", role.ToString());
+            if (id != null)
+            {
+                IniReader.WriteIniValue(Ini, "Login", "savepassword", "1");
+                IniReader.WriteIniValue(Ini, "Login", "id", Encrypt.EncryptDES(id, Key));
+            }
+        }
+
+        /// <summary>
+        /// Starts the module in the host stand-in, clicks its one toolbar button and runs act on the main window that
+        /// opened (null if none), which is then closed; dialogs go to onDialog as in RunUI.
+        /// </summary>
+        public static void ClickModuleButton(Action<MainWindow> act, Action<Form, string> onDialog)
+        {
+            RunUI(() =>
+            {
+                var host = new WinFormBootstrapper();
+                new FaitsModule(host).Initialize();
+                host.Shell.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single().PerformClick();
+                MainWindow main = Application.OpenForms.OfType<MainWindow>().SingleOrDefault();
+                try
+                {
+                    act(main);
+                }
+                finally
+                {
+                    if (main != null)
+                    {
+                        main.Close();
+                        main.Dispose();
+                    }
+                    host.Shell.Dispose();
+                }
+            }, onDialog);
         }
 
         /// <summary>
