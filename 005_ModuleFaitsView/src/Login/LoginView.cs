@@ -18,7 +18,6 @@ namespace Module.Faits.Login
         private string _ip, _lib, _user, _pw;
         private string _iniFile;
         private string _encodeKey;
-        private int _testState;
 
         private string _unit = "";
         private string _name = "";
@@ -45,7 +44,6 @@ namespace Module.Faits.Login
             _iniFile = dirPath + "set.ini";
             _encodeKey = encodeKey;
             _testType = testType;
-            _testState = testState;
 
             txtUnit.Text = unit;
             txtName.Text = name;
