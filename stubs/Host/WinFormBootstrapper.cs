@@ -78,6 +78,8 @@ namespace CMA.MICAPS.CompositeUI.WinForms
         static void Main()
         {
             Application.EnableVisualStyles();
+            // 事件处理中未处理的异常: 显示其消息, 程序继续运行(同.NET的宿主)
+            Application.ThreadException += (s, e) => MessageBox.Show(e.Exception.Message);
             WinFormBootstrapper host = new WinFormBootstrapper();
             host.LoadModules(Path.Combine(Application.StartupPath, "Modules", "Faits"));
             Application.Run(host.Shell);
