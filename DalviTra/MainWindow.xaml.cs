@@ -25,6 +25,8 @@ namespace DalviTra
         public MainWindow()
         {
             InitializeComponent();
+            // 登录用户(读自设置)的园丁币：原由登录取得
+            UserInfoManager.RefreshGoldCount();
 
             // 导入程序各程序集中的首页选项和元素管理器
             var catalog = new AggregateCatalog(new AssemblyCatalog(typeof(MainWindow).Assembly),
@@ -38,7 +40,8 @@ namespace DalviTra
             alertLayer.AddAlerts(HomeTabItems);
 
             ShapesEditParams.ShapeManagers = ShapeManagers;
-            foreach (var manager in ShapeManagers)
+            // 只为能创建元素或打开创建对话框的管理器加按钮；练习题由"方案"加入
+            foreach (var manager in ShapeManagers.Where(m => m is IShapeDropCreate || m is IShapeDropShowCreateDialog))
             {
                 var button = new Button { Content = manager.ShapeType.ToString(), Tag = manager };
                 // 工具栏创建放在页面中心，即页面坐标(0,0)

@@ -4,6 +4,7 @@ using SensorsAnalytics;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Runtime.InteropServices;
 using System.Windows.Controls;
 
 namespace DalviTra
@@ -69,6 +70,8 @@ namespace DalviTra
             if (browser == null)
             {
                 browser = new CefBrowser();
+                // 网页脚本调用程序的对象，页面中为window.dalviTra
+                browser.RegisterJsObject("dalviTra", new WebScriptObject());
             }
             Panel parent = browser.Parent as Panel;
             if (parent != host)
@@ -81,6 +84,21 @@ namespace DalviTra
             }
             browser.Load(url);
             return browser;
+        }
+    }
+
+    /// <summary>
+    /// 网页脚本可调用的方法
+    /// </summary>
+    [ComVisible(true)]
+    public class WebScriptObject
+    {
+        /// <summary>
+        /// 大赛网页中点击课件：打开课件详情
+        /// </summary>
+        public void LoadWebView(int id)
+        {
+            MessengerHelper.Send(HomeEvents.LoadWebView, id);
         }
     }
 

@@ -1,9 +1,10 @@
 // Stand-in for the DalviTra program's server (not to be had here): its web API (every HttpParam call,
 // POST /api/<method> with a JSON object, answer {code, msg, data, paginator}), its cloud storage
 // (BosHelper: PUT /bos/<folder><name>, GET gives the file back) and the files its answers point to
-// (GET /files/...: page images, mp3 audio, courseware). It loads data.json (books, filters, catalogues,
-// questions, tags, categories, banners, courseware, comments, users with coins, attribute trees, cloud
-// folders) and keeps the changes made through it in memory for as long as it runs; uploads go to a folder.
+// (GET /files/...: page images, mp3 audio, courseware) and the program's two web pages (teaching data,
+// contest). It loads data.json (books, filters, catalogues, questions, tags, categories, banners,
+// courseware, comments, users with coins, attribute trees, cloud folders) and keeps the changes made
+// through it in memory for as long as it runs; uploads go to a folder.
 // Start: mono DalviTraServer.exe [port (8091)] [data file (data.json beside the exe)] [upload folder (uploads)]
 using System;
 using System.Collections.Generic;
@@ -149,7 +150,7 @@ namespace DalviTraServer
                 if (file == null || !File.Exists(file))
                     context.Response.StatusCode = 404;
                 else
-                    Write(context.Response, "application/octet-stream", File.ReadAllBytes(file));
+                    Write(context.Response, file.EndsWith(".html") ? "text/html; charset=utf-8" : "application/octet-stream", File.ReadAllBytes(file));
             }
             else
             {

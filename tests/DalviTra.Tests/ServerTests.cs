@@ -57,12 +57,12 @@ namespace DalviTra.Tests
         [Fact]
         public void BooksCataloguesAndQuestionsWithTheirFiles()
         {
-            var condition = Call(HttpParam.GetDigitalBookKTBFilterCondition(3)).GetData<BookCondition>();
-            var books = Call(HttpParam.GetKTBSimpleDigitalBooks(0, -1, 0, "听力", 1, 3)).GetListData<ExerciseBookModel>();
+            var condition = Call(HttpParam.GetDigitalBookKTBFilterCondition(2)).GetData<BookCondition>();
+            var books = Call(HttpParam.GetKTBSimpleDigitalBooks(0, -1, 0, "听力", 1, 2)).GetListData<ExerciseBookModel>();
             Call(HttpParam.AddUserRecentlyUseBook(201, UserSubject.Question, 1));
             var recent = Call(HttpParam.GetKTBCollectDigitalBooks(UserSubject.Question, 1)).GetListData<ExerciseBookModel>();
-            var catalogs = Call(HttpParam.GetBookCatalogByBookId(101, 3)).GetListData<BookCatalogModel>();
-            var questions = Call(HttpParam.GetBookPageImgQuestionsByCatalog(2011, 1, 3)).GetListData<ExerciseQModel>();
+            var catalogs = Call(HttpParam.GetBookCatalogByBookId(101, 2)).GetListData<BookCatalogModel>();
+            var questions = Call(HttpParam.GetBookPageImgQuestionsByCatalog(2011, 1, 2)).GetListData<ExerciseQModel>();
 
             Assert.Equal(new[] { 3, 4 }, condition.grade_list.Select(g => g.id));
             Assert.Equal("上册", books.Single().volume_str);
@@ -85,13 +85,13 @@ namespace DalviTra.Tests
             var banner = Call(HttpParam.GetBannerImages()).GetListData<BannerInfo>().Single();
             var home = Call(HttpParam.GetFirstPageCoursewareList(3, picker.Edition.id, picker.Edition.book_type, picker.PeriodId, picker.SubjectId, 1)).GetListData<FirstPageCoursewareModel>();
             var search = Call(HttpParam.GetSearchCoursewareList("Hello", picker.SubjectId, picker.PeriodId, picker.Edition.id, picker.Edition.book_type, 1, 1));
-            var units = Call(HttpParam.GetCatalogCoursewareList(2, 3, 3, 11, 1, 1)).GetListData<Catalog>();
+            var units = Call(HttpParam.GetCatalogCoursewareList(2, 2, 3, 11, 1, 1)).GetListData<Catalog>();
             Call(HttpParam.SubmitCoursewareCollection(1, 1));
             var info = Call(HttpParam.GetQualityCoursewareInfo(1)).GetData<QualityCoursewareInfoModel>();
             var template = Call(HttpParam.GetCommentTemplate()).GetData<QualityCoursewareCommentTemplateModel>();
             var comments = Call(HttpParam.GetCommentList(1, 0, 3));
 
-            Assert.Equal("http://127.0.0.1:8090/coursewarecontest.html", fastJSON.JSON.ToObject<JumpInfo>(banner.jump_op).redirect_url);
+            Assert.Equal(HttpHelper.ServerUrl + "/files/coursewarecontest.html", fastJSON.JSON.ToObject<JumpInfo>(banner.jump_op).redirect_url);
             Assert.Equal(new[] { 1, 3 }, home.First(k => k.id == 1).courseware_list.Select(c => c.courseware_id));
             Assert.Equal(2, search.GetDataCount());
             Assert.Equal(2, search.GetListData<CoursewareModel>().Single().courseware_id);
@@ -134,12 +134,12 @@ namespace DalviTra.Tests
             var uploaded = new ManualResetEventSlim();
             BosHelper.Put(file, (ok, url) => { stored = ok ? url : null; uploaded.Set(); }, "lesson.pptx", "ktb/usercourse/");
             Assert.True(uploaded.Wait(10000), "no upload answer");
-            var tree = Call(HttpParam.GetCoursewareAttributeList(2, 3)).GetData<CoursewareAttributesInfoModel>();
+            var tree = Call(HttpParam.GetCoursewareAttributeList(2, 2)).GetData<CoursewareAttributesInfoModel>();
             var folder = Call(HttpParam.GetCoursewareFolderList(1)).GetData<WebUserPresentationListModel>();
-            var local = new CoursewareMegagameMulitModel { type = 1, title = "上传课件", courseware_url = stored, subject_id = 3, school_section = 1, classification_id = 1 };
-            var cloud = new CoursewareMegagameMulitModel { type = 2, title = "云端课件", cloud_courseware_id = 9002, subject_id = 3, school_section = 1, classification_id = 1 };
+            var local = new CoursewareMegagameMulitModel { type = 1, title = "上传课件", courseware_url = stored, subject_id = 2, school_section = 1, classification_id = 1 };
+            var cloud = new CoursewareMegagameMulitModel { type = 2, title = "云端课件", cloud_courseware_id = 9002, subject_id = 2, school_section = 1, classification_id = 1 };
             Call(HttpParam.SubmitCoursewareInfoBatch(new ObservableCollection<CoursewareMegagameMulitModel> { local, cloud }));
-            var found = Call(HttpParam.GetSearchCoursewareList("课件", 3, 1, 11, 1, 0, 15)).GetListData<CoursewareModel>();
+            var found = Call(HttpParam.GetSearchCoursewareList("课件", 2, 1, 11, 1, 0, 15)).GetListData<CoursewareModel>();
 
             Assert.Equal(HttpHelper.ServerUrl + "/bos/ktb/usercourse/lesson.pptx", stored);
             using (var client = new WebClient { Encoding = System.Text.Encoding.UTF8 })
