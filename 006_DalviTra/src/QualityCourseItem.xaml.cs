@@ -62,25 +62,26 @@ namespace DalviTra
         }
 
         /// <summary>
-        /// Opens the details page for this tile. A null id is written to the console and ignored.
+        /// Opens the details page for this tile. A null, empty or non-numeric id is written to the
+        /// console and ignored.
         /// </summary>
         private void Clicked()
         {
-            if (CoursewareId == null)
+            if (string.IsNullOrEmpty(CoursewareId))
             {
                 Console.WriteLine("课件id为null,无法打开详情查看");
                 return;
             }
             Console.WriteLine("打开课件详情:" + CoursewareId);
             int id;
-            // "42" opens course 42. An empty string or a non-number such as "abc" fails TryParse
-            // and goes on to the exception below.
+            // "42" opens course 42. A non-number such as "abc" fails TryParse and is only
+            // written to the console below.
             if(int.TryParse(CoursewareId, out id)) {
                 QualityCourseDetailVM.Instance.Show(id, null);
                 return;
             }
-            // This exception is not caught here, so it propagates out of the mouse handler.
-            throw new Exception("跳转到详情页时发现传入的id不是数字,当前值:" + CoursewareId);
+            // Written rather than thrown, since nothing above the mouse handler would catch it.
+            Console.WriteLine("跳转到详情页时发现传入的id不是数字,当前值:" + CoursewareId);
         }
 
         private void QualityCourseItem_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)

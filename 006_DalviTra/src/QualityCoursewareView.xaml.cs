@@ -447,6 +447,7 @@ namespace DalviTra
                     // The overflow toggle shows the chosen overflow category's name and keeps it
                     // in Tag for UnfoldToggle_OnClick.
                     unfoldToggle.ShowText = task.name;
+                    unfoldToggle.Tag = task;
                 }
             }
         }

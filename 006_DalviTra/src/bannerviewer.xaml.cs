@@ -92,6 +92,7 @@ namespace DalviTra
                     {
                         // A single banner shows without dots or rotation.
                         control.SelectedIndex = 0;
+                        control.dotList.Visibility = Visibility.Collapsed;
                     }
                     else if (list.Count > 1)
                     {
@@ -388,8 +389,8 @@ namespace DalviTra
 
         private void OnMouseEnter(object sender, MouseEventArgs e)
         {
-            // A list of one item keeps the arrows hidden.
-            if (BannerList?.Count <= 1)
+            // No list, or a list of one item, keeps the arrows hidden.
+            if ((BannerList?.Count ?? 0) <= 1)
             {
                 return;
             }

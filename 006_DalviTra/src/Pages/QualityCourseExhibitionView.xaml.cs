@@ -21,8 +21,8 @@ namespace DalviTra
       
 
         /// <summary>
-        /// Re-raises the wheel as a bubbling MouseWheel event from this scroll viewer so outer
-        /// scroll containers also receive it.
+        /// Marks the wheel handled and re-raises it as a bubbling MouseWheel event on this scroll
+        /// viewer's parent, so the outer scroll containers receive it instead.
         /// </summary>
         private void ScrollViewer_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
@@ -30,6 +30,7 @@ namespace DalviTra
             if (scrollViewer != null)
             {
                 //冒泡事件传递滚动消息;
+                e.Handled = true;
                 var eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
                 eventArg.RoutedEvent = ScrollViewer.MouseWheelEvent;
                 eventArg.Source = sender;

@@ -94,8 +94,8 @@ namespace DalviTra
         }
 
         /// <summary>
-        /// Forwards the wheel so outer containers scroll as well, in the same way as the showcase
-        /// page.
+        /// Forwards the wheel to the outer containers in place of this viewer, in the same way as
+        /// the showcase page.
         /// </summary>
         private void ScrollViewer_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
@@ -103,6 +103,7 @@ namespace DalviTra
             if (scrollViewer != null)
             {
                 //冒泡事件传递滚动消息;
+                e.Handled = true;
                 var eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
                 eventArg.RoutedEvent = ScrollViewer.MouseWheelEvent;
                 eventArg.Source = sender;
@@ -116,6 +117,7 @@ namespace DalviTra
             if (scrollViewer != null)
             {
                 //冒泡事件传递滚动消息;
+                e.Handled = true;
                 var eventArg = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
                 eventArg.RoutedEvent = ScrollViewer.MouseWheelEvent;
                 eventArg.Source = sender;
