@@ -102,7 +102,7 @@ namespace Module.Faits.View
             string strs = lists.Replace("；", ";");
             // 清空表格中的行
             this.grdAnswer.Rows.Clear();
-            string[] split = strs.Split(new Char[] { ';' });
+            string[] split = strs.TrimEnd(';').Split(new Char[] { ';' });
             int num = split.Length;
             this.grdAnswer.Rows.Add(num);
             for (int i = 0; i < num; ++i)

@@ -181,7 +181,7 @@ namespace Module.Faits.View
                     if (clr[row, col+ colNum] == 10)
                         grdAnswer.Rows[row * 2+1].Cells[col].Style.BackColor = Color.FromArgb(rs[0], gs[0], bs[0]);
                     else if (clr[row, col + colNum] == 6)
-                        grdAnswer.Rows[row * 2 + 1].Cells[col].Style.BackColor = Color.FromArgb(rs[5], gs[5], bs[5]);
+                        grdAnswer.Rows[row * 2 + 1].Cells[col].Style.BackColor = Color.FromArgb(rs[8], gs[8], bs[8]);
                     else if (clr[row, col + colNum] == 3)
                         grdAnswer.Rows[row * 2 + 1].Cells[col].Style.BackColor = Color.FromArgb(rs[10], gs[10], bs[10]);
                     else

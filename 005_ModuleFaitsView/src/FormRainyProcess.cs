@@ -206,8 +206,9 @@ namespace Module.Faits.View
             int nR50 = 0;
             int nR100 = 0;
 
-            // An empty box leaves its count at 0 for the total below and does not overwrite the
-            // class's n-property.
+            // An empty box leaves its count at 0 for the total below and its class's n-property
+            // empty, as in add mode, even where the caller had set it.
+            _nRain0p1 = _nRain10 = _nRain25 = _nRain50 = _nRain100 = "";
             if (_StaRain0p1 != "")
             {
                 string[] elements0p1 = _StaRain0p1.Split(gsep);

@@ -368,6 +368,7 @@ namespace Module.Faits.View
 
                 if (nTime == 0)
                 {
+                    sqldb.Close();
                     return "";
                 }
 
