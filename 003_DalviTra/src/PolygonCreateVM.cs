@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 
@@ -56,11 +57,11 @@ namespace DalviTra
                                 {
                                     // Each coordinate is written with one decimal, e.g. (12.34, 5)
                                     // becomes "M 12.3,5.0".
-                                    this.tempPath = string.Format("M {0:f1},{1:f1}", point.X, point.Y);
+                                    this.tempPath = string.Format(CultureInfo.InvariantCulture, "M {0:f1},{1:f1}", point.X, point.Y);
                                 }
                                 else
                                 {
-                                    this.tempPath += string.Format(" L {0:f1},{1:f1}", point.X, point.Y);
+                                    this.tempPath += string.Format(CultureInfo.InvariantCulture, " L {0:f1},{1:f1}", point.X, point.Y);
                                 }
                             }
                             // Redraws the preview against the shortened point list.
@@ -200,8 +201,8 @@ namespace DalviTra
                 if (this.PointList.Count > 1)
                 {
                     // The fill is closed with Z while the border stays open to the moving point.
-                    this.FillPath = string.Format("{0} L {1:f1},{2:f1} Z", this.tempPath, this.MovingPoint.X, this.MovingPoint.Y);
-                    this.BorderPath = string.Format("{0} L {1:f1},{2:f1}", this.tempPath, this.MovingPoint.X, this.MovingPoint.Y);
+                    this.FillPath = string.Format(CultureInfo.InvariantCulture, "{0} L {1:f1},{2:f1} Z", this.tempPath, this.MovingPoint.X, this.MovingPoint.Y);
+                    this.BorderPath = string.Format(CultureInfo.InvariantCulture, "{0} L {1:f1},{2:f1}", this.tempPath, this.MovingPoint.X, this.MovingPoint.Y);
                     var point_prev = this.PointList[this.PointList.Count - 1];
                     //计算移动点和前一个点的角度
                     var point_prev_prev = this.PointList[this.PointList.Count - 2];
@@ -216,7 +217,7 @@ namespace DalviTra
                 {
                     // One point has no fill yet (also after Ctrl+Z back to one point).
                     this.FillPath = "";
-                    this.BorderPath = string.Format("M {0:f1},{1:f1} L {2:f1},{3:f1}", PointList[0].X, PointList[0].Y, MovingPoint.X, MovingPoint.Y);
+                    this.BorderPath = string.Format(CultureInfo.InvariantCulture, "M {0:f1},{1:f1} L {2:f1},{3:f1}", PointList[0].X, PointList[0].Y, MovingPoint.X, MovingPoint.Y);
                     var point_prev = this.PointList[this.PointList.Count - 1];
                     // With one point the angle is measured against the positive X axis.
                     var angleNum = PositionHelper.GetAngle(new Point(MovingPoint.X - point_prev.X, movingPoint.Y - point_prev.Y), new Point(1, 0));
@@ -264,7 +265,7 @@ namespace DalviTra
                     }
                 }
                 this.PointList.Add(this.MovingPoint);
-                this.tempPath = string.Format("M {0:f1},{1:f1} L {2:f1},{3:f1}", this.PointList[0].X, this.PointList[0].Y, this.PointList[1].X, this.PointList[1].Y);
+                this.tempPath = string.Format(CultureInfo.InvariantCulture, "M {0:f1},{1:f1} L {2:f1},{3:f1}", this.PointList[0].X, this.PointList[0].Y, this.PointList[1].X, this.PointList[1].Y);
             }
             else
             {
@@ -284,7 +285,7 @@ namespace DalviTra
                 }
                 this.lastAddTime = now;
                 this.PointList.Add(this.MovingPoint);
-                this.tempPath += string.Format(" L {0:f1},{1:f1}", this.MovingPoint.X, this.MovingPoint.Y);
+                this.tempPath += string.Format(CultureInfo.InvariantCulture, " L {0:f1},{1:f1}", this.MovingPoint.X, this.MovingPoint.Y);
             }
         }
 

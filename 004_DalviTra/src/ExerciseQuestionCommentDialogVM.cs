@@ -143,9 +143,13 @@ namespace DalviTra
                 BookTypeDataItem = new ObservableCollection<ConditionData>(condition.exercise_type_list);
                 if (BookTypeDataItem.Count > 0)
                 {
+                    // The book request this starts hides the loading indicator when it answers.
                     SelectedBookType = BookTypeDataItem[0];
                 }
-                IsShowLodingPic = false;
+                else
+                {
+                    IsShowLodingPic = false;
+                }
             },
              err =>
              {
@@ -188,6 +192,10 @@ namespace DalviTra
             }, checkGroupCode: false);
         }
 
+        // Only the answer to the latest book request fills the list, so an earlier (unfiltered)
+        // one that comes back last is dropped.
+        private int booksRequest;
+
         /// <summary>
         /// 加载数字书籍列表
         /// </summary>
@@ -200,6 +208,7 @@ namespace DalviTra
             StatusText = String.Empty;
             //清理
             BookDataItem?.Clear();
+            int request = ++booksRequest;
 
             // With criteria, a missing selection sends 0. Without criteria (text search), grade
             // and type send 0 and volume sends -1, so only the search text and subject narrow the
@@ -210,6 +219,7 @@ namespace DalviTra
                    isNeedCriteria ? SelectedBookType == null ? 0 : SelectedBookType.id : 0,
                    SearchText, (int)BookType.习题对话, _subjectId), (result, response) =>
                    {
+                       if (request != booksRequest) return;
                        List<ExerciseBookModel> list = response.GetListData<ExerciseBookModel>();
                        foreach (var data in list)
                        {
@@ -227,11 +237,12 @@ namespace DalviTra
                        {
                            StatusText = "当前为您搜到相关结果" + BookDataItem.Count + "个";
                            // The commonly used section is also shown or hidden by search results,
-                           // not only by the commonly used request.
-                           IsShowCommonlyUsed = true;
+                           // not only by the commonly used request; shown only when it has books.
+                           IsShowCommonlyUsed = CommonlyUsedBookDataItem != null && CommonlyUsedBookDataItem.Count != 0;
                        }
                    }, err =>
                    {
+                       if (request != booksRequest) return;
                        // On failure the list becomes empty rather than null, so bindings and the
                        // Clear call above keep working.
                        BookDataItem = new ObservableCollection<ExerciseBookModel>();

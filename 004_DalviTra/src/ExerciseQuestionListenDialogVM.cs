@@ -125,8 +125,10 @@ namespace DalviTra
                     // filtered reload, after all three defaults are set.
                     SelectedBookType = BookTypeDataItem[0];
                 }
-
-                IsShowLodingPic = false;
+                else
+                {
+                    IsShowLodingPic = false;
+                }
             }, err =>
             {
                 IsShowLodingPic = false;
@@ -160,18 +162,23 @@ namespace DalviTra
                 IsShowCommonlyUsed = false;
             }, false, true);
         }
+        // Only the answer to the latest book request fills the list, so an earlier (unfiltered)
+        // one that comes back last is dropped.
+        private int booksRequest;
         private void RequireDigitalBooks(bool isNeedCriteria = true)
         {
             IsShowEmpty = false;
             IsShowLodingPic = true;
             StatusText = string.Empty;
             BookDataItem?.Clear();//这两句代码 是为了解决 有几率出现书库显示挤到上方，而获取数据然后猛的撑满了整个带搜索界面
+            int request = ++booksRequest;
 
             HttpHelper.Post(
                 HttpParam.GetKTBSimpleDigitalBooks(isNeedCriteria ? (SelectedGrade == null ? 0 : SelectedGrade.id) : 0,
                     isNeedCriteria ? (SelectedVolume == null ? 0 : SelectedVolume.id) : -1,
                     isNeedCriteria ? (SelectedBookType == null ? 0 : SelectedBookType.id) : 0, SearchText, 1, _subjectId), (result, response) =>
                 {
+                    if (request != booksRequest) return;
                     var books = response.GetListData<ExerciseBookModel>();
                     foreach (var book in books)
                     {
@@ -188,10 +195,11 @@ namespace DalviTra
                         return;
                     }
                     StatusText = $"当前为您搜到相关结果{BookDataItem.Count}个";
-                    IsShowCommonlyUsed = true;
+                    IsShowCommonlyUsed = CommonlyUsedBookDataItem != null && CommonlyUsedBookDataItem.Count != 0;
 
                 }, err =>
                 {
+                    if (request != booksRequest) return;
                     BookDataItem = new ObservableCollection<ExerciseBookModel>();
                     IsShowEmpty = true;
                     IsShowLodingPic = false;

@@ -134,9 +134,13 @@ namespace DalviTra
                     }
 
                     // The element is 520 wide and centred. model.Height is scaled by 520 /
-                    // contentImageRectWidth, so it relies on that width having been set.
-                    double shapeHeight = model.Height * 520f / model.contentImageRectWidth;
-                    shape.shapeStyle.SetRect(-260, -shapeHeight / 2, 520, shapeHeight);
+                    // contentImageRectWidth; without that width (no content image) the element
+                    // keeps its size.
+                    if (model.contentImageRectWidth > 0)
+                    {
+                        double shapeHeight = model.Height * 520f / model.contentImageRectWidth;
+                        shape.shapeStyle.SetRect(-260, -shapeHeight / 2, 520, shapeHeight);
+                    }
                     if (model.area.Count > 0)
                     {
                         // All audio downloads start at once. Each callback bumps the shared

@@ -35,6 +35,7 @@ namespace DalviTra
             if (btn.IsChecked == false && AllAnswerBtn.IsChecked == true)
             {
                 bool ifchange = true;
+                answerBtns = UIFindHelper.FindChildList<CustomCheckButton>(AnswerBtnScroll);
                 foreach (var item in answerBtns)
                 {
                     if (item.IsChecked == true)

@@ -67,6 +67,26 @@ namespace DalviTra.Tests
         }
 
         [Fact]
+        public void PolygonCreate_WritesPathDataWithPointsUnderACommaDecimalCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var vm = new PolygonCreateVM();
+                vm.ShowWith(new Point(10.5, 20));
+                vm.MovePoint(new Point(30, 40));
+                vm.AddPoint();
+                vm.MovePoint(new Point(50.5, 60));
+                Assert.Equal("M 10.5,20.0 L 30.0,40.0 L 50.5,60.0 Z", vm.FillPath);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void Attach_SnapsToCornersThenEdgesWithinEightPixels()
         {
             var ext = (GeometryPolygonExtStyle)ShapeFactory.GeometryPolygon(new[] { new Point(0, 0), new Point(100, 0), new Point(100, 100), new Point(0, 100) }).extensionStyle;
