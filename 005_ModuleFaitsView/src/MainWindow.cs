@@ -181,7 +181,8 @@ namespace Module.Faits.View
                 _dataServerPwd  = Encrypt.DecryptDES(IniReader.ReadIniValue(this._iniFile, "DataBaseInfo", "password"),this._encodeKey);
                 _dataPath       = Encrypt.DecryptDES(IniReader.ReadIniValue(this._iniFile, "DataBaseInfo", "datapath"),this._encodeKey);
 
-                float.TryParse(IniReader.ReadIniValue(this._iniFile, "Faits", "distance"), out _distance);
+                if (float.TryParse(IniReader.ReadIniValue(this._iniFile, "Faits", "distance"), out float distance))
+                    _distance = distance;
                 IniReader.ReadIniValue(this._iniFile, "Faits", "savescore");
                 if (_userRole != 2)
                 {
@@ -192,9 +193,9 @@ namespace Module.Faits.View
                     this.UpdateTestNumber(this._testNumber);
                 }
             }
-            catch
+            catch (Exception _err)
             {
-
+                MessageBox.Show(_err.Message);
             }
         }
 

@@ -386,7 +386,8 @@ namespace Module.Faits.View
             string _answerfile = GetAnswerFileName();
             // The file is written first and then uploaded byte for byte, so the database copy
             // matches the local file.
-            SaveAnswerToFile();
+            if (!SaveAnswerToFile())
+                return;
             bool rtn = SaveAnawerToDataBase();
             // On failure the controls stay as they are, so the candidate can submit again.
             if (rtn)
@@ -622,7 +623,12 @@ namespace Module.Faits.View
             return m_pointBf;
         }
         //保存答案文件
-        public void SaveAnswerToFile()
+        void IForecastContest.SaveAnswerToFile()
+        {
+            SaveAnswerToFile();
+        }
+        // Returns false when the file could not be written whole; the error has been shown.
+        public bool SaveAnswerToFile()
         {
             int i;
             // Answers are taken from the cards, not from the fields of the same name, which hold
@@ -700,6 +706,7 @@ namespace Module.Faits.View
             }
             if (bw != null)
                 bw.Close();
+            return _answerfile != "";
         }
         private void WriteAnswer(int type, int ni, int nj, string[,] answer, BinaryWriter bw)
         {

@@ -238,6 +238,29 @@ namespace Faits.Tests
         }
 
         [Fact]
+        public void SubmitStopsWhenTheAnswerFileCannotBeWritten()
+        {
+            AddContest(0);
+            // a station of the first case without its five-digit number: saving the answer file fails there
+            string dir = Path.Combine(ModuleFixture.Dir, "badcontest") + "/";
+            Directory.CreateDirectory(dir + "20190501");
+            File.WriteAllText(dir + "考试站点_历史个例天气预报.txt", File.ReadAllText(Data + "考试站点_历史个例天气预报.txt").Replace("57584\r", "5758\r"));
+            ModuleFixture.Exec("update [TestInfo] set [TestDataPath]=@p0", dir);
+
+            List<string> messages = Contest(tab =>
+            {
+                Get<Button>(tab, "butBeginTest").PerformClick();
+                Get<Button>(tab, "butSubmitAnswer").PerformClick();
+                Assert.True(Get<Button>(tab, "butSubmitAnswer").Enabled);
+                tab.IsTesting = false;
+            });
+
+            Assert.Empty(ModuleFixture.Select("select * from [SimulateAnswer]").Rows);
+            Assert.Equal(2, messages.Count);
+            Assert.Equal("2", TestState);
+        }
+
+        [Fact]
         public void StopClearsTheCardsAndResetsTheIniButKeepsTheAnswerFile()
         {
             AddContest(0);

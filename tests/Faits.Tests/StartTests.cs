@@ -76,6 +76,17 @@ namespace Faits.Tests
         }
 
         [Fact]
+        public void AnEmptyDistanceSettingKeepsTheDefaultDistance()
+        {
+            ModuleFixture.Reset();
+            ModuleFixture.AddUser("预报处", "李管理", "管理员", "", "gl123");
+            ModuleFixture.SetLogin("1", "预报处", "李管理", "gl123", 3);
+            IniReader.WriteIniValue(ModuleFixture.Ini, "Faits", "distance", "");
+
+            ClickButton(false, main => Assert.Equal(1.5F, main._distance));
+        }
+
+        [Fact]
         public void ForecasterLogsInThroughTheDialogAndGetsTheContestTab()
         {
             ModuleFixture.Reset();

@@ -158,6 +158,9 @@ namespace Module.Faits
             if (!b)
                 return;
 
+            // 换了用户或角色: 关闭旧窗口, 按新的用户和角色重建
+            if (main_form != null && !main_form.IsDisposed && (main_form._userUnit != unit || main_form._userName != name || main_form._userRole != nrole))
+                main_form.Close();
             if (main_form == null || main_form.IsDisposed)
                 main_form = new View.MainWindow(_ip, _lib, _user, _pw, unit, name, nrole);
             if (nrole == 1)
