@@ -213,7 +213,7 @@ namespace DalviTra
                             var cmd = ShapesEditParams.PrepareEditorVM.AddAction();
                             if (IsSelectedGuideButton)
                             {
-                                TimerHelper.Deley(200, AddGuideMethod);
+                                TimerHelper.Deley(200, () => { if (IsSelectedGuideButton) AddGuideMethod(); });
                             }
                         }
                     }

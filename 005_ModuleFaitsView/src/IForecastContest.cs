@@ -10,6 +10,6 @@ namespace Module.Faits.View
         event EnableOperateOtherWindows EnableOtherWindows;
         string GetTestingPath();
         void SetCanOperate(bool b);
-        void SaveAnswerToFile();
+        bool SaveAnswerToFile();
     }
 }

@@ -623,10 +623,6 @@ namespace Module.Faits.View
             return m_pointBf;
         }
         //保存答案文件
-        void IForecastContest.SaveAnswerToFile()
-        {
-            SaveAnswerToFile();
-        }
         // Returns false when the file could not be written whole; the error has been shown.
         public bool SaveAnswerToFile()
         {
