@@ -400,8 +400,8 @@ namespace DalviTra
         private void UploadFile()
         {
             // Type 1 items are uploaded to cloud storage first. The batch is submitted once the
-            // success counter reaches the list count. If no item is type 1, it is submitted at
-            // once.
+            // success counter reaches the number of type 1 items. If no item is type 1, it is
+            // submitted at once.
             try
             {
                 bool IsHasUd = false;
@@ -446,9 +446,9 @@ namespace DalviTra
                                 }
                             }
                             // nIndex is shared by all callbacks through the closure and is
-                            // incremented atomically.
-                            Interlocked.Increment(ref nIndex);
-                            if (nIndex == CoursewareMegagameMulitList.Count(r => r.type.Equals(1)))
+                            // incremented atomically; the value the increment returns is compared,
+                            // so only the last upload submits the batch.
+                            if (Interlocked.Increment(ref nIndex) == CoursewareMegagameMulitList.Count(r => r.type.Equals(1)))
                             {
                                 UpBackstageIpload(CoursewareMegagameMulitList);
                             }

@@ -80,7 +80,7 @@ namespace DalviTra
 
             HttpHelper.Post(HttpParam.GetBannerImages(), (msg, res) =>
             {
-                IEnumerable<BannerInfo> bannerInfos = res.GetData<List<BannerInfo>>(); //得到解析数据
+                IEnumerable<BannerInfo> bannerInfos = res.GetData<List<BannerInfo>>() ?? new List<BannerInfo>(); //得到解析数据
 
                 // Each jump_op is a JSON string parsed into JumpInfo, and only its redirect_url is
                 // kept.
@@ -116,7 +116,7 @@ namespace DalviTra
                                  // Categories with a null or empty courseware_list are dropped, so
                                  // they never show as empty sections.
                                  List<FirstPageCoursewareModel> models = res.GetData<List<FirstPageCoursewareModel>>()?.Where(page => page.courseware_list != null && page.courseware_list.Count != 0)?.ToList(); //得到解析数据
-                                 FirstPageCoursewareList = new ObservableCollection<FirstPageCoursewareModel>(models);
+                                 FirstPageCoursewareList = new ObservableCollection<FirstPageCoursewareModel>(models ?? new List<FirstPageCoursewareModel>());
 
                                  RaisePropertyChanged("IsShowEmpty");
 

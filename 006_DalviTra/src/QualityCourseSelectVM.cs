@@ -193,7 +193,7 @@ namespace DalviTra
                 List<CoursewareModel> list = res.GetData<List<CoursewareModel>>();
                 // The collection is replaced rather than filled, so the Models setter raises the
                 // change.
-                Models = new ObservableCollection<CoursewareModel>(list);
+                Models = new ObservableCollection<CoursewareModel>(list ?? new List<CoursewareModel>());
 
                 // This is the server's total across all pages, not the size of this page.
                 DataCount = res.GetDataCount(); //设置数据大小

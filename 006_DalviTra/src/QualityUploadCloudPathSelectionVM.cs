@@ -185,7 +185,7 @@ namespace DalviTra
                         coursewareFolderList.Add(coursewfolder);
                     }
                 }
-                RecombinationSubjectListData(coursewareFolderList, coursewareFileList);
+                RecombinationSubjectListData(coursewareFolderList, coursewareFileList, groupId);
                 
                 // The whole tree is passed back, not only the list just loaded.
                 if (finish != null)
@@ -201,7 +201,7 @@ namespace DalviTra
         /// Folders come first, then files. A file item takes its group_id as id and is told apart
         /// by sid.
         /// </summary>
-        private void RecombinationSubjectListData(List<ICoursewareFolder> filelist, List<ICoursewareFile> courselist)
+        private void RecombinationSubjectListData(List<ICoursewareFolder> filelist, List<ICoursewareFile> courselist, int groupId)
         {
             _presentList = new ObservableCollection<PresentitionGroupItemModel>();
             if (filelist != null)
@@ -232,12 +232,13 @@ namespace DalviTra
                     };
                     _presentList.Add(presentation2);
                 }
-            // A loaded list is grafted under the selected folder only when the tree already has
-            // items; on an empty tree the loaded list itself becomes the top level.
+            // A loaded list is grafted under the folder it was requested for (groupId) only when
+            // the tree already has items; on an empty tree the loaded list itself becomes the top
+            // level.
             var _presentationGroupItems = PresentationGroupItems;
             if (_presentationGroupItems != null && _presentationGroupItems.Count > 0)
             {
-                AddData(_presentationGroupItems);
+                AddData(_presentationGroupItems, groupId);
             }
             else
             {
@@ -247,22 +248,22 @@ namespace DalviTra
         }
 
         /// <summary>
-        /// Depth-first search for the item whose id equals the selected folder's id; that item's
-        /// children are replaced by the freshly loaded list. The break ends only the current level,
-        /// so a parent's loop still goes on through later siblings.
+        /// Depth-first search for the item whose id equals the requested folder's id (groupId);
+        /// that item's children are replaced by the freshly loaded list. The break ends only the
+        /// current level, so a parent's loop still goes on through later siblings.
         /// </summary>
-        private void AddData(ObservableCollection<PresentitionGroupItemModel> list)
+        private void AddData(ObservableCollection<PresentitionGroupItemModel> list, int groupId)
         {
             foreach (var psts in list)
             {
-                if (psts.id == SelectPresententionGroupItem.id)
+                if (psts.id == groupId)
                 {
                     psts.groupList = _presentList;
                     break;
                 }
                 else
                 {
-                    AddData(psts.groupList);
+                    AddData(psts.groupList, groupId);
                 }
             }
         }
@@ -282,8 +283,7 @@ namespace DalviTra
                 FileName = "我的课件"
             };
             SelectPresententionGroupItem = _presentlistTitle;
-            // Root id 0 is both the folder requested and the selected item, so the loaded list is
-            // grafted under this root.
+            // Root id 0 is the folder requested, so the loaded list is grafted under this root.
             GetAllCoursewareFileData(_presentlistTitle.id, (ifSuccess, presentitions) =>
             {
                 if (ifSuccess && PresentationGroupItems != null)

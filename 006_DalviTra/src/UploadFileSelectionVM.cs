@@ -166,12 +166,12 @@ namespace DalviTra
                                                                                                                                                                                 else
                                                                                                                                                                                 {
                                                                                                                                                                                     // && binds tighter than ||, so this reads as
-                                                                                                                                                                                    // CoursewareList != null && (CoursewareList.Count >
-                                                                                                                                                                                    // 0 || the working list is non-empty). When it
-                                                                                                                                                                                    // holds, the picked file overwrites the first row in
-                                                                                                                                                                                    // place. When CoursewareList is null, a new row is
-                                                                                                                                                                                    // added instead.
-                                                                                                                                                                                    if (UploadData.CoursewareList != null && UploadData.CoursewareList.Count > 0 || (UploadData.CoursewareList != null && UploadData.CoursewareList.Count == 0 && CoursewareMegagameMulitList.Count > 0))
+                                                                                                                                                                                    // CoursewareList != null && the working list is
+                                                                                                                                                                                    // non-empty. When it holds, the picked file
+                                                                                                                                                                                    // overwrites the first row in place. Otherwise (no
+                                                                                                                                                                                    // stored list, or its loaded row was deleted) a new
+                                                                                                                                                                                    // row is added instead.
+                                                                                                                                                                                    if (UploadData.CoursewareList != null && UploadData.CoursewareList.Count > 0 && CoursewareMegagameMulitList.Count > 0 || (UploadData.CoursewareList != null && UploadData.CoursewareList.Count == 0 && CoursewareMegagameMulitList.Count > 0))
                                                                                                                                                                                         UploadLocalFileSelectMethod(item, false);
                                                                                                                                                                                     else
                                                                                                                                                                                         UploadLocalFileSelectMethod(item);
@@ -265,6 +265,7 @@ namespace DalviTra
                             UploadData.IsCloudSubjectUpload = false;
                             UploadData.IsComputerSubjectUpload = false;
                             UploadData.RewardCount = 0;
+                            UploadData.IsEnableBasicInformationButton = false;
                             CoursewareMegagameMulitList.Clear();
                         }
                         break;
@@ -308,9 +309,9 @@ namespace DalviTra
             // 1,536,900 bytes gives 1500. Convert.ToInt32 would overflow only past int.MaxValue
             // kilobytes.
             int filesize = Convert.ToInt32(Math.Round((decimal)(fi.Length / 1024), MidpointRounding.AwayFromZero));
-            // Integer division again, so a file is rejected only once it reaches 101 MB of whole
-            // kilobytes. 103,423 KB / 1024 = 100 passes; 103,424 KB / 1024 = 101 is rejected.
-            if (Convert.ToInt32(filesize / 1024) > 100)
+            // The limit is checked on the bytes, so a file is rejected as soon as it is over
+            // 100 MB (104,857,600 bytes); 100.5 MB is rejected.
+            if (fi.Length > 100 * 1024 * 1024)
             {
                 DialogManager.ShowConfirm("所选文件超出100M限制，请重新选择！", (d) =>
                 {
@@ -395,9 +396,9 @@ namespace DalviTra
                         if (CoursewareMegagameMulitList.Count(r => r.cloud_courseware_id == Convert.ToInt64(item.sid)) <= 0)
                         {
                             var length = item.file_size;
-                            // Same integer-division threshold as the local check. file_size is
-                            // compared and stored like the local size, which is in kilobytes.
-                            if (Convert.ToInt32(length / 1024) > 100)
+                            // The same 100 MB limit as the local check. file_size is compared
+                            // and stored like the local size, which is in kilobytes.
+                            if (length > 100 * 1024)
                             {
                                 DialogManager.ShowConfirm("所选文件超出100M限制，请重新选择！", (d) =>
                                 {
@@ -448,7 +449,7 @@ namespace DalviTra
                     if (model != null)
                     {
                         var length =model.file_size;
-                        if (Convert.ToInt32(length / 1024) > 100)
+                        if (length > 100 * 1024)
                         {
                             // Here an oversized cloud file changes no state, so the current row
                             // and flags stay as they were.
@@ -459,11 +460,11 @@ namespace DalviTra
                         }
                         else
                         {
-                            // A row is created only when both the stored list and the working list
-                            // are empty. If CoursewareList is null, nothing is added and an
-                            // existing first row is overwritten. The working list must be non-null
-                            // for the next line.
-                            if (UploadData.CoursewareList != null && (UploadData.CoursewareList.Count == 0 && CoursewareMegagameMulitList.Count == 0))
+                            // A row is created when the working list is empty (nothing loaded, or
+                            // the loaded row deleted). If CoursewareList is null, nothing is added
+                            // and an existing first row is overwritten. The working list must be
+                            // non-null for the next line.
+                            if (UploadData.CoursewareList != null && CoursewareMegagameMulitList.Count == 0)
                                 AddCourseWare(model, length);
                             var coursewareMegagameUploadModel = CoursewareMegagameMulitList.FirstOrDefault();
                             if (coursewareMegagameUploadModel != null)
@@ -471,9 +472,9 @@ namespace DalviTra
                                 coursewareMegagameUploadModel.id = UploadData.Id;
                                 coursewareMegagameUploadModel.version_id = UploadData.Version_id;
                                 coursewareMegagameUploadModel.cloud_courseware_id = Convert.ToInt64(model.sid);
-                                // The match is case-insensitive and removes ".qj" anywhere in the
-                                // name, not only at the end. "a.QJ" becomes "a", and "x.qjy.qj"
-                                // becomes "xy". Regex.Escape keeps the dot literal.
+                                // The match is case-insensitive and removes ".qj" only at the end
+                                // of the name. "a.QJ" becomes "a", and "x.qjy.qj" becomes "x.qjy".
+                                // Regex.Escape keeps the dot literal.
                                 coursewareMegagameUploadModel.courseware_file_name = ReplaceNoCase(model.FileName, ".qj", "");
                                 coursewareMegagameUploadModel.courseware_url = string.Empty;
                                 UploadData.IsComputerSubjectUpload = false;
@@ -517,8 +518,8 @@ namespace DalviTra
 
         private string ReplaceNoCase(string text, string oldValue, string newValue)
         {
-            // Null or empty text is returned unchanged.
-            return string.IsNullOrEmpty(text) ? text : Regex.Replace(text, Regex.Escape(oldValue), newValue, RegexOptions.IgnoreCase);
+            // Null or empty text is returned unchanged. oldValue is replaced only at the end of text.
+            return string.IsNullOrEmpty(text) ? text : Regex.Replace(text, Regex.Escape(oldValue) + "$", newValue, RegexOptions.IgnoreCase);
         }
 
         public void Hide()

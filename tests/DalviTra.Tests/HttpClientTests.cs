@@ -10,8 +10,8 @@ using Xunit;
 namespace DalviTra.Tests
 {
     /// <summary>
-    /// The server client (HttpHelper with HttpParam) against a small HttpListener on 127.0.0.1
-    /// that records the request and gives a set answer.
+    /// The server client (HttpHelper with HttpParam), and courseware pages that read its answers,
+    /// against a small HttpListener on 127.0.0.1 that records the request and gives a set answer.
     /// </summary>
     public class HttpClientTests : IDisposable
     {
@@ -79,6 +79,32 @@ namespace DalviTra.Tests
             Assert.Equal(2, (int)requestBody["user_subject"]);
             Assert.Equal(50, Convert.ToInt32(response.data["reward"]));
             Assert.Equal(12, response.GetDataCount());
+        }
+
+        [Fact]
+        public void ASearchAnsweredWithNoDataShowsNoCourseware()
+        {
+            Serve("{\"code\":0,\"msg\":\"\",\"data\":null}");
+            var search = new QualityCourseSelectVM();
+
+            Wait<object>(done =>
+            {
+                search.PropertyChanged += (s, e) => { if (e.PropertyName == "Models") done(null); };
+                search.Find("Hello", 2, 1, 11, 1);
+            });
+
+            Assert.Empty(search.Models);
+        }
+
+        [Fact]
+        public void HomeBannersAnsweredWithNoDataLeaveTheListEmpty()
+        {
+            Serve("{\"code\":0,\"msg\":\"\",\"data\":null}");
+            var home = new QualityCourseHomeVM();
+
+            Wait<string>(done => home.GetBannerImages(done, done));
+
+            Assert.Empty(home.BannerList);
         }
 
         public void Dispose()

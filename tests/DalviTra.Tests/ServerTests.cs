@@ -104,6 +104,48 @@ namespace DalviTra.Tests
             Assert.Equal(1, Convert.ToInt32(comments.paginator["total_count"]));
         }
 
+        /// <summary>
+        /// Runs a search step and waits for the search page's results
+        /// </summary>
+        private static void Searched(QualityCourseSelectVM search, Action step)
+        {
+            var done = new ManualResetEventSlim();
+            search.PropertyChanged += (s, e) => { if (e.PropertyName == "Models") done.Set(); };
+            step();
+            Assert.True(done.Wait(10000), "no results");
+        }
+
+        [Fact]
+        public void ANewSearchFromALaterPageShowsItsFirstPage()
+        {
+            var search = new QualityCourseSelectVM { PageSize = 1 };
+            Searched(search, () => search.Find("Hello", 2, 1, 11, 1));
+            Searched(search, () => search.SelectPage = 1);
+            Searched(search, () => search.Find("课件", 2, 1, 11, 1));
+
+            Assert.Equal("Hello 课件", search.Models.Single().courseware_name);
+        }
+
+        [Fact]
+        public void AFolderLoadedAfterAFileWasClickedGoesUnderThatFolder()
+        {
+            UserInfo.User = new UserModel { id = 1 };
+            var tree = new QualityUploadCloudPathSelectionVM();
+            tree.Show(file => { });
+            var root = tree.PresentationGroupItems.Single();
+            Assert.True(SpinWait.SpinUntil(() => root.groupList.Count > 0, 10000), "root not loaded");
+            var folder = root.groupList.Single(g => g.IfGroup);
+            var loaded = new ManualResetEventSlim();
+            folder.PropertyChanged += (s, e) => { if (e.PropertyName == "groupList") loaded.Set(); };
+
+            tree.ClickTreeItemCommand.Execute(folder);
+            tree.ClickTreeItemCommand.Execute(root.groupList.Single(g => !g.IfGroup));
+
+            Assert.True(loaded.Wait(10000), "folder not loaded");
+            Assert.Equal("英语", folder.groupList.Single().FileName);
+            Assert.Contains(folder, root.groupList);
+        }
+
         [Fact]
         public void PayingLowersTheCoinsOnceAndTheFirstCommentIsRewarded()
         {
