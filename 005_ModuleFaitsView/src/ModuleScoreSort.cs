@@ -635,9 +635,9 @@ namespace Module.Faits.View
                         this.gridScore.Rows[i].Cells["ScoreTotal"].Value = dt.Rows[i]["ScoreTotal"];
 
                     // Update [Score].[ScoreTotal] value
-                    sql = "update [" + dbTable1 + "] set [ScoreTotal]=" + (dt.Rows[i]["ScoreTotal"] == System.DBNull.Value ? "null" : dt.Rows[i]["ScoreTotal"])
+                    sql = "update [" + dbTable1 + "] set [ScoreTotal]=@total"
                         + " where [unit]='" + SqlEscape(v2) + "' and [name]='" + SqlEscape(v3) + "' and [TestID]='" + SqlEscape(v1) + "' and [ID]='" + SqlEscape(v4) + "'";
-                    db.ExecSQL(sql);
+                    db.ExecSQL(sql, new System.Data.SqlClient.SqlParameter("@total", dt.Rows[i]["ScoreTotal"]));
                 }
                 dt.Clear();
             }
@@ -656,6 +656,7 @@ namespace Module.Faits.View
             }
 
             SQLDB db = new SQLDB();
+            TxtReader reader = null;
             try
             {
                 if (this.txtTestID.Text == "") throw new Exception("请输入考试编号!");
@@ -670,7 +671,7 @@ namespace Module.Faits.View
                 db.OpenDB(this.parent._userServerIP, this.parent._userServerLib, this.parent._userServerUser, this.parent._userServerPwd);
                 if (db.Connection == null) throw new Exception(db.Message);
 
-                TxtReader reader = new TxtReader(dlg.FileName);
+                reader = new TxtReader(dlg.FileName);
                 if (reader.OpenSuccess)
                 {
                     string str = reader.ReadLine();
@@ -732,6 +733,7 @@ namespace Module.Faits.View
                 this.UpdateGridView(db);
             }
             catch (Exception exc) { MessageBox.Show(exc.Message); }
+            if (reader != null) reader.Close();
             db.Close();
             this.Cursor = System.Windows.Forms.Cursors.Default;
         }

@@ -46,6 +46,12 @@ namespace Module.Faits.View
             return "[" + (name == null ? "" : name.Replace("]", "]]")) + "]";
         }
 
+        // 命令行参数加引号 (引号前与末尾的反斜杠加倍, 引号转义), 含空格的路径仍是一个参数
+        private static string QuoteArgument(string value)
+        {
+            return "\"" + Regex.Replace(Regex.Replace(value, "(\\\\*)\"", "$1$1\\\""), "(\\\\+)$", "$1$1") + "\"";
+        }
+
         private void SetingView_Load(object sender, System.EventArgs e)
         {
             _responseMessage = false;
@@ -158,7 +164,7 @@ namespace Module.Faits.View
             if (_responseMessage)
             {
                 float sdistance = 1.5f;
-                float.TryParse(txtDistance.Text, out sdistance);
+                if (!float.TryParse(txtDistance.Text, out sdistance)) sdistance = parent._distance;
                 parent._distance = sdistance;
                 IniReader.WriteIniValue(parent._iniFile, "Faits", "distance", txtDistance.Text);
             }
@@ -815,14 +821,15 @@ namespace Module.Faits.View
                 {
                     throw new Exception(db.Message);
                 }
-                db.ExecSQL(backTable);
-                db.ExecSQL(delTable);
+                if (db.ExecSQL(backTable) < 1) throw new Exception(db.Message);
+                if (db.ExecSQL(delTable) < 1) throw new Exception(db.Message);
                 backTable = "update [Back_" + table + "] set [Editor]='" + SqlText(parent._userName) + "'" + where;
                 db.ExecSQL(backTable);
                 GridCaseList.Rows.RemoveAt(index);
             }
-            catch (Exception)
+            catch (Exception ed)
             {
+                MessageBox.Show(ed.Message);
             }
             db.Close();
         }
@@ -1170,12 +1177,12 @@ namespace Module.Faits.View
         {
             ProcessStartInfo prs = new ProcessStartInfo();
             prs.FileName = parent._appPath + "Update.exe";
-            prs.Arguments = parent._appPath + " "
-                + _versionOld + " " + _versionNew + " "
-                + parent._userServerIP + " "
-                + parent._userServerLib + " "
-                + parent._userServerUser + " "
-                + parent._userServerPwd;
+            prs.Arguments = QuoteArgument(parent._appPath) + " "
+                + QuoteArgument(_versionOld) + " " + QuoteArgument(_versionNew) + " "
+                + QuoteArgument(parent._userServerIP) + " "
+                + QuoteArgument(parent._userServerLib) + " "
+                + QuoteArgument(parent._userServerUser) + " "
+                + QuoteArgument(parent._userServerPwd);
             Process.Start(prs);
             butUpdateVersion.Enabled = false;
         }

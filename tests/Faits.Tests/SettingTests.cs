@@ -180,8 +180,10 @@ namespace Faits.Tests
             File.Copy(Path.Combine(Application.StartupPath, "Update.exe"), Path.Combine(ModuleFixture.Dir, "Update.exe"), true);
             File.Delete(log);
             bool enabled = false;
+            string appPath = null;
             InTab((main, tab) =>
             {
+                appPath = main._appPath;
                 Click(tab, "butDetectVersion");
                 enabled = Find<Button>(tab, "butUpdateVersion").Enabled;
                 if (enabled)
@@ -192,10 +194,8 @@ namespace Faits.Tests
                 return;
             for (int i = 0; i < 100 && !File.Exists(log); i++)
                 System.Threading.Thread.Sleep(100);
-            string[] args = File.ReadAllLines(log);
-            // Mono 把第一个参数(程序目录)中的反斜杠当作转义, 与旧版本号连成一个参数
-            Assert.EndsWith("1.0.0.0", args[args.Length - 6]);
-            Assert.Equal(new[] { newVersion, "127.0.0.1", "Faits", "faits", "faits" }, args.Skip(args.Length - 5));
+            // 程序目录以反斜杠结尾, 仍是一个参数
+            Assert.Equal(new[] { appPath, "1.0.0.0", newVersion, "127.0.0.1", "Faits", "faits", "faits" }, File.ReadAllLines(log));
         }
 
         [Theory]
