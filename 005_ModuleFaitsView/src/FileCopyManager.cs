@@ -35,8 +35,15 @@ namespace Module.Faits.View
         /// True while ThreadCopyFile runs.
         /// </summary>
         private bool bBeasy = false;
-        private static int iThreads;
+        /// <summary>
+        /// Files of the folder being waited for not yet ended; each folder's states share their own.
+        /// </summary>
+        private int[] iThreads = new int[1];
         private ManualResetEvent waitObject;
+        /// <summary>
+        /// Every file queued in this run, and every file that failed to copy, with its error.
+        /// </summary>
+        private List<FtpState> _states = new List<FtpState>();
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label labInfo;
         private System.Windows.Forms.Button butBeginDownLoad;
@@ -90,10 +97,21 @@ namespace Module.Faits.View
         private void butBeginDownLoad_Click(object sender, EventArgs e)
         {
             // Disabled so only one run starts. The work runs on a pool thread through BeginInvoke,
-            // keeping the dialog responsive.
+            // keeping the dialog responsive; a run that throws is reported and may be closed.
             butBeginDownLoad.Enabled = false;
             Action<string, string> ac = new Action<string, string>(this.ThreadCopyFile);
-            ac.BeginInvoke(_sourPath, _destPath, null, null);
+            ac.BeginInvoke(_sourPath, _destPath, delegate (IAsyncResult ar)
+            {
+                try
+                {
+                    ac.EndInvoke(ar);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("下载失败：" + ex.Message);
+                    bBeasy = false;
+                }
+            }, null);
         }
 
         /// <summary>
@@ -131,8 +149,9 @@ namespace Module.Faits.View
             {
                 DownLoadFile(_sourPath, _destPath);
             }
-            // This message is shown from the background thread.
-            MessageBox.Show("下载完成!");
+            // This message is shown from the background thread; it names a file that failed.
+            FtpState failed = _states.Find(s => s.OperationException != null);
+            MessageBox.Show(failed == null ? "下载完成!" : "下载失败：" + failed.FileName + "\r\n" + failed.OperationException.Message);
             bBeasy = false;
         }
 
@@ -272,7 +291,7 @@ namespace Module.Faits.View
                 // the files left; the worker that ends the last one, done or failed, sets it.
                 waitObject = new ManualResetEvent(false);
                 int cnt_2 = fileNames.Count;
-                iThreads = cnt_2;
+                iThreads = new int[] { cnt_2 };
                 // Pool limits are process-wide and are set again for every directory, so at most
                 // 10 workers run at once.
                 ThreadPool.SetMinThreads(1, 1);        //设置线程池中最小线程数为1
@@ -284,6 +303,8 @@ namespace Module.Faits.View
                     state.LocalPath = tarPath;
                     state.FileName = fileNames[i];
                     state.OperationComplete = this.waitObject;
+                    state.FilesLeft = iThreads;
+                    _states.Add(state);
                     ThreadPool.QueueUserWorkItem(new WaitCallback(this.DownLoadFiles), state);
                 }
                 // Waits at most 180000 ms (3 minutes), then moves on to the next directory even if
@@ -299,6 +320,7 @@ namespace Module.Faits.View
             waitObject = new ManualResetEvent(false);
             //状态对象时用于在线程间传递信息
             int cnt_1 = files.Length;
+            iThreads = new int[] { cnt_1 };
             ThreadPool.SetMinThreads(1, 1);        //设置线程池中最小线程数为1
             ThreadPool.SetMaxThreads(10, 10);      //设置线程池中最大线程数为10
             for (int i = 0; i < cnt_1; i++)
@@ -308,6 +330,8 @@ namespace Module.Faits.View
                 state.LocalPath = localPath;
                 state.FileName = files[i];
                 state.OperationComplete = this.waitObject;
+                state.FilesLeft = iThreads;
+                _states.Add(state);
                 ThreadPool.QueueUserWorkItem(new WaitCallback(this.DownLoadFiles), state);
             }
             waitObject.WaitOne(180000, true);    //超过3分钟跳出，以容错
@@ -331,20 +355,22 @@ namespace Module.Faits.View
 
                 cl.Download(out data, remotpath);
                 long l = data.Length;
-                FileStream fs = new FileStream(tarfilename, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
-                fs.Write(data, 0, data.Length);
-                fs.Flush();
-                fs.Close();
+                using (FileStream fs = new FileStream(tarfilename, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite))
+                {
+                    fs.Write(data, 0, data.Length);
+                    fs.Flush();
+                    fs.Close();
+                }
                 
                 UpdateLabellText(0, remotpath, l.ToString());
             }
             catch (Exception ex)
             {
-                // The exception is only stored on the state object.
+                // The exception is stored on the state object and reported at the end of the run.
                 state.OperationException = ex;
             }
             //使用Interlocked增加和减少共用开销较小的整数值，Interlocked的所有方法都可以执行成功，而不会被操作系统抢占。
-            if (System.Threading.Interlocked.Decrement(ref iThreads) == 0)
+            if (System.Threading.Interlocked.Decrement(ref state.FilesLeft[0]) == 0)
             {
                 state.OperationComplete.Set();
             }
@@ -426,10 +452,11 @@ namespace Module.Faits.View
                         // difYear=1 and difDay=3, 2016-03-31 18:00 becomes 2017-04-03 18:00.
                         dtime = dtime.AddYears(_difYear);
                         dtime = dtime.AddDays(_difDay);
-                        // The first eight characters of the name are always replaced by the
-                        // shifted yyMMddHH, whatever format they had. Example: 16033118.000
-                        // becomes 17040318.000.
-                        strfname = dtime.ToString("yyMMddHH") + fname.Substring(8, fname.Length - 8);
+                        // The first eight characters of the name are replaced by the shifted
+                        // yyMMddHH, or for radar by the shifted yyyyMMdd in UTC. Example:
+                        // 16033118.000 becomes 17040318.000, 20160331.230000.00.19.731 becomes
+                        // 20170403.230000.00.19.731.
+                        strfname = (len > 20 && fpath.IndexOf("radar") != -1 ? dtime.AddHours(-8).ToString("yyyyMMdd") : dtime.ToString("yyMMddHH")) + fname.Substring(8, fname.Length - 8);
                         CopyFile(file, TargetPath, strfname, dtime);
                         UpdateLabellText(1, strfname, "");
                     }
@@ -591,10 +618,11 @@ namespace Module.Faits.View
                     sw.Close();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                _states.Add(new FtpState { FileName = destName, LocalPath = destPath, OperationException = ex });
             }
-            // Errors above are swallowed, so a failing file is simply left out. The streams are
+            // A failing file is left out and reported at the end of the run. The streams are
             // closed here in either case.
             if (sr != null)
             {
@@ -774,7 +802,7 @@ namespace Module.Faits.View
         private void butKeepOnDown_Click(object sender, EventArgs e)
         {
             // "继续下载" releases a stuck wait only when no worker is counted as running.
-            if (waitObject != null && iThreads == 0)
+            if (waitObject != null && iThreads[0] == 0)
             {
                 waitObject.Set();
             }
@@ -973,6 +1001,7 @@ namespace Module.Faits.View
             private string localPath;
             private Exception operationException;
             private string status;
+            private int[] filesLeft;
 
             public FtpState()
             {
@@ -1012,6 +1041,12 @@ namespace Module.Faits.View
             {
                 get { return status; }
                 set { status = value; }
+            }
+
+            public int[] FilesLeft
+            {
+                get { return filesLeft; }
+                set { filesLeft = value; }
             }
         }
     }

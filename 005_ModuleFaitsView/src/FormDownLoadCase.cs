@@ -23,8 +23,11 @@ namespace Module.Faits.View
         private string _sourPath = "";
         private string _destPath = "";
         private string _user = "";
-        private static int iThreads;
+        // Files of the folder being waited for not yet ended; each folder's states share their own.
+        private int[] iThreads = new int[1];
         private ManualResetEvent waitObject;
+        // Every file queued in this run, with its error if it failed.
+        private List<FtpState> _states = new List<FtpState>();
 
         private System.ComponentModel.IContainer components;
         private Label labCaseDate;
@@ -81,14 +84,27 @@ namespace Module.Faits.View
             _isDownLoading = true;
             butOK.Enabled = false;
             // BeginInvoke runs the copy on a pool thread so the dialog keeps responding while it
-            // waits.
-            new Action<string, string>(ThreadCopyFile).BeginInvoke(_sourPath, _destPath, null, null);
+            // waits; a copy that throws is reported and the dialog may be closed.
+            var ac = new Action<string, string>(ThreadCopyFile);
+            ac.BeginInvoke(_sourPath, _destPath, ar =>
+            {
+                try
+                {
+                    ac.EndInvoke(ar);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(@"下载失败：" + ex.Message);
+                    _isDownLoading = false;
+                }
+            }, null);
         }
 
         private void ThreadCopyFile(string souPath, string tarPath)
         {
             DownLoadFile(_sourPath, tarPath);
-            MessageBox.Show(@"下载完成!");
+            var failed = _states.Find(s => s.OperationException != null);
+            MessageBox.Show(failed == null ? @"下载完成!" : @"下载失败：" + failed.FileName + "\r\n" + failed.OperationException.Message);
             _isDownLoading = false;
         }
 
@@ -123,7 +139,7 @@ namespace Module.Faits.View
                 // event is live at a time.
                 waitObject = new ManualResetEvent(false);
                 var _NumberOfFiles = fileNames.Count;
-                iThreads = _NumberOfFiles;
+                iThreads = new[] { _NumberOfFiles };
                 // These limits apply to the whole process's thread pool.
                 ThreadPool.SetMinThreads(1, 1);
                 ThreadPool.SetMaxThreads(500, 500);
@@ -134,6 +150,8 @@ namespace Module.Faits.View
                     state.LocalPath = tarPath;
                     state.FileName = fileNames[i];
                     state.OperationComplete = waitObject;
+                    state.FilesLeft = iThreads;
+                    _states.Add(state);
                     ThreadPool.QueueUserWorkItem(DownLoadFiles, state);
                 }
 
@@ -154,6 +172,7 @@ namespace Module.Faits.View
         {
             var waitObject = new ManualResetEvent(false);
             var _NumberOfFiles = files.Length;
+            var filesLeft = new[] { _NumberOfFiles };
             ThreadPool.SetMinThreads(1, 1);
             ThreadPool.SetMaxThreads(10, 10);
             for (var i = 0; i < _NumberOfFiles; i++)
@@ -163,6 +182,7 @@ namespace Module.Faits.View
                 state.LocalPath = localPath;
                 state.FileName = files[i];
                 state.OperationComplete = waitObject;
+                state.FilesLeft = filesLeft;
                 ThreadPool.QueueUserWorkItem(DownLoadFiles, state);
             }
 
@@ -170,7 +190,7 @@ namespace Module.Faits.View
         }
 
         /// <summary>
-        /// One work item per file, each with its own FTP client; iThreads counts the files of the
+        /// One work item per file, each with its own FTP client; FilesLeft counts the files of its
         /// folder not yet ended.
         /// </summary>
         private void DownLoadFiles(object obj)
@@ -188,10 +208,12 @@ namespace Module.Faits.View
                 // The whole file is held in memory before it is written.
                 client.Download(out bytes, romoteName, 0);
                 // FileMode.Create overwrites an existing local copy.
-                var fs = new System.IO.FileStream(localName, System.IO.FileMode.Create,
-                    System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
-                fs.Write(bytes, 0, bytes.Length);
-                fs.Close();
+                using (var fs = new System.IO.FileStream(localName, System.IO.FileMode.Create,
+                    System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite))
+                {
+                    fs.Write(bytes, 0, bytes.Length);
+                    fs.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -200,7 +222,7 @@ namespace Module.Faits.View
 
             client.Disconnect();
             client.Dispose();
-            if (Interlocked.Decrement(ref iThreads) == 0) state.OperationComplete.Set();
+            if (Interlocked.Decrement(ref state.FilesLeft[0]) == 0) state.OperationComplete.Set();
         }
 
         public class FtpState
@@ -210,6 +232,7 @@ namespace Module.Faits.View
             private string remotePath;
             private string localPath;
             private Exception operationException;
+            private int[] filesLeft;
 
             public FtpState()
             {
@@ -244,6 +267,12 @@ namespace Module.Faits.View
                 get => operationException;
                 set => operationException = value;
             }
+
+            public int[] FilesLeft
+            {
+                get => filesLeft;
+                set => filesLeft = value;
+            }
         }
 
         /// <summary>
@@ -253,7 +282,7 @@ namespace Module.Faits.View
         private void butKeepOnDown_Click(object sender, EventArgs e)
         {
             if (waitObject != null)
-                if (iThreads == 0)
+                if (iThreads[0] == 0)
                 {
                     waitObject.Set();
                 }

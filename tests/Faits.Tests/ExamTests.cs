@@ -166,24 +166,32 @@ namespace Faits.Tests
                 Paper(main, 0, 0, true, "2016041011");
                 Find<TextBox>(main, "txtRadarSite").Text = "长沙";
 
-                // a file that can't be written: the download goes on without it, and the next
-                // one is not held up by it
+                // a folder that can't be made: the download stops, says so and may be closed
+                Directory.CreateDirectory(Work("20160410"));
+                File.WriteAllText(Work("20160410/radar"), "");
+                Click(main, "butDownLoadCase");
+                Assert.True(robot.Said("下载失败："));
+                Directory.Delete(Work("20160410"), true);
+
+                // a file that can't be written: the download goes on without it and says so, and
+                // the next one is not held up by it
                 Directory.CreateDirectory(Work("20160410/satellite/m13/16041006.000"));
                 var watch = Stopwatch.StartNew();
                 Click(main, "butDownLoadCase");
+                Assert.True(robot.Said("下载失败：16041006.000"));
                 Directory.Delete(Work("20160410/satellite/m13/16041006.000"));
                 Click(main, "butDownLoadCase");
                 Assert.True(watch.Elapsed.TotalSeconds < 60, watch.Elapsed.ToString());
                 Assert.Equal(new[] { "ec_thin/1604100800.003", "radar/z9731/20160409.230000.00.19.731",
                     "radar/z9731/20160410.013000.00.19.731", "radar/z9731/20160410.020000.100.037",
                     "satellite/m13/16040920.000", "satellite/m13/16041006.000" }, Files(Work("20160410")));
-                Assert.Equal(new[] { true, true }, keptOpen);
+                Assert.Equal(new[] { true, true, true }, keptOpen);
 
                 // the sub-type chosen now, not the last paper's: no 湖南 folder on the server
                 Find<ComboBox>(main, "cmbSubType").SelectedIndex = 1;
                 Click(main, "butDownLoadCase");
                 Assert.True(robot.Said("获取远程目录失败!"));
-                Assert.Equal(2, keptOpen.Count);
+                Assert.Equal(3, keptOpen.Count);
             });
         }
 
@@ -276,16 +284,26 @@ namespace Faits.Tests
                 int years = (int)Field(exam, "_difYear"), days = (int)Field(exam, "_difDay");
                 Func<DateTime, DateTime> shift = t => t.AddYears(years).AddDays(days);
                 Download(robot, "butBeginDownLoad", keptOpen);
+                string dir = Work(testDate.ToString("yyyyMMdd"));
+
+                // a folder that can't be made: the copy stops, says so and may be closed
+                Directory.CreateDirectory(dir);
+                File.WriteAllText(Path.Combine(dir, "satellite"), "");
+                Click(main, "butDownLoadData");
+                Assert.True(robot.Said("下载失败："));
+                File.Delete(Path.Combine(dir, "satellite"));
+                Find<Button>(main, "butDownLoadData").Enabled = true;
                 Click(main, "butDownLoadData");
 
-                string dir = Work(testDate.ToString("yyyyMMdd"));
                 string sat = shift(new DateTime(2015, 6, 11, 0, 0, 0)).ToString("yyMMddHH");
                 string awx = shift(new DateTime(2015, 6, 11, 6, 0, 0)).ToString("yyMMddHH");
                 string p0 = shift(new DateTime(2015, 6, 11, 20, 0, 0)).ToString("yyMMddHH");
-                Assert.Equal(new[] { "ec_thin/" + p0 + "00.000", "satellite/awx/" + awx + ".000", "satellite/m13/" + sat + ".000",
-                    "surface/p0/" + p0 + ".000" }, Files(dir));
+                // radar names keep their UTC date (22:30 on the 11th is 06:30 on the 12th in Beijing)
+                string radar = shift(new DateTime(2015, 6, 11, 22, 30, 0)).ToString("yyyyMMdd") + ".223000.00.19.731";
+                Assert.Equal(new[] { "ec_thin/" + p0 + "00.000", "radar/z9731/" + radar, "satellite/awx/" + awx + ".000",
+                    "satellite/m13/" + sat + ".000", "surface/p0/" + p0 + ".000" }, Files(dir));
                 Assert.False(Directory.Exists(Work("temp")));
-                Assert.Equal(new[] { true }, keptOpen);
+                Assert.Equal(new[] { true, true }, keptOpen);
 
                 DateTime t = shift(new DateTime(2015, 6, 11, 20, 0, 0));
                 string[] lines = File.ReadAllLines(Path.Combine(dir, "surface/p0/" + p0 + ".000"), Encoding.Default);
@@ -313,10 +331,12 @@ namespace Faits.Tests
                 Click(main, "butCreateTestPaper");
                 Download(robot, "butBeginDownLoad", keptOpen);
 
-                // a file that can't be written holds up neither this download nor the next
+                // a file that can't be written holds up neither this download nor the next, and
+                // the download says so
                 Directory.CreateDirectory(Work("20160410/ec_thin/1604100800.003"));
                 var watch = Stopwatch.StartNew();
                 Click(main, "butDownLoadData");
+                Assert.True(robot.Said("下载失败：1604100800.003"));
                 Directory.Delete(Work("20160410/ec_thin/1604100800.003"));
                 Find<Button>(main, "butDownLoadData").Enabled = true;
                 Click(main, "butDownLoadData");
@@ -517,7 +537,7 @@ namespace Faits.Tests
 
         /// <summary>
         /// Drives a download dialog: starts it with its first button, and closes it once the
-        /// download is done, noting whether 继续下载 closed it.
+        /// download is done or failed, noting whether 继续下载 closed it.
         /// </summary>
         private static void Download(Dialogs robot, string start, List<bool> keptOpen)
         {
@@ -529,7 +549,7 @@ namespace Faits.Tests
                     return;
                 if (started.Add(f))
                     ((Button)f.Controls.Find(start, true)[0]).PerformClick();
-                else if (robot.Messages.Count(m => m == "下载完成!") == started.Count
+                else if (robot.Messages.Count(m => m == "下载完成!" || m.StartsWith("下载失败：")) == started.Count
                     && !(bool)Field(f, f is FileCopyManager ? "bBeasy" : "_isDownLoading"))
                 {
                     ((Button)f.Controls.Find("butKeepOnDown", true)[0]).PerformClick();
