@@ -401,6 +401,7 @@ namespace Module.Faits.View
                         string fpath = Path.GetDirectoryName(file);
 
                         DateTime dtime = _caseDate;  //文件时间
+                        bool radar = false;  // named by its UTC date, read below
 
                         int len = fname.Length;
                         // Length 12 is a cloud image name such as 16040108.000.
@@ -435,6 +436,7 @@ namespace Module.Faits.View
                                 var yy = fname.Substring(0, 15);
                                 dtime = DateTime.ParseExact(yy, "yyyyMMdd.HHmmss", CultureInfo.CurrentCulture);    //格式化数据中的
                                 dtime = dtime.AddHours(8);  //北京时 8小时
+                                radar = true;
                             }
                         }
                         else
@@ -456,7 +458,7 @@ namespace Module.Faits.View
                         // yyMMddHH, or for radar by the shifted yyyyMMdd in UTC. Example:
                         // 16033118.000 becomes 17040318.000, 20160331.230000.00.19.731 becomes
                         // 20170403.230000.00.19.731.
-                        strfname = (len > 20 && fpath.IndexOf("radar") != -1 ? dtime.AddHours(-8).ToString("yyyyMMdd") : dtime.ToString("yyMMddHH")) + fname.Substring(8, fname.Length - 8);
+                        strfname = (radar ? dtime.AddHours(-8).ToString("yyyyMMdd") : dtime.ToString("yyMMddHH")) + fname.Substring(8, fname.Length - 8);
                         CopyFile(file, TargetPath, strfname, dtime);
                         UpdateLabellText(1, strfname, "");
                     }
