@@ -33,10 +33,7 @@ namespace DalviTra
 
         public UserControl CreateShapeView()
         {
-            FourLineShapeView ue = new FourLineShapeView();
-
-
-            return ue;
+            return new FourLineShapeView();
         }
         public bool IfSetLocation {  get { return true; } }
 
