@@ -1,4 +1,4 @@
-// Namespaces that part 006 imports and whose types no part of the program uses yet.
+// Namespaces that the quality courseware imports and whose types nothing in the program uses yet.
 namespace DalviTra.Bos { }
 namespace DalviTra.Common { }
 namespace DalviTra.Courware { }

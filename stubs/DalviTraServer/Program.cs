@@ -51,14 +51,14 @@ namespace DalviTraServer
             this.uploadFolder = uploadFolder;
             api = new Dictionary<string, Func<JObject, Answer>>
             {
-                // part 004: digital books and their questions
+                // digital books and their questions
                 ["GetDigitalBookKTBFilterCondition"] = GetDigitalBookKTBFilterCondition,
                 ["GetKTBSimpleDigitalBooks"] = GetKTBSimpleDigitalBooks,
                 ["GetKTBCollectDigitalBooks"] = GetKTBCollectDigitalBooks,
                 ["AddUserRecentlyUseBook"] = AddUserRecentlyUseBook,
                 ["GetBookCatalogByBookId"] = GetBookCatalogByBookId,
                 ["GetBookPageImgQuestionsByCatalog"] = GetBookPageImgQuestionsByCatalog,
-                // part 006: quality courseware
+                // quality courseware
                 ["GetTagsList"] = p => Ok(db["tags"]),
                 ["GetClassificationList"] = GetClassificationList,
                 ["GetBannerImages"] = GetBannerImages,
@@ -192,7 +192,7 @@ namespace DalviTraServer
             return new JArray(list.Skip(Math.Max(0, Int(p, "page_no")) * size).Take(size));
         }
 
-        #region part 004: digital books
+        #region digital books
 
         private Answer GetDigitalBookKTBFilterCondition(JObject p)
         {
@@ -256,7 +256,7 @@ namespace DalviTraServer
 
         #endregion
 
-        #region part 006: quality courseware
+        #region quality courseware
 
         /// <summary>
         /// Courseware of the chosen textbook (publisher_id/book_type/grade/volume) in the subject and period;

@@ -7,8 +7,8 @@ using Xunit;
 namespace DalviTra.Tests
 {
     /// <summary>
-    /// Part 006: the models' JSON shapes, the filter picker's selection rules, the requests of the
-    /// courseware calls.
+    /// Quality courseware: the models' JSON shapes, the filter picker's selection rules, the requests
+    /// of the courseware calls.
     /// </summary>
     public class CoursewareTests
     {
