@@ -273,9 +273,9 @@ namespace DalviTra
             // callback stores the new local name and notifies so bound images refresh.
             if (!FileManager.IsFileExist(FileManager.GetPresentationPath(question.title_image_local_path)))
             {
-                HttpDownloadHelper.DownloadFileToPresentation(question.title_image_url, (titleImageName, ifContentDownSuccess) =>
+                HttpDownloadHelper.DownloadFileToPresentation(question.title_image_url, (titleImageName, ifTitleDownSuccess) =>
                 {
-                    if (ifContentDownSuccess)
+                    if (ifTitleDownSuccess)
                     {
                         question.title_image_local_path = titleImageName;
                         question.RaisePropertyChanged("title_image_local_path");
