@@ -240,9 +240,9 @@ namespace DalviTra
             // The empty hint is reset before the request so it only reappears if this catalog
             // turns out empty or fails.
             IsShowEmpty = false;
-            HttpHelper.Post(HttpParam.GetBookPageImgQuestionsByCatalog(catalog.id, 0, catalog_id: -1), (result1, response1) =>
+            HttpHelper.Post(HttpParam.GetBookPageImgQuestionsByCatalog(catalog.id, 0, catalog_id: -1), (result, response) =>
             {
-                List<ExerciseQModel> list = response1.GetListData<ExerciseQModel>() ?? new List<ExerciseQModel>();
+                List<ExerciseQModel> list = response.GetListData<ExerciseQModel>() ?? new List<ExerciseQModel>();
                 foreach (var data in list)
                 {
                     // The index comes from the item's position in the list and becomes its
