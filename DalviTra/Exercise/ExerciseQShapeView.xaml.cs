@@ -33,24 +33,24 @@ namespace DalviTra
             }
         }
 
-        private RelayCommand<ExerciseSubQModel> _selectedItem;
-        public RelayCommand<ExerciseSubQModel> SelectedItem
+        private RelayCommand<ExerciseSubQModel> _toggleAnswerCommand;
+        public RelayCommand<ExerciseSubQModel> ToggleAnswerCommand
         {
             get
             {
                 // Created lazily once. Each invoke toggles one sub-question and then updates the
                 // "show all" switch to match.
-                return _selectedItem ?? (_selectedItem = new RelayCommand<ExerciseSubQModel>((model) =>
+                return _toggleAnswerCommand ?? (_toggleAnswerCommand = new RelayCommand<ExerciseSubQModel>((model) =>
                 {
                     model.IsChecked = !model.IsChecked;
                     string name = model.name;
                     bool value = model.IsChecked;
-                    SelectedItemCommand(name, value);
+                    ShowSubQuestionAnswer(name, value);
                 },false));
             }
         }
 
-        private void SelectedItemCommand(string name,bool value)
+        private void ShowSubQuestionAnswer(string name,bool value)
         {
             List<ExerciseSubQModel> items = (List<ExerciseSubQModel>)AnswerList.ItemsSource;
             exerciseQ.ShowAreaAnswer(name, value);
