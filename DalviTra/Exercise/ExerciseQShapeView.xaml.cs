@@ -28,8 +28,7 @@ namespace DalviTra
             foreach (var item in (List<ExerciseSubQModel>)AnswerList.ItemsSource) 
             {
                 item.IsChecked = value;
-                string name = item.name;
-                exerciseQ.ShowAreaAnswer(name, value);
+                exerciseQ.ShowAreaAnswer(item.name, value);
             }
         }
 
@@ -43,9 +42,7 @@ namespace DalviTra
                 return _toggleAnswerCommand ?? (_toggleAnswerCommand = new RelayCommand<ExerciseSubQModel>((model) =>
                 {
                     model.IsChecked = !model.IsChecked;
-                    string name = model.name;
-                    bool value = model.IsChecked;
-                    ShowSubQuestionAnswer(name, value);
+                    ShowSubQuestionAnswer(model.name, model.IsChecked);
                 },false));
             }
         }

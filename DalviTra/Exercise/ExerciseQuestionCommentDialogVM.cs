@@ -164,8 +164,7 @@ namespace DalviTra
         {
             // Recently used books are always requested for this fixed subject rather than
             // _subjectId.
-            UserSubject enVersion = UserSubject.UserSubjectLian;
-            HttpHelper.Post(HttpParam.GetKTBCollectDigitalBooks(enVersion, (int)BookType.习题对话), (result, response) =>
+            HttpHelper.Post(HttpParam.GetKTBCollectDigitalBooks(UserSubject.UserSubjectLian, (int)BookType.习题对话), (result, response) =>
             {
                 List<ExerciseBookModel> list = response.GetListData<ExerciseBookModel>();
                 foreach (var data in list)
