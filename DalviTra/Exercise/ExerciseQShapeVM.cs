@@ -268,7 +268,7 @@ namespace DalviTra
                     endTime = QuestionModel.sub_questions[currentAudioIndex].audio_end * 1000;
                 }
 
-                Play(QuestionModel.audio_local_path, ExtStyle.Times, space, startTime, endTime, new Action(() =>
+                Play(QuestionModel.audio_local_path, ExtStyle.Times, space, startTime, endTime, () =>
                 {
                     // On finish, playback either rewinds to clip 0 and stops, or advances to the
                     // next clip, so a multi-clip question plays through on its own.
@@ -287,7 +287,7 @@ namespace DalviTra
                             RightAudioCommandExcute();
                         }
                     }
-                }));
+                });
             }
         }
 

@@ -300,11 +300,11 @@ namespace DalviTra
                 // Width comes from the first rectangle only. Height is the sum of all rectangles.
                 // For example, spans y 100→300 and 50→150 give a height of 300. When there are no
                 // rectangles, width and height keep their existing values.
-                questionModel.width = (float)Math.Abs(pageLocationList[0].x2 - pageLocationList[0].x1);
+                questionModel.width = Math.Abs(pageLocationList[0].x2 - pageLocationList[0].x1);
                 questionModel.height = 0;
                 foreach (var loction in pageLocationList)
                 {
-                    questionModel.height += (float)Math.Abs(loction.y2 - loction.y1);
+                    questionModel.height += Math.Abs(loction.y2 - loction.y1);
                 }
             }
             //处理子母题
