@@ -124,7 +124,7 @@ namespace DalviTra
         /// The command is created once and cached, so the view binds to the same instance every
         /// time.
         /// </summary>
-        public RelayCommand<ExerciseQModel> SelectExerciseQuestionCommand => _selectExerciseQuestionCommand = _selectExerciseQuestionCommand ?? (_selectExerciseQuestionCommand = new RelayCommand<ExerciseQModel>(data =>
+        public RelayCommand<ExerciseQModel> SelectExerciseQuestionCommand => _selectExerciseQuestionCommand ?? (_selectExerciseQuestionCommand = new RelayCommand<ExerciseQModel>(data =>
         {
              ExerciseQShapeManager.ExerciseQShape(data, (shape) =>
             {

@@ -409,7 +409,7 @@ namespace DalviTra
         }
 
         private RelayCommand _closeSerchCommand;
-        public RelayCommand CloseSerchCommand => _closeSerchCommand = _closeSerchCommand ?? (_closeSerchCommand = new RelayCommand(
+        public RelayCommand CloseSerchCommand => _closeSerchCommand ?? (_closeSerchCommand = new RelayCommand(
                                                      () =>
                                                      {
                                                          // Goes through the SearchText setter, so after the
@@ -417,7 +417,7 @@ namespace DalviTra
                                                          SearchText = "";
                                                      }));
         private RelayCommand<ExerciseBookModel> _selectedBookCommand;
-        public RelayCommand<ExerciseBookModel> SelectedBookCommand => _selectedBookCommand = _selectedBookCommand ?? (_selectedBookCommand = new RelayCommand<ExerciseBookModel>(
+        public RelayCommand<ExerciseBookModel> SelectedBookCommand => _selectedBookCommand ?? (_selectedBookCommand = new RelayCommand<ExerciseBookModel>(
             data =>
             {
                 // Switches to the detail view right away; opening the book does not wait for the
