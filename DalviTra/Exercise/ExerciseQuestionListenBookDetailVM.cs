@@ -66,7 +66,7 @@ namespace DalviTra
         public bool IsShowLodingPic
         {
             get => isShowLodingPic;
-            set { Set<bool>(ref isShowLodingPic, value); }
+            set { Set(ref isShowLodingPic, value); }
         }
         public bool IsShowEmpty
         {
@@ -80,12 +80,12 @@ namespace DalviTra
         public ObservableCollection<ExerciseBookPageModel> PageList
         {
             get => pageList;
-            set { Set<ObservableCollection<ExerciseBookPageModel>>(ref pageList, value); }
+            set { Set(ref pageList, value); }
         }
         public ObservableCollection<ExerciseQModel> QuestionList
         {
             get => questionList;
-            set { Set<ObservableCollection<ExerciseQModel>>(ref questionList, value); }
+            set { Set(ref questionList, value); }
         }
         public ObservableCollection<BookCatalogModel> CataLogsDataItem
         {

@@ -51,7 +51,7 @@ namespace DalviTra
             get => isShow;
             set
             {
-                Set<Visibility>(ref isShow, value);
+                Set(ref isShow, value);
                 // Raised on every assignment, including one that does not change the value.
                 IsShowChangedEvent?.Invoke();
             }
@@ -73,7 +73,7 @@ namespace DalviTra
         public bool IsShowLodingPic
         {
             get => isShowLodingPic;
-            set { Set<bool>(ref isShowLodingPic, value); }
+            set { Set(ref isShowLodingPic, value); }
         }
 
         /// <summary>
