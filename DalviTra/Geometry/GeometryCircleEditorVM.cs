@@ -105,7 +105,7 @@ namespace DalviTra
                             extstyle.RefreshAllGuidAngles();
 
                             // One undo entry is recorded per selected circle that changed.
-                            var cmd = ShapesEditParams.PrepareEditorVM.AddAction(ActionType.ShapeChanged, "GeometryAngleChange");
+                            ShapesEditParams.PrepareEditorVM.AddAction(ActionType.ShapeChanged, "GeometryAngleChange");
                         }
                     }
                 }
@@ -162,7 +162,7 @@ namespace DalviTra
                                 EditorInstance<ShapeEditVM>.Instance.RaiseProperty();
                             }, "ShapeEditVM-Geometry");
 
-                            var cmd = ShapesEditParams.PrepareEditorVM.AddAction(ActionType.ShapeChanged, "GeometryRadiusChange");
+                            ShapesEditParams.PrepareEditorVM.AddAction(ActionType.ShapeChanged, "GeometryRadiusChange");
                         }
                     }
                 }
@@ -210,7 +210,7 @@ namespace DalviTra
                         {
                             extStyle.AddGuide(guide);
 
-                            var cmd = ShapesEditParams.PrepareEditorVM.AddAction();
+                            ShapesEditParams.PrepareEditorVM.AddAction();
                             if (IsSelectedGuideButton)
                             {
                                 TimerHelper.Deley(200, () => { if (IsSelectedGuideButton) AddGuideMethod(); });

@@ -257,28 +257,23 @@ namespace DalviTra
             {
                 // MovingPoint was already snapped by MovePoint in the shape's unrotated, unscaled
                 // frame, so it is taken as it is.
-                var tmpFirstPoint = MovingPoint;
-                FirstPoint = tmpFirstPoint;
+                FirstPoint = MovingPoint;
                 IsShowMovingPoint = true;
             }
         }
 
         private void Finish()
         {
-            var tmpModel = new GeometryGuideModel();
-
-            var tmpFirst = new Point(FirstPoint.X, FirstPoint.Y);
-            var tmpEnd = new Point(MovingPoint.X, MovingPoint.Y);
             // Rotation and scale are undone about the shape's center in canvas coordinates
             // (CenterX, CenterY), and only afterwards is the X/Y offset removed. Because the pivot
             // is already in canvas space, this order is required.
             var tmpFirstT = PositionHelper.RotatePoint(
-                tmpFirst,
+                FirstPoint,
                 new Point(shapeVM.Shape.shapeStyle.CenterX, shapeVM.Shape.shapeStyle.CenterY),
                 -shapeVM.Shape.shapeStyle.Rotation,
                 1 / shapeVM.Shape.shapeStyle.ScaleRatio);
             var tmpEndT = PositionHelper.RotatePoint(
-                tmpEnd,
+                MovingPoint,
                 new Point(shapeVM.Shape.shapeStyle.CenterX, shapeVM.Shape.shapeStyle.CenterY),
                 -shapeVM.Shape.shapeStyle.Rotation,
                 1 / shapeVM.Shape.shapeStyle.ScaleRatio);
@@ -287,7 +282,7 @@ namespace DalviTra
             tmpEndT.Offset(-shapeVM.Shape.shapeStyle.X, -shapeVM.Shape.shapeStyle.Y);
 
             // Start and End are stored in the shape's own unrotated, unscaled coordinates.
-            tmpModel = new GeometryGuideModel()
+            var tmpModel = new GeometryGuideModel()
             {
                 Start = new DalviTraPoint(tmpFirstT.X, tmpFirstT.Y),
                 End = new DalviTraPoint(tmpEndT.X, tmpEndT.Y)

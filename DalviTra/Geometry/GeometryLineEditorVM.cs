@@ -84,7 +84,7 @@ namespace DalviTra
                         {
                             extStyle.AddGuide(guide);
 
-                            var cmd = ShapesEditParams.PrepareEditorVM.AddAction();
+                            ShapesEditParams.PrepareEditorVM.AddAction();
                             if (IsSelectedGuideButton)
                             {
                                 TimerHelper.Deley(200, () => { if (IsSelectedGuideButton) AddGuideMethod(); });

@@ -132,7 +132,7 @@ namespace DalviTra
                                         SelectShapeVMManager.CurrentSelectShapeVM.Shape.shapeStyle.SetRect(rect);
                                         newextStyle.RefreshAllGuidAngles();
 
-                                        var cmd = ShapesEditParams.PrepareEditorVM.AddAction();
+                                        ShapesEditParams.PrepareEditorVM.AddAction();
                                     }
                                 });
                         }
@@ -174,7 +174,7 @@ namespace DalviTra
                         {
                             extStyle.AddGuide(guide);
 
-                            var cmd = ShapesEditParams.PrepareEditorVM.AddAction();
+                            ShapesEditParams.PrepareEditorVM.AddAction();
                             if (IsSelectedGuideButton)
                             {
                                 TimerHelper.Deley(200, () => { if (IsSelectedGuideButton) AddGuideMethod(); });

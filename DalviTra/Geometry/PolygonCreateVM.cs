@@ -49,8 +49,7 @@ namespace DalviTra
                         // one point left nothing is removed.
                         if (this.PointList.Count > 1)
                         {
-                            var mvPoint = this.PointList.Last();
-                            this.PointList.Remove(mvPoint);
+                            this.PointList.Remove(this.PointList.Last());
                             foreach (var point in this.PointList)
                             {
                                 if (this.PointList.IndexOf(point) == 0)
