@@ -145,7 +145,7 @@ namespace DalviTra
                             // The radius difference must be read before ResetWithRadius replaces
                             // it. It is passed as a negative vertical shift, e.g. growing from 50
                             // to 70 moves the inner box up by 20.
-                            var dstLen = value - (shpVM.Shape.extensionStyle as GeometryCircleExtStyle).Radius;
+                            var dstLen = value - extstyle.Radius;
                             var size = extstyle.ResetWithRadius(value);
                             double[] offsets = PositionHelper.GetOutBorderChangefromInner(shpVM.Shape.shapeStyle.Rotation, shpVM.Shape.shapeStyle.ScaleRatio, (shpVM.Shape.shapeStyle.Width - size.Width) / 2, -dstLen, size.Width - shpVM.Shape.shapeStyle.Width, size.Height - shpVM.Shape.shapeStyle.Height);
                             shpVM.Shape.shapeStyle.X += offsets[0];

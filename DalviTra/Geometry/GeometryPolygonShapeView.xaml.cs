@@ -97,7 +97,7 @@ namespace DalviTra
         /// </summary>
         private void FillPath_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            if ((sender as FrameworkElement) is FrameworkElement f)
+            if (sender is FrameworkElement f)
             {
                 if (f.DataContext != null)
                 {
