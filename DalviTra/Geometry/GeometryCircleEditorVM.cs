@@ -145,9 +145,9 @@ namespace DalviTra
                             // The radius difference must be read before ResetWithRadius replaces
                             // it. It is passed as a negative vertical shift, e.g. growing from 50
                             // to 70 moves the inner box up by 20.
-                            var dstLen = value - extstyle.Radius;
+                            var radiusChange = value - extstyle.Radius;
                             var size = extstyle.ResetWithRadius(value);
-                            double[] offsets = PositionHelper.GetOutBorderChangefromInner(shpVM.Shape.shapeStyle.Rotation, shpVM.Shape.shapeStyle.ScaleRatio, (shpVM.Shape.shapeStyle.Width - size.Width) / 2, -dstLen, size.Width - shpVM.Shape.shapeStyle.Width, size.Height - shpVM.Shape.shapeStyle.Height);
+                            double[] offsets = PositionHelper.GetOutBorderChangefromInner(shpVM.Shape.shapeStyle.Rotation, shpVM.Shape.shapeStyle.ScaleRatio, (shpVM.Shape.shapeStyle.Width - size.Width) / 2, -radiusChange, size.Width - shpVM.Shape.shapeStyle.Width, size.Height - shpVM.Shape.shapeStyle.Height);
                             shpVM.Shape.shapeStyle.X += offsets[0];
                             shpVM.Shape.shapeStyle.Y += offsets[1];
                             shpVM.Shape.shapeStyle.Width += offsets[2];

@@ -115,13 +115,13 @@ namespace DalviTra
                             // The new rectangle is in inner, unrotated coordinates, so its offset
                             // and size change are converted through the shape's rotation and scale
                             // before being added to the outer style.
-                            var js = PositionHelper.GetOutBorderChangefromInner(svm.Shape.shapeStyle.Rotation, svm.Shape.shapeStyle.ScaleRatio, outRect.X, outRect.Y,
+                            var offsets = PositionHelper.GetOutBorderChangefromInner(svm.Shape.shapeStyle.Rotation, svm.Shape.shapeStyle.ScaleRatio, outRect.X, outRect.Y,
                                 outRect.Width - svm.Shape.shapeStyle.Width, outRect.Height - svm.Shape.shapeStyle.Height);
 
-                            svm.Shape.shapeStyle.X += js[0];
-                            svm.Shape.shapeStyle.Y += js[1];
-                            svm.Shape.shapeStyle.Width += js[2];
-                            svm.Shape.shapeStyle.Height += js[3];
+                            svm.Shape.shapeStyle.X += offsets[0];
+                            svm.Shape.shapeStyle.Y += offsets[1];
+                            svm.Shape.shapeStyle.Width += offsets[2];
+                            svm.Shape.shapeStyle.Height += offsets[3];
                             // Guide angles are cleared during the drag and rebuilt only here, once
                             // the bounds are final.
                             lineExtStyle.RefreshAllGuidAngles();

@@ -170,13 +170,13 @@ namespace DalviTra
                             f.ReleaseMouseCapture();
                             var outRect = polygonExtStyle.GetOutRect();
 
-                            var js = PositionHelper.GetOutBorderChangefromInner(svm.Shape.shapeStyle.Rotation, svm.Shape.shapeStyle.ScaleRatio, outRect.X, outRect.Y,
+                            var offsets = PositionHelper.GetOutBorderChangefromInner(svm.Shape.shapeStyle.Rotation, svm.Shape.shapeStyle.ScaleRatio, outRect.X, outRect.Y,
                                 outRect.Width - svm.Shape.shapeStyle.Width, outRect.Height - svm.Shape.shapeStyle.Height);
 
-                            svm.Shape.shapeStyle.X += js[0];
-                            svm.Shape.shapeStyle.Y += js[1];
-                            svm.Shape.shapeStyle.Width += js[2];
-                            svm.Shape.shapeStyle.Height += js[3];
+                            svm.Shape.shapeStyle.X += offsets[0];
+                            svm.Shape.shapeStyle.Y += offsets[1];
+                            svm.Shape.shapeStyle.Width += offsets[2];
+                            svm.Shape.shapeStyle.Height += offsets[3];
 
                             // Shifts the points by the rectangle's offset so the polygon starts
                             // again at the shape's origin; done after the outer position has taken
