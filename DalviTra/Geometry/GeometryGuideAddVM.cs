@@ -267,30 +267,30 @@ namespace DalviTra
             // Rotation and scale are undone about the shape's center in canvas coordinates
             // (CenterX, CenterY), and only afterwards is the X/Y offset removed. Because the pivot
             // is already in canvas space, this order is required.
-            var tmpFirstT = PositionHelper.RotatePoint(
+            var start = PositionHelper.RotatePoint(
                 FirstPoint,
                 new Point(shapeVM.Shape.shapeStyle.CenterX, shapeVM.Shape.shapeStyle.CenterY),
                 -shapeVM.Shape.shapeStyle.Rotation,
                 1 / shapeVM.Shape.shapeStyle.ScaleRatio);
-            var tmpEndT = PositionHelper.RotatePoint(
+            var end = PositionHelper.RotatePoint(
                 MovingPoint,
                 new Point(shapeVM.Shape.shapeStyle.CenterX, shapeVM.Shape.shapeStyle.CenterY),
                 -shapeVM.Shape.shapeStyle.Rotation,
                 1 / shapeVM.Shape.shapeStyle.ScaleRatio);
 
-            tmpFirstT.Offset(-shapeVM.Shape.shapeStyle.X, -shapeVM.Shape.shapeStyle.Y);
-            tmpEndT.Offset(-shapeVM.Shape.shapeStyle.X, -shapeVM.Shape.shapeStyle.Y);
+            start.Offset(-shapeVM.Shape.shapeStyle.X, -shapeVM.Shape.shapeStyle.Y);
+            end.Offset(-shapeVM.Shape.shapeStyle.X, -shapeVM.Shape.shapeStyle.Y);
 
             // Start and End are stored in the shape's own unrotated, unscaled coordinates.
-            var tmpModel = new GeometryGuideModel()
+            var guide = new GeometryGuideModel()
             {
-                Start = new DalviTraPoint(tmpFirstT.X, tmpFirstT.Y),
-                End = new DalviTraPoint(tmpEndT.X, tmpEndT.Y)
+                Start = new DalviTraPoint(start.X, start.Y),
+                End = new DalviTraPoint(end.X, end.Y)
             };
 
             if (finishAction != null)
             {
-                finishAction(tmpModel);
+                finishAction(guide);
             }
 
             // Hide calls clear, which drops finishAction and shapeVM. That is why the callback has
