@@ -106,9 +106,9 @@ namespace DalviTra
                                         // 0 to 2.
                                         for (int i = 1; i <= newextStyle.Angles.Count - 3; i++)
                                         {
-                                            var CP0 = PositionHelper.RotatePoint(new Point(points[i - 1].X - points[i].X, points[i - 1].Y - points[i].Y), new Point(0, 0), newAngles[i] * (ifAntiClockwise ? -1 : 1), 1);
-                                            var NCP0 = new Point(CP0.X / lens[i - 1] * lens[i], CP0.Y / lens[i - 1] * lens[i]);
-                                            points.Add(new Point(points[i].X + NCP0.X, points[i].Y + NCP0.Y));
+                                            var turnedEdge = PositionHelper.RotatePoint(new Point(points[i - 1].X - points[i].X, points[i - 1].Y - points[i].Y), new Point(0, 0), newAngles[i] * (ifAntiClockwise ? -1 : 1), 1);
+                                            var nextEdge = new Point(turnedEdge.X / lens[i - 1] * lens[i], turnedEdge.Y / lens[i - 1] * lens[i]);
+                                            points.Add(new Point(points[i].X + nextEdge.X, points[i].Y + nextEdge.Y));
                                         }
 
                                         // The last two edges are not placed by length. One ray
@@ -116,13 +116,13 @@ namespace DalviTra
                                         // second-to-last angle, and another leaves P0, turned back
                                         // by angle 0. The final corner is where the two rays
                                         // cross.
-                                        var NP = PositionHelper.RotatePoint(new Point(points[points.Count - 2].X - points[points.Count - 1].X, points[points.Count - 2].Y - points[points.Count - 1].Y), new Point(0, 0), newAngles[newAngles.Count - 2] * (ifAntiClockwise ? -1 : 1), 1);
-                                        NP.Offset(points[points.Count - 1].X, points[points.Count - 1].Y);
+                                        var lastRayPoint = PositionHelper.RotatePoint(new Point(points[points.Count - 2].X - points[points.Count - 1].X, points[points.Count - 2].Y - points[points.Count - 1].Y), new Point(0, 0), newAngles[newAngles.Count - 2] * (ifAntiClockwise ? -1 : 1), 1);
+                                        lastRayPoint.Offset(points[points.Count - 1].X, points[points.Count - 1].Y);
 
-                                        var AP0 = PositionHelper.RotatePoint(new Point(points[1].X - points[0].X, points[1].Y - points[0].Y), new Point(0, 0), -(newAngles[0] * (ifAntiClockwise ? -1 : 1)), 1);
-                                        AP0.Offset(points[0].X, points[0].Y);
+                                        var firstRayPoint = PositionHelper.RotatePoint(new Point(points[1].X - points[0].X, points[1].Y - points[0].Y), new Point(0, 0), -(newAngles[0] * (ifAntiClockwise ? -1 : 1)), 1);
+                                        firstRayPoint.Offset(points[0].X, points[0].Y);
                                         Point intersection = new Point();
-                                        PositionHelper.LinesIntersection(points[0], AP0, points[points.Count - 1], NP, out intersection);
+                                        PositionHelper.LinesIntersection(points[0], firstRayPoint, points[points.Count - 1], lastRayPoint, out intersection);
                                         points.Add(intersection);
 
                                         // The new corners are stored relative to their bounding
