@@ -105,7 +105,7 @@ namespace DalviTra
                             extstyle.RefreshAllGuidAngles();
 
                             // One undo entry is recorded per selected circle that changed.
-                            var cmd = ShapesEditParams.PrepareEditorVM.AddAction(ActionType.ShapeChanged, "GeometryAngleChange");
+                            ShapesEditParams.PrepareEditorVM.AddAction(ActionType.ShapeChanged, "GeometryAngleChange");
                         }
                     }
                 }
@@ -145,9 +145,9 @@ namespace DalviTra
                             // The radius difference must be read before ResetWithRadius replaces
                             // it. It is passed as a negative vertical shift, e.g. growing from 50
                             // to 70 moves the inner box up by 20.
-                            var dstLen = value - (shpVM.Shape.extensionStyle as GeometryCircleExtStyle).Radius;
+                            var radiusChange = value - extstyle.Radius;
                             var size = extstyle.ResetWithRadius(value);
-                            double[] offsets = PositionHelper.GetOutBorderChangefromInner(shpVM.Shape.shapeStyle.Rotation, shpVM.Shape.shapeStyle.ScaleRatio, (shpVM.Shape.shapeStyle.Width - size.Width) / 2, -dstLen, size.Width - shpVM.Shape.shapeStyle.Width, size.Height - shpVM.Shape.shapeStyle.Height);
+                            double[] offsets = PositionHelper.GetOutBorderChangefromInner(shpVM.Shape.shapeStyle.Rotation, shpVM.Shape.shapeStyle.ScaleRatio, (shpVM.Shape.shapeStyle.Width - size.Width) / 2, -radiusChange, size.Width - shpVM.Shape.shapeStyle.Width, size.Height - shpVM.Shape.shapeStyle.Height);
                             shpVM.Shape.shapeStyle.X += offsets[0];
                             shpVM.Shape.shapeStyle.Y += offsets[1];
                             shpVM.Shape.shapeStyle.Width += offsets[2];
@@ -162,7 +162,7 @@ namespace DalviTra
                                 EditorInstance<ShapeEditVM>.Instance.RaiseProperty();
                             }, "ShapeEditVM-Geometry");
 
-                            var cmd = ShapesEditParams.PrepareEditorVM.AddAction(ActionType.ShapeChanged, "GeometryRadiusChange");
+                            ShapesEditParams.PrepareEditorVM.AddAction(ActionType.ShapeChanged, "GeometryRadiusChange");
                         }
                     }
                 }
@@ -210,7 +210,7 @@ namespace DalviTra
                         {
                             extStyle.AddGuide(guide);
 
-                            var cmd = ShapesEditParams.PrepareEditorVM.AddAction();
+                            ShapesEditParams.PrepareEditorVM.AddAction();
                             if (IsSelectedGuideButton)
                             {
                                 TimerHelper.Deley(200, () => { if (IsSelectedGuideButton) AddGuideMethod(); });
