@@ -19,7 +19,7 @@ namespace DalviTra
         public GeometryLineShapeView()
         {
             InitializeComponent();
-            Loaded += GeometryLineShapeView_Loaded; ;
+            Loaded += GeometryLineShapeView_Loaded;
         }
 
         private void GeometryLineShapeView_Loaded(object sender, RoutedEventArgs e)
