@@ -53,10 +53,10 @@ namespace DalviTra
                 // from a not-yet-loaded state until each request completes.
                 if (!value)
                 {
-                    result1 = false;
+                    DetailLoaded = false;
                     ImageListShow = false;
-                    result2 = false;
-                    result3 = false;
+                    TemplateLoaded = false;
+                    CommentsLoaded = false;
                 }
 
                 this.RaisePropertyChanged("IsShow");
@@ -364,13 +364,13 @@ namespace DalviTra
 
         public int PageSize = 3;
 
-        bool _result1;
-        public bool result1
+        bool _detailLoaded;
+        public bool DetailLoaded
         {
-            get { return _result1; }
+            get { return _detailLoaded; }
             set
             {
-                _result1 = value;
+                _detailLoaded = value;
 
                 if (value)
                 {
@@ -380,7 +380,7 @@ namespace DalviTra
                 {
                     ShowTitle = Visibility.Hidden;
                 }
-                this.RaisePropertyChanged("result1");
+                this.RaisePropertyChanged("DetailLoaded");
             }
         }
 
@@ -397,28 +397,28 @@ namespace DalviTra
         }
 
 
-        bool _result2;
-        public bool result2
+        bool _templateLoaded;
+        public bool TemplateLoaded
         {
-            get { return _result2; }
+            get { return _templateLoaded; }
             set
             {
-                _result2 = value;
+                _templateLoaded = value;
 
-                this.RaisePropertyChanged("result2");
+                this.RaisePropertyChanged("TemplateLoaded");
             }
         }
 
 
-        bool _result3;
-        public bool result3
+        bool _commentsLoaded;
+        public bool CommentsLoaded
         {
-            get { return _result3; }
+            get { return _commentsLoaded; }
             set
             {
-                _result3 = value;
+                _commentsLoaded = value;
 
-                this.RaisePropertyChanged("result3");
+                this.RaisePropertyChanged("CommentsLoaded");
             }
         }
 
@@ -465,7 +465,7 @@ namespace DalviTra
                 (result, response) =>
                 {
                     QualityCoursewareInfo = response.GetData<QualityCoursewareInfoModel>();
-                    result1 = true;
+                    DetailLoaded = true;
                 },
                 errorStr =>
                 {
@@ -483,7 +483,7 @@ namespace DalviTra
             // raised.
             if (CommentTemplate != null)
             {
-                result2 = true;
+                TemplateLoaded = true;
                 return;
             }
 
@@ -491,7 +491,7 @@ namespace DalviTra
                 (result, response) =>
                 {
                     CommentTemplate = response.GetData<QualityCoursewareCommentTemplateModel>();
-                    result2 = true;
+                    TemplateLoaded = true;
                 },
 
                 errorStr =>
@@ -515,7 +515,7 @@ namespace DalviTra
                 {
                     CommentList = new ObservableCollection<QualityCoursewareCommentListModel>(response.GetListData<QualityCoursewareCommentListModel>());
                     total_count = Convert.ToInt32(response.paginator["total_count"]);
-                    result3 = true;
+                    CommentsLoaded = true;
                 },
                 errorStr =>
                 {

@@ -291,18 +291,18 @@ namespace DalviTra
         /// </summary>
         public int PageSize = 3;
 
-        bool _result1;
-        public bool result1
+        bool _detailLoaded;
+        public bool DetailLoaded
         {
             get
             {
 
-                return _result1;
+                return _detailLoaded;
             }
             set
             {
 
-                _result1 = value;
+                _detailLoaded = value;
                 // ShowTitle uses Hidden rather than Collapsed, so the title keeps its layout space
                 // while not shown.
                 if (value)
@@ -313,7 +313,7 @@ namespace DalviTra
                 {
                     ShowTitle = Visibility.Hidden;
                 }
-                RaisePropertyChanged("result1");
+                RaisePropertyChanged("DetailLoaded");
             }
         }
 
@@ -334,35 +334,35 @@ namespace DalviTra
 
 
 
-        bool _result2;
-        public bool result2
+        bool _templateLoaded;
+        public bool TemplateLoaded
         {
             get
             {
 
-                return _result2;
+                return _templateLoaded;
             }
             set
             {
 
-                _result2 = value;
-                RaisePropertyChanged("result2");
+                _templateLoaded = value;
+                RaisePropertyChanged("TemplateLoaded");
             }
         }
 
-        bool _result3;
-        public bool result3
+        bool _commentsLoaded;
+        public bool CommentsLoaded
         {
             get
             {
 
-                return _result3;
+                return _commentsLoaded;
             }
             set
             {
 
-                _result3 = value;
-                RaisePropertyChanged("result3");
+                _commentsLoaded = value;
+                RaisePropertyChanged("CommentsLoaded");
             }
         }
 
@@ -437,10 +437,10 @@ namespace DalviTra
         {
             base.Show(ifRecord);
             IsShow = true;
-            result1 = true;
+            DetailLoaded = true;
             ImageListShow = true;
-            result2 = true;
-            result3 = true;
+            TemplateLoaded = true;
+            CommentsLoaded = true;
         }
 
         /// <summary>
@@ -457,10 +457,10 @@ namespace DalviTra
                 IfShow = value;
                 if (value==false)
                 {
-                    result1 = false;
+                    DetailLoaded = false;
                     ImageListShow = false;
-                    result2 = false;
-                    result3 = false;
+                    TemplateLoaded = false;
+                    CommentsLoaded = false;
                 }
                
 
@@ -483,7 +483,7 @@ namespace DalviTra
                 (result, response) =>
                 {
                     QualityCoursewareInfo = response.GetData<QualityCoursewareInfoModel>();
-                    result1 = true;
+                    DetailLoaded = true;
 
                 }, (errorStr) =>
                 {
@@ -500,14 +500,14 @@ namespace DalviTra
             // raised again.
             if (CommentTemplate!=null)
             {
-                result2 = true;
+                TemplateLoaded = true;
                 return;
             }
             HttpHelper.Post(HttpParam.GetCommentTemplate(),
                 (result, response) =>
                 {
                     CommentTemplate = response.GetData<QualityCoursewareCommentTemplateModel>();
-                    result2 = true;
+                    TemplateLoaded = true;
 
                 }, (errorStr) =>
                 {
@@ -532,7 +532,7 @@ namespace DalviTra
 
                 CommentList = new ObservableCollection<QualityCoursewareCommentListModel>(response.GetListData<QualityCoursewareCommentListModel>());
                 total_count = Convert.ToInt32(response.paginator["total_count"]);
-                result3 = true;
+                CommentsLoaded = true;
             }, (errorStr) =>
             {
                 TipManager.Tips(errorStr);
