@@ -25,10 +25,10 @@ namespace DalviTra
     public partial class CoursewareAttributesUserControl : UserControl, INotifyPropertyChanged
     {
         /// <summary>
-        /// Scratch buffer for SetViesibleCountByChilden. The caller reads it right after the call
+        /// Scratch buffer for AppendSelectedChildNames. The caller reads it right after the call
         /// returns.
         /// </summary>
-        private string _str = string.Empty;
+        private string _childPathText = string.Empty;
         public event PropertyChangedEventHandler PropertyChanged;
         public void RaisePropertyChanged(string pname)
         {
@@ -459,12 +459,12 @@ namespace DalviTra
         }
 
         /// <summary>
-        /// This appends the names of data's flagged descendants to _str, with " &gt; " after any
+        /// This appends the names of data's flagged descendants to _childPathText, with " &gt; " after any
         /// name that has children. Example: "Unit 1" with a flagged leaf child "Lesson 2" gives
-        /// "Unit 1 &gt; Lesson 2". isnew is true only for the top call; it restarts _str instead of
+        /// "Unit 1 &gt; Lesson 2". isnew is true only for the top call; it restarts _childPathText instead of
         /// appending to it.
         /// </summary>
-        private void SetViesibleCountByChilden(CatalogInfoModel data, bool isnew)
+        private void AppendSelectedChildNames(CatalogInfoModel data, bool isnew)
         {
             try
             {
@@ -472,11 +472,11 @@ namespace DalviTra
                 {
                     if (data.Child_list != null && data.Child_list.Count > 0)
                     {
-                        _str = data.Name + " > ";
+                        _childPathText = data.Name + " > ";
                     }
                     else
                     {
-                        _str = data.Name;
+                        _childPathText = data.Name;
                     }
                 }
                 foreach (CatalogInfoModel item in data.Child_list ?? new ObservableCollection<CatalogInfoModel>())
@@ -485,20 +485,20 @@ namespace DalviTra
                     {
                         if (item.Child_list != null && item.Child_list.Count > 0)
                         {
-                            _str += item.Name + " > ";
-                            SetViesibleCountByChilden(item, false);
+                            _childPathText += item.Name + " > ";
+                            AppendSelectedChildNames(item, false);
                         }
                         else
                         {
-                            _str += (item.Name);
+                            _childPathText += (item.Name);
                         }
                     }
                 }
             }
             catch (Exception)
             {
-                // Any exception leaves _str empty, so this level adds nothing to the path text.
-                _str = string.Empty;
+                // Any exception leaves _childPathText empty, so this level adds nothing to the path text.
+                _childPathText = string.Empty;
             }
         }
         /// <summary>
@@ -509,7 +509,7 @@ namespace DalviTra
         {
             if (button.Tag is CatalogInfoModel)
             {
-                var list = (CatalogInfoModel)button.Tag;
+                var catalog = (CatalogInfoModel)button.Tag;
                 // A non-zero newStackCount means at least one child column is already open, and a
                 // numeric GroupName means the click was in one of them. Otherwise (the first open, a
                 // caller that reset it, or a click in list5) the else branch runs instead and
@@ -521,15 +521,15 @@ namespace DalviTra
                         // The clicked button's GroupName is bound to its ListBox's Tag. For
                         // columns created here that Tag is the column index as a string, so the
                         // parsed value tells which column was clicked.
-                        int index1 = -1;
-                        int.TryParse(button.GroupName, out index1);
-                        if (index1 != -1)
+                        int clickedColumn = -1;
+                        int.TryParse(button.GroupName, out clickedColumn);
+                        if (clickedColumn != -1)
                         {
                             // If the click was not in the last column, every column after it is
                             // removed before the new one is added. Example: with columns 0 to 3
                             // open (newStackCount 4), a click in column 1 keeps columns 0 and 1,
                             // sets newStackCount to 2, and the new column below is tagged "2".
-                            if (index1 < newStackCount - 1)
+                            if (clickedColumn < newStackCount - 1)
                             {
                                 List<ListBox> panels = UIFindHelper.FindChildList<ListBox>(NewListBox, null, true);
                                 // Every ListBox inside NewListBox must have an integer string as
@@ -548,14 +548,14 @@ namespace DalviTra
 
                     // A leaf node has nothing to open, so the popup closes (IsOpen is bound TwoWay
                     // to the toggle's IsChecked) and no column is added.
-                    if (list.Child_list == null || list.Child_list.Count == 0)
+                    if (catalog.Child_list == null || catalog.Child_list.Count == 0)
                     {
                         Comboxbutton.IsChecked = false;
                         return;
                     }
                     // The children are unflagged before they are copied, so every item in the new
                     // column starts unselected.
-                    foreach (CatalogInfoModel item in list.Child_list)
+                    foreach (CatalogInfoModel item in catalog.Child_list)
                     {
                         item.If_select = 0;
                     }
@@ -568,8 +568,8 @@ namespace DalviTra
                     // the column is bound to that copy. The items shown, and later clicked, are
                     // the objects that Child_list now holds. This is the tree that
                     // GetSelectedNodeText reads.
-                    list.Child_list = new ObservableCollection<CatalogInfoModel>(JSON.ToObject<List<CatalogInfoModel>>(JSON.ToJSON(list.Child_list.ToList())));
-                    listBox.ItemsSource = list.Child_list;
+                    catalog.Child_list = new ObservableCollection<CatalogInfoModel>(JSON.ToObject<List<CatalogInfoModel>>(JSON.ToJSON(catalog.Child_list.ToList())));
+                    listBox.ItemsSource = catalog.Child_list;
                     NewListBox.Children.Add(listBox);
                     // This keeps newStackCount equal to the number of child columns. That number
                     // is also the Tag the next column gets.
@@ -627,20 +627,20 @@ namespace DalviTra
         /// <summary>
         /// 目录赋值
         /// </summary>
-        /// <param name="list"></param>
-        void SetPopUpOPenDataSelected(CoursewareAttributesInfoModel list)
+        /// <param name="source"></param>
+        void SetPopUpOPenDataSelected(CoursewareAttributesInfoModel source)
         {
             // Without a source or school sections, nothing is restored, and whatever lists are
             // current stay as they are.
-            if (list==null|| list.School_section_list==null)
+            if (source==null|| source.School_section_list==null)
             {
                 return;
             }
-            Schoolsectionlist = list.School_section_list;//目录
+            Schoolsectionlist = source.School_section_list;//目录
             // A school section already selected is kept, because ClearAllClassificationData does
             // not reset it.
             if(SchoolsectionlistSelected==null)
-            SchoolsectionlistSelected = list.School_section_list?.FirstOrDefault(r => r.If_select == 1);
+            SchoolsectionlistSelected = source.School_section_list?.FirstOrDefault(r => r.If_select == 1);
             foreach (var v1 in Schoolsectionlist)
             {
                 if (1.Equals(v1.If_select))
@@ -750,22 +750,22 @@ namespace DalviTra
             };
             NewListBox.Children.Add(listBox);
             newStackCount++;
-            var res = childlist != null ? childlist.FirstOrDefault(r => r.If_select == 1) : null;
+            var selectedChild = childlist != null ? childlist.FirstOrDefault(r => r.If_select == 1) : null;
             // The recursion stops when no child is flagged or the flagged child has no children of
             // its own. The chain can be no deeper than the data.
-            if (res != null && res.Child_list != null && res.Child_list.Count > 0 && res.If_select == 1)
+            if (selectedChild != null && selectedChild.Child_list != null && selectedChild.Child_list.Count > 0 && selectedChild.If_select == 1)
             {
-                res.IsShowArrow = true;
+                selectedChild.IsShowArrow = true;
                 SetChildCheck(childlist.FirstOrDefault(r => r.If_select == 1).Child_list);
             }
         }
-        void GetSelectedNodeText(CoursewareAttributesInfoModel obj)
+        void GetSelectedNodeText(CoursewareAttributesInfoModel source)
         {
-            // This builds the path text from the If_select == 1 flags at each level of obj, and
-            // takes the first flagged item per level. obj must not be null, because its list is
+            // This builds the path text from the If_select == 1 flags at each level of source, and
+            // takes the first flagged item per level. source must not be null, because its list is
             // read directly.
             StringBuilder builder = new StringBuilder();
-            var model1 = obj.School_section_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
+            var model1 = source.School_section_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
             if (model1 != null)
             {
                 builder.Append(model1.Name);
@@ -794,14 +794,14 @@ namespace DalviTra
                                 {
                                     // In this path the text continues with the catalog and its
                                     // flagged child. The child's subtree is rendered by
-                                    // SetViesibleCountByChilden into _str.
+                                    // AppendSelectedChildNames into _childPathText.
                                     builder.Append(model5.Name);
                                     var model6 = model5.Child_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
                                     if (model6 != null)
                                     {
                                         builder.Append(" > ");
-                                        SetViesibleCountByChilden(model6, true);
-                                        builder.Append(_str);
+                                        AppendSelectedChildNames(model6, true);
+                                        builder.Append(_childPathText);
                                     }
                                 }
                                 else
@@ -826,8 +826,8 @@ namespace DalviTra
                             if (model4 != null)
                             {
                                 builder.Append(" > ");
-                                SetViesibleCountByChilden(model4, true);
-                                builder.Append(_str);
+                                AppendSelectedChildNames(model4, true);
+                                builder.Append(_childPathText);
                             }
                         }
                         else
