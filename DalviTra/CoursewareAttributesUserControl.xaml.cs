@@ -261,7 +261,7 @@ namespace DalviTra
         {
             set
             {
-                teachingBookInfoSelected = value as TeachingBookInfoModel;
+                teachingBookInfoSelected = value;
                 if (value != null)
                 {
                     GradeVolumeInfolist = value.Grade_volume_list;
@@ -945,9 +945,7 @@ namespace DalviTra
             // collection, null included, goes to the catalog branch.
             if (obj is ObservableCollection<TeachingBookInfoModel>)
             {
-                ObservableCollection<TeachingBookInfoModel>
-                    bookmodel = new ObservableCollection<TeachingBookInfoModel>();
-                bookmodel = obj as ObservableCollection<TeachingBookInfoModel>;
+                ObservableCollection<TeachingBookInfoModel> bookmodel = obj as ObservableCollection<TeachingBookInfoModel>;
                 if (bookmodel.Count > 0)
                 {
                     foreach (var item in bookmodel)
@@ -978,8 +976,7 @@ namespace DalviTra
             }
             else
             {
-                ObservableCollection<CatalogInfoModel> catalogmodel = new ObservableCollection<CatalogInfoModel>();
-                catalogmodel = obj as ObservableCollection<CatalogInfoModel>;
+                ObservableCollection<CatalogInfoModel> catalogmodel = obj as ObservableCollection<CatalogInfoModel>;
                 // In this branch, only the catalogs' direct children are unflagged. The catalog
                 // list and the open columns stay.
                 if (catalogmodel != null && catalogmodel.Count > 0)
