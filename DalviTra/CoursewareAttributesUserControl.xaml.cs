@@ -641,59 +641,59 @@ namespace DalviTra
             // not reset it.
             if(SchoolsectionlistSelected==null)
             SchoolsectionlistSelected = source.School_section_list?.FirstOrDefault(r => r.If_select == 1);
-            foreach (var v1 in Schoolsectionlist)
+            foreach (var section in Schoolsectionlist)
             {
-                if (1.Equals(v1.If_select))
+                if (1.Equals(section.If_select))
                 {
-                    v1.IsShowArrow = true;
-                    Classificationlist = v1.Classification_list;
-                    foreach (var v2 in Classificationlist)
+                    section.IsShowArrow = true;
+                    Classificationlist = section.Classification_list;
+                    foreach (var classification in Classificationlist)
                     {
-                        if(1.Equals(v2.If_select))
+                        if(1.Equals(classification.If_select))
                         {
                             // A non-null Book_list, even an empty one, selects the three-level
                             // path (book, grade volume, catalog). A null Book_list goes straight
                             // to catalogs. The setter for ClassificationlistSelected and
                             // ClearCurrentNodeBehindSelected use the same test.
-                            if (v2.Book_list != null)
+                            if (classification.Book_list != null)
                             {
                                 //*****三层目录
-                                v2.IsShowArrow = true;
-                                ClassificationlistSelected = v2;
-                                TeachingBookInfolist = v2.Book_list;
-                                foreach (var v3 in TeachingBookInfolist)
+                                classification.IsShowArrow = true;
+                                ClassificationlistSelected = classification;
+                                TeachingBookInfolist = classification.Book_list;
+                                foreach (var book in TeachingBookInfolist)
                                 {
-                                    if (1.Equals(v3.If_select))
+                                    if (1.Equals(book.If_select))
                                     {
-                                        GradeVolumeInfolist = v3.Grade_volume_list;
-                                        v3.IsShowArrow = true;
-                                        TeachingBookInfoSelected = v3;
-                                        foreach (var v4 in GradeVolumeInfolist)
+                                        GradeVolumeInfolist = book.Grade_volume_list;
+                                        book.IsShowArrow = true;
+                                        TeachingBookInfoSelected = book;
+                                        foreach (var volume in GradeVolumeInfolist)
                                         {
-                                            if (1.Equals(v4.If_select))
+                                            if (1.Equals(volume.If_select))
                                             {
-                                                CatalogInfolist = v4.Catalog_list;
-                                                v4.IsShowArrow = true;
-                                                GradeVolumeInfoSelected = v4;
-                                                foreach (var v5 in CatalogInfolist)
+                                                CatalogInfolist = volume.Catalog_list;
+                                                volume.IsShowArrow = true;
+                                                GradeVolumeInfoSelected = volume;
+                                                foreach (var catalog in CatalogInfolist)
                                                 {
                                                     // Only the first flagged catalog is restored. If it
                                                     // is a leaf, the grade volume's arrow is hidden,
                                                     // since there is nothing deeper to open.
-                                                    if (1.Equals(v5.If_select))
+                                                    if (1.Equals(catalog.If_select))
                                                     {
-                                                        if (v5.Child_list != null && v5.Child_list.Count > 0)
+                                                        if (catalog.Child_list != null && catalog.Child_list.Count > 0)
                                                         {
-                                                            v5.IsShowArrow = true;
-                                                            CatalogInfoSelected = v5;
+                                                            catalog.IsShowArrow = true;
+                                                            CatalogInfoSelected = catalog;
                                                             // This restarts the column tags at "0" for
                                                             // SetChildCheck.
                                                             newStackCount = 0;
-                                                            SetChildCheck(v5.Child_list);
+                                                            SetChildCheck(catalog.Child_list);
                                                         }
                                                         else
                                                         {
-                                                            v4.IsShowArrow = false;
+                                                            volume.IsShowArrow = false;
                                                         }
                                                         break;
                                                     }
@@ -705,22 +705,22 @@ namespace DalviTra
                             }
                             else
                             {
-                                CatalogInfolist = v2.Catalog_list;//目录
-                                v2.IsShowArrow = true;
-                                foreach (var v3 in CatalogInfolist)
+                                CatalogInfolist = classification.Catalog_list;//目录
+                                classification.IsShowArrow = true;
+                                foreach (var catalog in CatalogInfolist)
                                 {
-                                    if (1.Equals(v3.If_select))
+                                    if (1.Equals(catalog.If_select))
                                     {
-                                        if (v3.Child_list != null && v3.Child_list.Count > 0)
+                                        if (catalog.Child_list != null && catalog.Child_list.Count > 0)
                                         {
-                                            v3.IsShowArrow = true;
-                                            CatalogInfoSelected = v3;
+                                            catalog.IsShowArrow = true;
+                                            CatalogInfoSelected = catalog;
                                             newStackCount = 0;
-                                            SetChildCheck(v3.Child_list);
+                                            SetChildCheck(catalog.Child_list);
                                         }
                                         else
                                         {
-                                            v2.IsShowArrow = false;
+                                            classification.IsShowArrow = false;
                                         }
                                         break;
                                     }
@@ -765,42 +765,42 @@ namespace DalviTra
             // takes the first flagged item per level. source must not be null, because its list is
             // read directly.
             StringBuilder builder = new StringBuilder();
-            var model1 = source.School_section_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
-            if (model1 != null)
+            var section = source.School_section_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
+            if (section != null)
             {
-                builder.Append(model1.Name);
+                builder.Append(section.Name);
                 builder.Append(" > ");
-                var model2 = model1.Classification_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
-                if (model2 != null)
+                var classification = section.Classification_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
+                if (classification != null)
                 {
-                    builder.Append(model2.Name);
+                    builder.Append(classification.Name);
                     builder.Append(" > ");
                     // Here an empty Book_list counts as absent, and the catalog path is used
                     // instead.
-                    if (model2.Book_list != null&&model2.Book_list.Count>0)
+                    if (classification.Book_list != null&&classification.Book_list.Count>0)
                     {
-                        var model3 = model2.Book_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
-                        if (model3 != null)
+                        var book = classification.Book_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
+                        if (book != null)
                         {
-                            builder.Append(model3.Name);
+                            builder.Append(book.Name);
                             builder.Append(" > ");
-                            var model4 = model3.Grade_volume_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
-                            if (model4 != null)
+                            var volume = book.Grade_volume_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
+                            if (volume != null)
                             {
-                                builder.Append(model4.Name);
+                                builder.Append(volume.Name);
                                 builder.Append(" > ");
-                                var model5 = model4.Catalog_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
-                                if (model5 != null)
+                                var catalog = volume.Catalog_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
+                                if (catalog != null)
                                 {
                                     // In this path the text continues with the catalog and its
                                     // flagged child. The child's subtree is rendered by
                                     // AppendSelectedChildNames into _childPathText.
-                                    builder.Append(model5.Name);
-                                    var model6 = model5.Child_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
-                                    if (model6 != null)
+                                    builder.Append(catalog.Name);
+                                    var child = catalog.Child_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
+                                    if (child != null)
                                     {
                                         builder.Append(" > ");
-                                        AppendSelectedChildNames(model6, true);
+                                        AppendSelectedChildNames(child, true);
                                         builder.Append(_childPathText);
                                     }
                                 }
@@ -818,15 +818,15 @@ namespace DalviTra
                     else
                     {
 
-                        var model3 = model2.Catalog_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
-                        if (model3 != null)
+                        var catalog = classification.Catalog_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
+                        if (catalog != null)
                         {
-                            builder.Append(model3.Name);
-                            var model4 = model3.Child_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
-                            if (model4 != null)
+                            builder.Append(catalog.Name);
+                            var child = catalog.Child_list?.FirstOrDefault(r => r != null && 1.Equals(r.If_select));
+                            if (child != null)
                             {
                                 builder.Append(" > ");
-                                AppendSelectedChildNames(model4, true);
+                                AppendSelectedChildNames(child, true);
                                 builder.Append(_childPathText);
                             }
                         }
