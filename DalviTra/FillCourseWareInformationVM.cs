@@ -282,7 +282,7 @@ namespace DalviTra
         /// </summary>
         public void UploadCoursewareData()
         {
-            bool isFlog = true;
+            bool allUnitsChosen = true;
             foreach (var item in CoursewareMegagameMulitList)
             {
                 int cataId = 0;
@@ -296,7 +296,7 @@ namespace DalviTra
                         temp.CurrentSelected = false;
                     }
                     TipManager.Tips("课件属性需要选择到具体单元！");
-                    isFlog = false;
+                    allUnitsChosen = false;
                     item.CurrentSelected = true;
                     // Writing false first makes the true write a real change for Set, so the popup
                     // reopens even if it was already flagged open.
@@ -310,7 +310,7 @@ namespace DalviTra
                     item.catalog_id = cataId;
                 }
             }
-            if (isFlog)
+            if (allUnitsChosen)
             {
                 // The uploading screen is shown before UploadFile starts, so failures reported by
                 // the callbacks land after it.
@@ -404,13 +404,13 @@ namespace DalviTra
             // submitted at once.
             try
             {
-                bool IsHasUd = false;
-                int nIndex = 0;
+                bool hasLocalFile = false;
+                int uploadedCount = 0;
                 foreach (var item in CoursewareMegagameMulitList)
                 {
                     if (item.type.Equals(1))
                     {
-                        IsHasUd = true;
+                        hasLocalFile = true;
                         var fileExtension = System.IO.Path.GetExtension(item.filePath);
                         // The stored name is a new Guid plus the original extension, so every
                         // upload, including a retry, gets a fresh object name.
@@ -445,12 +445,12 @@ namespace DalviTra
                                     item.file_type = 7;
                                 }
                             }
-                            // nIndex is shared by all callbacks through the closure and is
+                            // uploadedCount is shared by all callbacks through the closure and is
                             // incremented atomically; the value the increment returns is compared,
                             // so only the last upload submits the batch.
-                            if (Interlocked.Increment(ref nIndex) == CoursewareMegagameMulitList.Count(r => r.type.Equals(1)))
+                            if (Interlocked.Increment(ref uploadedCount) == CoursewareMegagameMulitList.Count(r => r.type.Equals(1)))
                             {
-                                UpBackstageIpload(CoursewareMegagameMulitList);
+                                SubmitCoursewareBatch(CoursewareMegagameMulitList);
                             }
                         },
                         name,
@@ -459,14 +459,14 @@ namespace DalviTra
                     }
                     // This runs right after Put is started, not after it finishes, so these fields
                     // are filled while the upload is in flight.
-                    var dataSource = item.CoursewareAttributesSource.School_section_list.FirstOrDefault(r => r.If_select == 1);
-                    if (dataSource != null)
+                    var section = item.CoursewareAttributesSource.School_section_list.FirstOrDefault(r => r.If_select == 1);
+                    if (section != null)
                     {
-                        item.school_section = dataSource.Id;
-                        var classtyleaa = dataSource.Classification_list.FirstOrDefault(o => o.If_select == 1);
+                        item.school_section = section.Id;
+                        var classification = section.Classification_list.FirstOrDefault(o => o.If_select == 1);
 
-                        if (classtyleaa != null)
-                            item.classification_id = dataSource.Classification_list.FirstOrDefault(o => o.If_select == 1).Id;
+                        if (classification != null)
+                            item.classification_id = section.Classification_list.FirstOrDefault(o => o.If_select == 1).Id;
                     }
                     else
                     {
@@ -482,9 +482,9 @@ namespace DalviTra
                     }
                     item.subject_id = item.SubmitQualitySubjectByMulitSelected.SubjectType;
                 }
-                if (!IsHasUd)
+                if (!hasLocalFile)
                 {
-                    UpBackstageIpload(CoursewareMegagameMulitList);
+                    SubmitCoursewareBatch(CoursewareMegagameMulitList);
                 }
             }
             catch (Exception e)
@@ -618,7 +618,7 @@ namespace DalviTra
         /// Sends the whole list in one request. Success refreshes the main view and reports
         /// completion. Any error shows the failure screen.
         /// </summary>
-        private void UpBackstageIpload(ObservableCollection<CoursewareMegagameMulitModel> list)
+        private void SubmitCoursewareBatch(ObservableCollection<CoursewareMegagameMulitModel> list)
         {
             HttpHelper.Post(HttpParam.SubmitCoursewareInfoBatch(list),
                         (string result, ResponseModel response) =>
