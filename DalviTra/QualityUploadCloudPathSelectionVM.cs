@@ -201,13 +201,13 @@ namespace DalviTra
         /// Folders come first, then files. A file item takes its group_id as id and is told apart
         /// by sid.
         /// </summary>
-        private void RecombinationSubjectListData(List<ICoursewareFolder> filelist, List<ICoursewareFile> courselist, int groupId)
+        private void RecombinationSubjectListData(List<ICoursewareFolder> folderList, List<ICoursewareFile> fileList, int groupId)
         {
             _presentList = new ObservableCollection<PresentitionGroupItemModel>();
-            if (filelist != null)
-                foreach (var group in filelist)
+            if (folderList != null)
+                foreach (var group in folderList)
                 {
-                    var presentation1 = new PresentitionGroupItemModel
+                    var folderItem = new PresentitionGroupItemModel
                     {
                         id = group.id,
                         parent_id = group.parent_id,
@@ -216,12 +216,12 @@ namespace DalviTra
                         FileName = group.group_name,
                         IfGroup = true
                     };
-                    _presentList.Add(presentation1);
+                    _presentList.Add(folderItem);
                 }
-            if (courselist != null)
-                foreach (var cour in courselist)
+            if (fileList != null)
+                foreach (var cour in fileList)
                 {
-                    var presentation2 = new PresentitionGroupItemModel
+                    var fileItem = new PresentitionGroupItemModel
                     {
                         id = cour.group_id,
 
@@ -230,7 +230,7 @@ namespace DalviTra
                         IfGroup = false,
                         file_size = cour.size
                     };
-                    _presentList.Add(presentation2);
+                    _presentList.Add(fileItem);
                 }
             // A loaded list is grafted under the folder it was requested for (groupId) only when
             // the tree already has items; on an empty tree the loaded list itself becomes the top
@@ -254,16 +254,16 @@ namespace DalviTra
         /// </summary>
         private void AddData(ObservableCollection<PresentitionGroupItemModel> list, int groupId)
         {
-            foreach (var psts in list)
+            foreach (var item in list)
             {
-                if (psts.id == groupId)
+                if (item.id == groupId)
                 {
-                    psts.groupList = _presentList;
+                    item.groupList = _presentList;
                     break;
                 }
                 else
                 {
-                    AddData(psts.groupList, groupId);
+                    AddData(item.groupList, groupId);
                 }
             }
         }
