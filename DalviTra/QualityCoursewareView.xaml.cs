@@ -332,7 +332,7 @@ namespace DalviTra
 
                 // This is computed before the layout switch. Pages outside the menu keep the back
                 // layout, and menu categories restore the navigation layout.
-                var find = IsNotInclude(current);
+                var notInMenu = IsNotInclude(current);
                 Console.WriteLine($@"回退页面:{info}->{current}");
                 switch (current)
                 {
@@ -353,7 +353,7 @@ namespace DalviTra
                         //不是首页回退，需要回退时直播列表
                         MessengerHelper.Send(QualityCoursewareEvents.ReturnPrevious, Double.NaN);
 
-                        if (find)
+                        if (notInMenu)
                         {
                             ShowBack();
                             break;
@@ -443,11 +443,11 @@ namespace DalviTra
                 {
                     unfoldToggle.IsChecked = true;
 
-                    var task = list[current];
+                    var category = list[current];
                     // The overflow toggle shows the chosen overflow category's name and keeps it
                     // in Tag for UnfoldToggle_OnClick.
-                    unfoldToggle.ShowText = task.name;
-                    unfoldToggle.Tag = task;
+                    unfoldToggle.ShowText = category.name;
+                    unfoldToggle.Tag = category;
                 }
             }
         }
