@@ -136,9 +136,9 @@ namespace DalviTra
                             // data must be a string[] with at least one element, or the cast or
                             // the index throws. [0] is the target view name, and the optional [1]
                             // is the navigation name for CurrentNaviName.
-                            string[] array = (string[])msg.data;
-                            string pageName = array[0];
-                            string specialPageName = array.Length >= 2 ? array[1] : "";
+                            string[] pageArgs = (string[])msg.data;
+                            string pageName = pageArgs[0];
+                            string specialPageName = pageArgs.Length >= 2 ? pageArgs[1] : "";
                             switch (pageName)
                             {
                                 case "QualityCourseHomeView":
@@ -446,18 +446,18 @@ namespace DalviTra
         {
             // Splits the global index at ClassifyFoldStartNumber, with -1 meaning no selection in
             // that row. Global 2 gives main 2, more -1; global 5 gives main -1, more 1.
-            int i = value >= ClassifyFoldStartNumber ? -1 : value;
-            int j = value >= ClassifyFoldStartNumber ? value - ClassifyFoldStartNumber : -1;
+            int mainIndex = value >= ClassifyFoldStartNumber ? -1 : value;
+            int moreIndex = value >= ClassifyFoldStartNumber ? value - ClassifyFoldStartNumber : -1;
             // Backing fields are written directly, so NaviMainIndexChange and NaviMoreIndexChange
             // do not run and call back into this method.
-            Set(ref naviMainIndex, i, "NaviMainIndex");
-            Set(ref naviMoreIndex, j, "NaviMoreIndex");
+            Set(ref naviMainIndex, mainIndex, "NaviMainIndex");
+            Set(ref naviMoreIndex, moreIndex, "NaviMoreIndex");
 
             if (NaviMoreList.Count > 0)
             {
                 // The selected overflow item, or the first one when the selection is in the main
-                // row (j = -1). UnfoldText mirrors its name.
-                TheLastItem = NaviMoreList[j == -1 ? 0 : j];
+                // row (moreIndex = -1). UnfoldText mirrors its name.
+                TheLastItem = NaviMoreList[moreIndex == -1 ? 0 : moreIndex];
                 UnfoldText = TheLastItem.name;
             }
             else
