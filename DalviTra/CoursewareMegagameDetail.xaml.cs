@@ -21,7 +21,7 @@ namespace DalviTra
             // The data context is a shared singleton, so every instance of this view reads and
             // writes the same view-model state.
             DataContext = Singleton<CoursewareMegagameDetailVM>.Instance;
-            this.Loaded += QualityCourseDetail_Loaded;
+            this.Loaded += CoursewareMegagameDetail_Loaded;
             this.Unloaded += (d, e) => {
                 Instance = null;
             };
@@ -48,7 +48,7 @@ namespace DalviTra
             }
         }
 
-        private void QualityCourseDetail_Loaded(object sender, RoutedEventArgs e)
+        private void CoursewareMegagameDetail_Loaded(object sender, RoutedEventArgs e)
         {
             Instance = this;
             if (txtLength != null)

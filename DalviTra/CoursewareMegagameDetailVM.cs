@@ -538,18 +538,18 @@ namespace DalviTra
             // cannot send overlapping toggle requests.
             IsCollectionEnabled = false;
             int qualityCoursewareId = QualityCoursewareId;
-            int commentType;
+            int collectType;
             // The request asks for the opposite of the current state: 1 to collect, 0 to remove.
             // The local flag flips only after the server succeeds.
             if (QualityCoursewareInfo.if_already_collection == 0)
             {
-                commentType = 1;
+                collectType = 1;
             }
             else
             {
-                commentType = 0;
+                collectType = 0;
             }
-            HttpHelper.Post(HttpParam.SubmitCoursewareCollection(qualityCoursewareId, commentType),
+            HttpHelper.Post(HttpParam.SubmitCoursewareCollection(qualityCoursewareId, collectType),
                 (result, response) =>
                 {
                     QualityCoursewareInfo.if_already_collection = QualityCoursewareInfo.if_already_collection == 0 ? 1 : 0;
@@ -619,10 +619,10 @@ namespace DalviTra
                     // The tip shows reward / 100 with integer division, so 250 shows as 2 coins and 50
                     // shows nothing extra.
                     int reward = Convert.ToInt32(((Dictionary<string, object>)response.data)["reward"]);
-                    string str = string.Empty;
+                    string rewardText = string.Empty;
                     if (reward != 0)
                     {
-                        str = $" 获得 {reward / 100} 个园丁币!";
+                        rewardText = $" 获得 {reward / 100} 个园丁币!";
                     }
                     CommtentContent = string.Empty;
                     // Ranks are cleared only after success, so a failed submit keeps what the user
@@ -636,7 +636,7 @@ namespace DalviTra
                     UserInfoManager.RefreshGoldCount();
                     GetCommentList();
                     GetQualityCoursewareInfo();
-                    TipManager.Tips("评价成功!" + str);
+                    TipManager.Tips("评价成功!" + rewardText);
                 },
                 errorStr =>
                 {
@@ -653,13 +653,13 @@ namespace DalviTra
             HttpHelper.Post(HttpParam.SubmitPayAndGetDownloadUrl(QualityCoursewareId),
                 (result, response) =>
                 {
-                    QualityCoursewareDownLoadUrlModel str = response.GetData<QualityCoursewareDownLoadUrlModel>();
+                    QualityCoursewareDownLoadUrlModel downLoadUrlModel = response.GetData<QualityCoursewareDownLoadUrlModel>();
 
                     // A response with a nonzero code is treated as "no file", which shows the
                     // contact-admin tip.
                     if (response.code == 0)
                     {
-                        DownLoadCompleted(str.download_url);
+                        DownLoadCompleted(downLoadUrlModel.download_url);
                     }
                     else
                     {
