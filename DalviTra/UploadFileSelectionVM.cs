@@ -376,9 +376,9 @@ namespace DalviTra
             // The current list is handed to the dialog. The callback below rebuilds or trims it
             // from the returned selection.
             ObservableCollection<CoursewareMegagameMulitModel> tempCoursewareMegagameMulitList = CoursewareMegagameMulitList;
-            UploadCloudMultiSelectionVM.Instance.Show(tempCoursewareMegagameMulitList, UploadData.DirectContribution, (model) =>
+            UploadCloudMultiSelectionVM.Instance.Show(tempCoursewareMegagameMulitList, UploadData.DirectContribution, (selection) =>
             {
-                if (model != null)
+                if (selection != null)
                 {
                     // A cloud pick after a computer pick starts a fresh list, mirroring the reset
                     // in UploadLocalFileSelectCommand.
@@ -389,7 +389,7 @@ namespace DalviTra
                     // Moving on needs AgreementConsent, as on the computer path.
                     UploadData.IsEnableBasicInformationButton = UploadData.AgreementConsent;
                     UploadCloudMultiSelectionVM.Instance.IsShow = false;
-                    foreach (var item in model)
+                    foreach (var item in selection)
                     {
                         // sid must be a numeric string, or Convert.ToInt64 throws. Rows already
                         // holding this cloud id are skipped, so picking a file twice adds it once.
@@ -419,7 +419,7 @@ namespace DalviTra
                 }
                 // Reconciliation only runs for a non-null selection and a non-empty list. A null
                 // result leaves the list as it was.
-                if (model != null && CoursewareMegagameMulitList.Count > 0)
+                if (selection != null && CoursewareMegagameMulitList.Count > 0)
                 {
                     // The list is walked through a fastJSON round-trip copy, because removing from
                     // CoursewareMegagameMulitList while enumerating it would throw. Entries whose
@@ -428,7 +428,7 @@ namespace DalviTra
                     var newTempCoursewareMegagameMulitList = new ObservableCollection<CoursewareMegagameMulitModel>(JSON.ToObject<List<CoursewareMegagameMulitModel>>(JSON.ToJSON(CoursewareMegagameMulitList.ToList())));
                     foreach (var itemclone in newTempCoursewareMegagameMulitList)
                     {
-                        if (model.FirstOrDefault(r => r.sid == itemclone.cloud_courseware_id.ToString()) == null)
+                        if (selection.FirstOrDefault(r => r.sid == itemclone.cloud_courseware_id.ToString()) == null)
                         {
                             var newitem = CoursewareMegagameMulitList.FirstOrDefault(o => o.cloud_courseware_id == itemclone.cloud_courseware_id);
                             CoursewareMegagameMulitList.Remove(newitem);
