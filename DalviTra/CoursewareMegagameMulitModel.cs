@@ -485,8 +485,7 @@ namespace DalviTra
                 HttpHelper.Post(HttpParam.GetCoursewareAttributeList(qualityCoursewareId, SubmitQualitySubjectByMulitSelected.SubjectType),
                      (string result, ResponseModel response) =>
                      {
-                         var data = response.GetData<CoursewareAttributesInfoModel>();
-                         CoursewareAttributesSource = data;
+                         CoursewareAttributesSource = response.GetData<CoursewareAttributesInfoModel>();
                      },
                      err =>
                      {
@@ -499,8 +498,7 @@ namespace DalviTra
                 HttpHelper.Post(HttpParam.GetCoursewareAttributeListByCoursewareMegagame(qualityCoursewareId, SubmitQualitySubjectByMulitSelected.SubjectType),
                         (string result, ResponseModel response) =>
                         {
-                            var data = response.GetData<CoursewareAttributesInfoModel>();
-                            CoursewareAttributesSource = data;
+                            CoursewareAttributesSource = response.GetData<CoursewareAttributesInfoModel>();
                         },
                          err =>
                          {

@@ -45,7 +45,7 @@ namespace DalviTra
         /// </summary>
         public List<IHomeAlert> GetHomeAlertVMs()
         {
-            List<IHomeAlert> list = new List<IHomeAlert>() {
+            return new List<IHomeAlert>() {
                 CoursewareMegagameWebVM.Instance,
                 SubmitQualityCoursewareDialogVM.Instance,
                 SubmitPayAndDownloadDialogVM.Instance,
@@ -55,7 +55,6 @@ namespace DalviTra
                 UploadTopDetailVM.Instance,
                 UserAgreementDialogVM.Instance
             };
-            return list;
         }
 
         public UserControl GetHomeAlertView(IHomeAlert sender)

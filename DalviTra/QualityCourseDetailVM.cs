@@ -613,7 +613,7 @@ namespace DalviTra
 
             // Integer average over all dimensions, counting unrated ones as 0 and truncating. For
             // example, ranks 5, 4, 0 give 9 / 3 = 3.
-            int score = (int)(allStart / CommentTemplate.template_list.Count);
+            int score = allStart / CommentTemplate.template_list.Count;
 
 
 

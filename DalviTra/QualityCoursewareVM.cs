@@ -477,10 +477,9 @@ namespace DalviTra
             // the overflow list. It must not overwrite the global index.
             if (value == -1)
                 return;
-            int globalIndex = value;
             // Written to the field directly, so NaviGlobalIndexChange does not run and
             // naviMoreIndex and TheLastItem keep their values.
-            Set(ref naviGlobalIndex, globalIndex, "NaviGlobalIndex");
+            Set(ref naviGlobalIndex, value, "NaviGlobalIndex");
         }
 
         /// <summary>
@@ -836,8 +835,7 @@ namespace DalviTra
                             if (user != null)
                             {
                                 // Term 1 selects volume index 0; any other term selects index 1.
-                                int volumeIndex = UserInfo.User.term == 1 ? 0 : 1;
-                                data.volumeIndex = volumeIndex;
+                                data.volumeIndex = UserInfo.User.term == 1 ? 0 : 1;
                                 string subjectName = "";
                                 switch (user.subject_id)
                                 {

@@ -241,8 +241,7 @@ namespace DalviTra
             if (index < 0 || index >= list.Count) return;
 
             //然后根据不同的键选择导航到不同的页面
-            var task = list[index];
-            ItemNavigateTo(task);
+            ItemNavigateTo(list[index]);
         }
 
         //该页面名称是否不在导航菜单
@@ -270,13 +269,11 @@ namespace DalviTra
 
             if (index != -1)
             {
-                QualityClassifyInfo info = items[index];
-                ItemNavigateTo(info);
+                ItemNavigateTo(items[index]);
             }
             else if (otherIndex != -1)
             {
-                QualityClassifyInfo info = others[otherIndex];
-                ItemNavigateTo(info);
+                ItemNavigateTo(others[otherIndex]);
             }
             else
             {
@@ -431,7 +428,7 @@ namespace DalviTra
             //关闭弹出框
             unfoldPopup.IsOpen = false;
 
-            SelectorNavigateTo((System.Windows.Controls.ListBox)sender);
+            SelectorNavigateTo(listbox);
 
             var list = (List<QualityClassifyInfo>)listbox.ItemsSource;
 

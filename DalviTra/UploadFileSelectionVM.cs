@@ -245,8 +245,7 @@ namespace DalviTra
         public override void ProcessEvent(MsgBase msg)
         {
             base.ProcessEvent(msg);
-            var msgType = msg.msgId;
-            if (msgType is UploadFileVmDataEvents type)
+            if (msg.msgId is UploadFileVmDataEvents type)
             {
                 switch (type)
                 {
@@ -375,8 +374,7 @@ namespace DalviTra
         {
             // The current list is handed to the dialog. The callback below rebuilds or trims it
             // from the returned selection.
-            ObservableCollection<CoursewareMegagameMulitModel> tempCoursewareMegagameMulitList = CoursewareMegagameMulitList;
-            UploadCloudMultiSelectionVM.Instance.Show(tempCoursewareMegagameMulitList, UploadData.DirectContribution, (selection) =>
+            UploadCloudMultiSelectionVM.Instance.Show(CoursewareMegagameMulitList, UploadData.DirectContribution, (selection) =>
             {
                 if (selection != null)
                 {

@@ -16,8 +16,7 @@ namespace DalviTra
             // url.
             MessengerHelper.Register(this, QualityCoursewareEvents.Show_WebBrowser, (MsgBase msg) =>
             {
-                string url = msg.data as string;
-                ShowWeb(url);
+                ShowWeb(msg.data as string);
             });
 
         }
