@@ -459,12 +459,12 @@ namespace DalviTra
         /// <summary>
         /// 课件属性当前选中一项时，其余项均设为未选中状态
         /// </summary>
-        /// <param name="stm"></param>
-        private void SubjectTypeSelect(SubmitQualitySubjectTypeModel stm)
+        /// <param name="selected"></param>
+        private void SubjectTypeSelect(SubmitQualitySubjectTypeModel selected)
         {
             foreach (var subjectType in SubmitQualityTypeByMulitSource)
             {
-                if (subjectType.SubjectType == stm.SubjectType)
+                if (subjectType.SubjectType == selected.SubjectType)
                 {
                     subjectType.IsSelected = true;
                 }

@@ -149,9 +149,9 @@ namespace DalviTra
         {
             // Runs once, when the canvas loads. Example: a 1000x800 canvas gives a 950x760 dialog
             // at left 25, top 20, so it is centred.
-            double n=0.95;
-            dialog.Width = canvas.ActualWidth * n;
-            dialog.Height = canvas.ActualHeight * n;
+            double sizeRatio=0.95;
+            dialog.Width = canvas.ActualWidth * sizeRatio;
+            dialog.Height = canvas.ActualHeight * sizeRatio;
             double resultLeft = (canvas.ActualWidth-dialog.Width) /2;
             double resultTop = (canvas.ActualHeight - dialog.Height) / 2;
             Canvas.SetLeft(dialog, resultLeft);

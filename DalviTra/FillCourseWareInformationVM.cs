@@ -319,13 +319,13 @@ namespace DalviTra
             }
         }
 
-        private void ChangeCurrentTypeSelect(CoursewareMegagameMulitModel stm, bool currentCheck)
+        private void ChangeCurrentTypeSelect(CoursewareMegagameMulitModel selected, bool currentCheck)
         {
             foreach (var item in CoursewareMegagameMulitList)
             {
                 // Items are matched by FileId, so every item sharing this FileId gets the same
                 // state.
-                if (item.FileId == stm.FileId)
+                if (item.FileId == selected.FileId)
                 {
                     item.CurrentSelected = currentCheck;
                 }

@@ -17,16 +17,16 @@ namespace DalviTra
         /// <summary>
         /// 课件列表
         /// </summary>
-        ObservableCollection<CoursewareModel> model;
+        ObservableCollection<CoursewareModel> models;
         public ObservableCollection<CoursewareModel> Models
         {
             get
             {
-                return model;
+                return models;
             }
             set
             {
-                model = value;
+                models = value;
                 RaisePropertyChanged("Models");
             }
         }
