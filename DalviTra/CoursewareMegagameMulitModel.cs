@@ -459,12 +459,12 @@ namespace DalviTra
         /// <summary>
         /// 课件属性当前选中一项时，其余项均设为未选中状态
         /// </summary>
-        /// <param name="stm"></param>
-        private void SubjectTypeSelect(SubmitQualitySubjectTypeModel stm)
+        /// <param name="selected"></param>
+        private void SubjectTypeSelect(SubmitQualitySubjectTypeModel selected)
         {
             foreach (var subjectType in SubmitQualityTypeByMulitSource)
             {
-                if (subjectType.SubjectType == stm.SubjectType)
+                if (subjectType.SubjectType == selected.SubjectType)
                 {
                     subjectType.IsSelected = true;
                 }
@@ -485,8 +485,7 @@ namespace DalviTra
                 HttpHelper.Post(HttpParam.GetCoursewareAttributeList(qualityCoursewareId, SubmitQualitySubjectByMulitSelected.SubjectType),
                      (string result, ResponseModel response) =>
                      {
-                         var data = response.GetData<CoursewareAttributesInfoModel>();
-                         CoursewareAttributesSource = data;
+                         CoursewareAttributesSource = response.GetData<CoursewareAttributesInfoModel>();
                      },
                      err =>
                      {
@@ -499,8 +498,7 @@ namespace DalviTra
                 HttpHelper.Post(HttpParam.GetCoursewareAttributeListByCoursewareMegagame(qualityCoursewareId, SubmitQualitySubjectByMulitSelected.SubjectType),
                         (string result, ResponseModel response) =>
                         {
-                            var data = response.GetData<CoursewareAttributesInfoModel>();
-                            CoursewareAttributesSource = data;
+                            CoursewareAttributesSource = response.GetData<CoursewareAttributesInfoModel>();
                         },
                          err =>
                          {

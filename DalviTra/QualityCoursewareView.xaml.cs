@@ -241,8 +241,7 @@ namespace DalviTra
             if (index < 0 || index >= list.Count) return;
 
             //然后根据不同的键选择导航到不同的页面
-            var task = list[index];
-            ItemNavigateTo(task);
+            ItemNavigateTo(list[index]);
         }
 
         //该页面名称是否不在导航菜单
@@ -270,13 +269,11 @@ namespace DalviTra
 
             if (index != -1)
             {
-                QualityClassifyInfo info = items[index];
-                ItemNavigateTo(info);
+                ItemNavigateTo(items[index]);
             }
             else if (otherIndex != -1)
             {
-                QualityClassifyInfo info = others[otherIndex];
-                ItemNavigateTo(info);
+                ItemNavigateTo(others[otherIndex]);
             }
             else
             {
@@ -332,7 +329,7 @@ namespace DalviTra
 
                 // This is computed before the layout switch. Pages outside the menu keep the back
                 // layout, and menu categories restore the navigation layout.
-                var find = IsNotInclude(current);
+                var notInMenu = IsNotInclude(current);
                 Console.WriteLine($@"回退页面:{info}->{current}");
                 switch (current)
                 {
@@ -353,7 +350,7 @@ namespace DalviTra
                         //不是首页回退，需要回退时直播列表
                         MessengerHelper.Send(QualityCoursewareEvents.ReturnPrevious, Double.NaN);
 
-                        if (find)
+                        if (notInMenu)
                         {
                             ShowBack();
                             break;
@@ -431,7 +428,7 @@ namespace DalviTra
             //关闭弹出框
             unfoldPopup.IsOpen = false;
 
-            SelectorNavigateTo((System.Windows.Controls.ListBox)sender);
+            SelectorNavigateTo(listbox);
 
             var list = (List<QualityClassifyInfo>)listbox.ItemsSource;
 
@@ -443,11 +440,11 @@ namespace DalviTra
                 {
                     unfoldToggle.IsChecked = true;
 
-                    var task = list[current];
+                    var category = list[current];
                     // The overflow toggle shows the chosen overflow category's name and keeps it
                     // in Tag for UnfoldToggle_OnClick.
-                    unfoldToggle.ShowText = task.name;
-                    unfoldToggle.Tag = task;
+                    unfoldToggle.ShowText = category.name;
+                    unfoldToggle.Tag = category;
                 }
             }
         }
