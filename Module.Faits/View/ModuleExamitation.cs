@@ -317,23 +317,23 @@ namespace Module.Faits.View
         /// Picks one past case at random from the table for _testType, limited to the selected
         /// sub-type and the date pickers' range. Returns its [DT] text, or "" when no row matches.
         /// The out values give station counts and ';'-separated station lists. For the 3h type they
-        /// follow the nRain0p1, nRain10 and nRain25 columns, with nRain50 and nRain100 merged into
-        /// num4. For the 24h type only num1 and sta1 are filled.
+        /// follow the columns of their names, with the nRain100 column merged into nRain50. For
+        /// the 24h type only nRain0p1 and staRain0p1 are filled, from nStations and StationList.
         /// </summary>
-        private string getCaseDate(out int num1, out int num2, out int num3, out int num4,
-            out string sta1, out string sta2, out string sta3, out string sta4)
+        private string getCaseDate(out int nRain0p1, out int nRain10, out int nRain25, out int nRain50,
+            out string staRain0p1, out string staRain10, out string staRain25, out string staRain50)
         {
             string testTime = "";
             string sql = "";
-            num1 = 0;
-            num2 = 0;
-            num3 = 0;
-            num4 = 0;
+            nRain0p1 = 0;
+            nRain10 = 0;
+            nRain25 = 0;
+            nRain50 = 0;
 
-            sta1 = "";
-            sta2 = "";
-            sta3 = "";
-            sta4 = "";
+            staRain0p1 = "";
+            staRain10 = "";
+            staRain25 = "";
+            staRain50 = "";
 
             string tableName = "ConvectiveProcess";
             if (_testType == 1)
@@ -411,22 +411,22 @@ namespace Module.Faits.View
                     //总和，加在一起组成第三个样例
                     if (dt.Rows[0]["nRain50"] != DBNull.Value)
                     {
-                        // The two top columns merge into num4 and sta4. Three stations under
-                        // nRain50 and two under nRain100 give num4 = 5 and "a;b;c;d;e". The ';'
+                        // The two top columns merge into nRain50 and staRain50. Three stations under
+                        // the nRain50 column and two under nRain100 give 5 and "a;b;c;d;e". The ';'
                         // join happens only when StaRain100 is present.
-                        int.TryParse(dt.Rows[0]["nRain50"].ToString(), out num4);
+                        int.TryParse(dt.Rows[0]["nRain50"].ToString(), out nRain50);
                         if (dt.Rows[0]["StaRain50"] != DBNull.Value)
                         {
-                            sta4 = dt.Rows[0]["StaRain50"].ToString();
+                            staRain50 = dt.Rows[0]["StaRain50"].ToString();
                         }
                         if (dt.Rows[0]["nRain100"] != DBNull.Value)
                         {
-                            int tmp = 0;
-                            int.TryParse(dt.Rows[0]["nRain100"].ToString(), out tmp);
-                            num4 += tmp;
+                            int nRain100 = 0;
+                            int.TryParse(dt.Rows[0]["nRain100"].ToString(), out nRain100);
+                            nRain50 += nRain100;
                             if (dt.Rows[0]["StaRain100"] != DBNull.Value)
                             {
-                                sta4 += ";" + dt.Rows[0]["StaRain100"].ToString();
+                                staRain50 += ";" + dt.Rows[0]["StaRain100"].ToString();
                             }
                         }
                     }
@@ -434,29 +434,29 @@ namespace Module.Faits.View
                     //第一个样例
                     if (dt.Rows[0]["nRain25"] != DBNull.Value)
                     {
-                        int.TryParse(dt.Rows[0]["nRain25"].ToString(), out num3);
+                        int.TryParse(dt.Rows[0]["nRain25"].ToString(), out nRain25);
                         if (dt.Rows[0]["StaRain25"] != DBNull.Value)
                         {
-                            sta3 = dt.Rows[0]["StaRain25"].ToString();
+                            staRain25 = dt.Rows[0]["StaRain25"].ToString();
                         }
                     }
 
                     //第二个样例
                     if (dt.Rows[0]["nRain10"] != DBNull.Value)
                     {
-                        int.TryParse(dt.Rows[0]["nRain10"].ToString(), out num2);
+                        int.TryParse(dt.Rows[0]["nRain10"].ToString(), out nRain10);
                         if (dt.Rows[0]["StaRain10"] != DBNull.Value)
                         {
-                            sta2 = dt.Rows[0]["StaRain10"].ToString();
+                            staRain10 = dt.Rows[0]["StaRain10"].ToString();
                         }
                     }
 
                     if (dt.Rows[0]["nRain0p1"] != DBNull.Value)
                     {
-                        int.TryParse(dt.Rows[0]["nRain0p1"].ToString(), out num1);
+                        int.TryParse(dt.Rows[0]["nRain0p1"].ToString(), out nRain0p1);
                         if (dt.Rows[0]["StaRain0p1"] != DBNull.Value)
                         {
-                            sta1 = dt.Rows[0]["StaRain0p1"].ToString();
+                            staRain0p1 = dt.Rows[0]["StaRain0p1"].ToString();
                         }
                     }
                 }
@@ -464,11 +464,11 @@ namespace Module.Faits.View
                 {
                     if (dt.Rows[0]["nStations"] != DBNull.Value)
                     {
-                        int.TryParse(dt.Rows[0]["nStations"].ToString(), out num1);
+                        int.TryParse(dt.Rows[0]["nStations"].ToString(), out nRain0p1);
                     }
                     if (dt.Rows[0]["StationList"] != DBNull.Value)
                     {
-                        sta1 = dt.Rows[0]["StationList"].ToString();
+                        staRain0p1 = dt.Rows[0]["StationList"].ToString();
                     }
                 }
                 dt.Clear();
@@ -477,7 +477,7 @@ namespace Module.Faits.View
             {
                 // After a failure the message is shown and whatever testTime holds is still
                 // returned. A date can therefore come back with zero counts, and the caller checks
-                // num1 and station1 for that.
+                // nRain0p1 and staRain0p1 for that.
                 MessageBox.Show(ex.Message);
             }
 
@@ -906,94 +906,94 @@ namespace Module.Faits.View
         /// Builds the three stations for the 3h type. Classes are merged from the top class
         /// downward until more than four stations are available. Those stations form the main pool
         /// (nAll, spliceSta); the remaining lower classes form the second pool (nHot, hotSta). For
-        /// example, num4 = 3 and num3 = 2 give nAll = 5 from stalist3 + stalist4, and nHot = num1 +
-        /// num2 from stalist1 + stalist2. Returns an empty list when even num2 + num3 + num4 is
-        /// four or less.
+        /// example, nRain50 = 3 and nRain25 = 2 give nAll = 5 from staRain25 + staRain50, and nHot =
+        /// nRain0p1 + nRain10 from staRain0p1 + staRain10. Returns an empty list when even nRain10 +
+        /// nRain25 + nRain50 is four or less.
         /// </summary>
-        private List<string> getCaseStation1(int num1, string stalist1, int num2, string stalist2, int num3, string stalist3, int num4, string stalist4)
+        private List<string> getCaseStation1(int nRain0p1, string staRain0p1, int nRain10, string staRain10, int nRain25, string staRain25, int nRain50, string staRain50)
         {
             List<string> result = new List<string>();
 
             string[] aryStaNum = new string[_testStaN];
             string[] aryStaName = new string[_testStaN];
-            int nAll = num4;
+            int nAll = nRain50;
             int nHot = 0;
 
-            string spliceSta = stalist4;
+            string spliceSta = staRain50;
             string hotSta = "";
 
             if (nAll > 4)
             {
-                nHot = num1 + num2 + num3;
-                hotSta = stalist1;
+                nHot = nRain0p1 + nRain10 + nRain25;
+                hotSta = staRain0p1;
                 // Lists are joined only when present, so no empty entry sits between separators.
                 if (hotSta != "")
                 {
-                    if (num2 != 0)
+                    if (nRain10 != 0)
                     {
-                        hotSta += ";" + stalist2;
+                        hotSta += ";" + staRain10;
                     }
-                    if (num3 != 0)
+                    if (nRain25 != 0)
                     {
-                        hotSta += ";" + stalist3;
+                        hotSta += ";" + staRain25;
                     }
                 }
                 else
                 {
-                    hotSta = stalist2;
+                    hotSta = staRain10;
                     if (hotSta != "")
                     {
-                        if (num3 != 0)
+                        if (nRain25 != 0)
                         {
-                            hotSta += ";" + stalist3;
+                            hotSta += ";" + staRain25;
                         }
                     }
                     else
                     {
-                        hotSta = stalist3;
+                        hotSta = staRain25;
                     }
                 }
             }
             else
             {
-                nAll = num3 + num4;
+                nAll = nRain25 + nRain50;
                 if (nAll > 4)
                 {
-                    nHot = num1 + num2;
-                    spliceSta = stalist3;
-                    if (stalist4 != "")
+                    nHot = nRain0p1 + nRain10;
+                    spliceSta = staRain25;
+                    if (staRain50 != "")
                     {
-                        spliceSta += ";" + stalist4;
+                        spliceSta += ";" + staRain50;
                     }
-                    hotSta = stalist1;
+                    hotSta = staRain0p1;
                     if (hotSta != "")
                     {
-                        if (stalist2 != "")
+                        if (staRain10 != "")
                         {
-                            hotSta += ";" + stalist2;
+                            hotSta += ";" + staRain10;
                         }
                     }
                     else
                     {
-                        hotSta = stalist2;
+                        hotSta = staRain10;
                     }
                 }
                 else
                 {
-                    nAll += num2;
-                    if (nAll > 4)     //从高值开始找，先搜索独立的局地, num1
+                    nAll += nRain10;
+                    if (nAll > 4)     //从高值开始找，先搜索独立的局地, nRain0p1
                     {
-                        nHot = num1;
-                        spliceSta = stalist2;
-                        if (stalist3 != "")
+                        nHot = nRain0p1;
+                        spliceSta = staRain10;
+                        if (staRain25 != "")
                         {
-                            spliceSta += ";" + stalist3;
+                            spliceSta += ";" + staRain25;
                         }
-                        if (stalist4 != "")
+                        if (staRain50 != "")
                         {
-                            spliceSta += ";" + stalist4;
+                            spliceSta += ";" + staRain50;
                         }
-                        hotSta = stalist1;
+                        hotSta = staRain0p1;
                     }
                     else
                     {
@@ -1381,16 +1381,16 @@ namespace Module.Faits.View
                         throw new Exception(_testTypes[0] + "只能人工出题！");
                     }
 
-                    int num1;
-                    int num2;
-                    int num3;
-                    int num4;
-                    string station1;
-                    string station2;
-                    string station3;
-                    string station4;
-                    strCaseTime = getCaseDate(out num1, out num2, out num3, out num4, out station1, out station2, out station3, out station4);
-                    if (num1 == 0 || station1 == "")
+                    int nRain0p1;
+                    int nRain10;
+                    int nRain25;
+                    int nRain50;
+                    string staRain0p1;
+                    string staRain10;
+                    string staRain25;
+                    string staRain50;
+                    strCaseTime = getCaseDate(out nRain0p1, out nRain10, out nRain25, out nRain50, out staRain0p1, out staRain10, out staRain25, out staRain50);
+                    if (nRain0p1 == 0 || staRain0p1 == "")
                     {
                         throw new Exception("找不到对应的历史个例！");
                     }
@@ -1401,11 +1401,11 @@ namespace Module.Faits.View
 
                     if (_testType == 1)
                     {
-                        _aryStations = getCaseStation1(num1, station1, num2, station2, num3, station3, num4, station4);
+                        _aryStations = getCaseStation1(nRain0p1, staRain0p1, nRain10, staRain10, nRain25, staRain25, nRain50, staRain50);
                     }
                     else if(_testType == 2)
                     {
-                        _aryStations = getCaseStation2(num1, station1);
+                        _aryStations = getCaseStation2(nRain0p1, staRain0p1);
                     }
 
                     if(_aryStations.Count()==0)
