@@ -122,7 +122,7 @@ namespace Module.Faits.View
             {
                 // LoadAnswerFromFile sets _testType and _testSubType, so it must run before the
                 // combos are positioned below.
-                bool b = LoadAnswerFromFile();
+                bool resumed = LoadAnswerFromFile();
 
                 cmbTestType.SelectedIndex = _testType;
 
@@ -132,7 +132,7 @@ namespace Module.Faits.View
                 cmbSubType.SelectedIndex = _testSubType;
                 
                 // The session resumes with an editable grid only when answer.dat was read.
-                if (b)
+                if (resumed)
                 {
                     _AnswerCardYb.updateTableHeader(_aryStations);
                     _AnswerCardYb.SetAnswer(_answerYb);
@@ -380,13 +380,13 @@ namespace Module.Faits.View
 
                 DateTime now = DateTime.Now;
                 Random ran = new Random((int)now.Ticks);
-                int num = ran.Next(0, nTime);
-                if (num == nTime)
+                int pick = ran.Next(0, nTime);
+                if (pick == nTime)
                 {
-                    num = nTime - 1;
+                    pick = nTime - 1;
                 }
 
-                testTime = aryTime[num];
+                testTime = aryTime[pick];
                 aryTime.Clear();
 
                 if (_testType == 1)
@@ -1022,7 +1022,7 @@ namespace Module.Faits.View
             // name+id strings: ("57687", "长沙") gives "长沙57687". Every id must parse as an int; an
             // empty id throws FormatException.
             int n = no.Length;
-            List<string> text = new List<string>();
+            List<string> result = new List<string>();
 
             int[] ID = new int[n];
             for (int i = 0; i < n; i++)
@@ -1051,10 +1051,10 @@ namespace Module.Faits.View
             }
             for (int i = 0; i < n; i++)
             {
-                text.Add(name[i] + no[i]);
+                result.Add(name[i] + no[i]);
             }
 
-            return text;
+            return result;
         }
 
         /// <summary>
@@ -1601,21 +1601,21 @@ namespace Module.Faits.View
             butSaveAnswer.Enabled = false;
             _AnswerCardYb.SetGridReadOnly(true);
 
-            string c = _casePath + "surface/answer/" + _caseDate.ToString("yyyyMMdd");
+            string answerBase = _casePath + "surface/answer/" + _caseDate.ToString("yyyyMMdd");
             string answerTxt = "";
 
             //此处要区分出grapes的预报
             if (_testType == 1)
             {   
                 //文件名不同，加载不同的文件在不同的界面
-                answerTxt = c + ".003";
+                answerTxt = answerBase + ".003";
                 if (_answerGrapes != null)
                 {
                     Array.Clear(_answerGrapes, 0, _answerGrapes.Length);
                     _answerGrapes = null;
                 }
 
-                _answerGrapes = GetAnswerFromFile(c + ".gps");
+                _answerGrapes = GetAnswerFromFile(answerBase + ".gps");
 
                 if (_answerGrapes == null)
                 {
@@ -1632,7 +1632,7 @@ namespace Module.Faits.View
             }
             else if(_testType == 2)
             {
-                answerTxt = c + ".024";
+                answerTxt = answerBase + ".024";
             }
 
             _answerSk = GetAnswerFromFile(answerTxt);
@@ -1805,28 +1805,28 @@ namespace Module.Faits.View
             {
                 try
                 {
-                    for (string text = txtReader.ReadLine(); text != null; text = txtReader.ReadLine())
+                    for (string line = txtReader.ReadLine(); line != null; line = txtReader.ReadLine())
                     {
-                        string[] array = text.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] columns = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
                         //第一列为站号，其余为各项结果
-                        int num = array.Length;
+                        int columnCount = columns.Length;
 
                         // The first line whose column count is not n+1 ends reading. Later lines
                         // are ignored even if they are well formed.
-                        if (num != n + 1)
+                        if (columnCount != n + 1)
                         {
                             break;
                         }
 
                         // Lines for stations outside the selection are skipped and do not add to
                         // sum.
-                        int staId = GetIndexOfIdInList(array[0]);
+                        int staId = GetIndexOfIdInList(columns[0]);
                         if (staId != -1)
                         {
-                            for (int k = 1; k < num; k++)
+                            for (int k = 1; k < columnCount; k++)
                             {
-                                answer[staId, k - 1] = array[k];
+                                answer[staId, k - 1] = columns[k];
                             }
 
                             sum++;
@@ -1861,8 +1861,8 @@ namespace Module.Faits.View
         {
             int l = 0;
             int n = -1;
-            int num = _aryStations.Count();
-            for (l = 0; l < num; l++)
+            int count = _aryStations.Count();
+            for (l = 0; l < count; l++)
             {
                 if(_aryStations[l].IndexOf(id)!=-1)
                 {
@@ -1870,7 +1870,7 @@ namespace Module.Faits.View
                     break;
                 }
             }
-            if (l == num)
+            if (l == count)
             {
                 n = -1;
             }
@@ -1886,7 +1886,7 @@ namespace Module.Faits.View
             // Y/M/D/H, station count, item count, case path, test path, the station names, then
             // the answers row by row. A missing file, a short file or a year before 1970 makes it
             // return false. Fields read before the failure keep their new values.
-            bool b = false;
+            bool loaded = false;
             string path = parent._appPath + "answer.dat";
 
             BinaryReader file = null;
@@ -1947,7 +1947,7 @@ namespace Module.Faits.View
                         j++;
                     }
                 }
-                b = true;
+                loaded = true;
             }
             catch (Exception)
             {
@@ -1958,7 +1958,7 @@ namespace Module.Faits.View
                 file.Close();
             }
 
-            return b;
+            return loaded;
         }
 
         /// <summary>
@@ -2022,10 +2022,10 @@ namespace Module.Faits.View
         }
 
 
-        public void SetCanOperate(bool b)
+        public void SetCanOperate(bool enable)
         {
-            tabAnswerCard.Enabled = b;
-            grpTestType.Enabled = b;
+            tabAnswerCard.Enabled = enable;
+            grpTestType.Enabled = enable;
         }
 
         /// <summary>
@@ -2037,13 +2037,13 @@ namespace Module.Faits.View
         /// </summary>
         private void ExportTestAnswerAndContent()
         {
-            string tmpDir = parent._workPath;
+            string workDir = parent._workPath;
             string answerTableTxt;
             string answerInput;
-            string str3;
-            if (!Directory.Exists(tmpDir))
+            string answerFile;
+            if (!Directory.Exists(workDir))
             {
-                Directory.CreateDirectory(tmpDir);
+                Directory.CreateDirectory(workDir);
             }
 
             //答案文件名
@@ -2080,20 +2080,20 @@ namespace Module.Faits.View
                 _answerSk = null;
             }
 
-            string str1 = _casePath + "surface/answer/" + _caseDate.ToString("yyyyMMdd");
+            string answerBase = _casePath + "surface/answer/" + _caseDate.ToString("yyyyMMdd");
 
             //实际上的标准结果
-            str3 = "";
+            answerFile = "";
             if (_testType == 1)
             {
-                str3 = str1 + ".003";
+                answerFile = answerBase + ".003";
             }
             else if (_testType == 2)
             {
-                str3 = str1 + ".024";
+                answerFile = answerBase + ".024";
             }
 
-            _answerSk = GetAnswerFromFile(str3);
+            _answerSk = GetAnswerFromFile(answerFile);
 
             //是否获取到标准答案
             bool bAnswer = _answerSk == null ? false : true;
@@ -2103,7 +2103,7 @@ namespace Module.Faits.View
             _answerGrapes = null;
             if (_testType == 1)
             {
-                _answerGrapes = GetAnswerFromFile(str1 + ".gps");
+                _answerGrapes = GetAnswerFromFile(answerBase + ".gps");
                 if (_answerGrapes != null)
                 {
                     bGrapes = true;
@@ -2127,63 +2127,63 @@ namespace Module.Faits.View
             
             for (int i = 0; i < count; i++)
             {
-                string value1 = _aryStations[i];
-                string grapesStr = value1;
+                string answerRows = _aryStations[i];
+                string grapesStr = answerRows;
                 if (_testType == 2)
                 {
                     for (int j = 0; j < (bAnswer ? _answerSk.GetLength(1) : _testItemN); j++)
                     {
-                        string value2 = ",";
+                        string cell = ",";
                         if (bAnswer)
                         {
-                            value2 = "," + _answerSk[i, j];
+                            cell = "," + _answerSk[i, j];
                         }
-                        value1 += value2;
+                        answerRows += cell;
                     }
-                    value1 += "\r\n";
+                    answerRows += "\r\n";
                 }
                 //精细化要素预报分雨量和气温两行
                 else if (_testType == 1)
                 {
                     //实际预报结果的标题
-                    string value3 = "雨量";
-                    string value4 = "气温";
+                    string rainRow = "雨量";
+                    string temperatureRow = "气温";
 
                     //Grapes预报结果的标题
-                    string value7 = "雨量";
-                    string value8 = "气温";
+                    string grapesRainRow = "雨量";
+                    string grapesTemperatureRow = "气温";
 
                     for(int j=0; j<_testItemN; j++)
                     {
                         //8 3小时精细化预报
                         if (bAnswer)
                         {
-                            value3 = value3 + "," + _answerSk[i, j];
-                            value4 = value4 + "," + _answerSk[i, j + _testItemN];
+                            rainRow = rainRow + "," + _answerSk[i, j];
+                            temperatureRow = temperatureRow + "," + _answerSk[i, j + _testItemN];
                         }
                         else
                         {
-                            value3 += ",";
-                            value4 += ",";
+                            rainRow += ",";
+                            temperatureRow += ",";
                         }
                         
                         //8 3小时精细化结果
                         if (bGrapes)
                         {
-                            value7 = value7 + "," + _answerGrapes[i, j];
-                            value8 = value8 + "," + _answerGrapes[i, j + _testItemN];
+                            grapesRainRow = grapesRainRow + "," + _answerGrapes[i, j];
+                            grapesTemperatureRow = grapesTemperatureRow + "," + _answerGrapes[i, j + _testItemN];
                         }
                         else
                         {
-                            value7 += ",";
-                            value8 += ",";
+                            grapesRainRow += ",";
+                            grapesTemperatureRow += ",";
                         }
                     }
                     
 
-                    value1 = value1 + value3 + "\r\n" + _aryStations[i] + value4 + "\r\n";
+                    answerRows = answerRows + rainRow + "\r\n" + _aryStations[i] + temperatureRow + "\r\n";
                     
-                    grapesStr = grapesStr + value7 + "\r\n" + _aryStations[i] + value8 + "\r\n";
+                    grapesStr = grapesStr + grapesRainRow + "\r\n" + _aryStations[i] + grapesTemperatureRow + "\r\n";
 
                     answerGrapesTxt += grapesStr;
                 
@@ -2191,9 +2191,9 @@ namespace Module.Faits.View
                 else
                 {
                     // The 1h table has no downloaded answer, so X fills its three columns.
-                    value1 += ",X,X,X\r\n";
+                    answerRows += ",X,X,X\r\n";
                 }
-                answerInput += value1;
+                answerInput += answerRows;
             }
 
             if(_testType == 1)
@@ -2265,9 +2265,9 @@ namespace Module.Faits.View
             //写考试站点文件
             answerInput = txtTestID.Text + "\r\n" + forecat[0] + "\r\n" + forecat[1];
             // Both files use Encoding.Default, the system ANSI code page, not UTF-8.
-            StreamWriter writer4 = new StreamWriter(path, false, Encoding.Default);
-            writer4.Write(answerInput);
-            writer4.Close();
+            StreamWriter stationWriter = new StreamWriter(path, false, Encoding.Default);
+            stationWriter.Write(answerInput);
+            stationWriter.Close();
         }
 
         public string GetTestingPath()
