@@ -38,7 +38,7 @@ namespace Module.Faits.View
         /// <summary>
         /// Files of the folder being waited for not yet ended; each folder's states share their own.
         /// </summary>
-        private int[] iThreads = new int[1];
+        private int[] filesLeft = new int[1];
         private ManualResetEvent waitObject;
         /// <summary>
         /// Every file queued in this run, and every file that failed to copy, with its error.
@@ -214,7 +214,7 @@ namespace Module.Faits.View
                     {
                         string fname = f.Name;
                         var dtime = _caseDate;  //文件时间
-                        var dta = _caseDate;    //个例时间
+                        var windowStart = _caseDate;    //个例时间
                         // The '.' in the pattern matches any character, so names like yyMMddHH
                         // plus separator plus three digits match.
                         if (Regex.IsMatch(fname, @"^\d{8}.\d{3}$"))     //卫星云图
@@ -229,11 +229,11 @@ namespace Module.Faits.View
                             {
                                 // Weather cases take satellite images from 12 hours before the
                                 // case time; other types take them from 2 days before.
-                                dta = _caseDate.AddHours(-12);
+                                windowStart = _caseDate.AddHours(-12);
                             }
                             else
                             {
-                                dta = _caseDate.AddDays(-2);
+                                windowStart = _caseDate.AddDays(-2);
                             }
                             var yy = fname.Substring(0, 8);
                             dtime = DateTime.ParseExact(yy, "yyMMddHH", CultureInfo.CurrentCulture);
@@ -246,12 +246,12 @@ namespace Module.Faits.View
                             //个例时间是上个月最后一天，比如2016/4/30，则下载的时间区间则从天气个例时间到个例时间2016/5/1 中间减去12小时为止即：2016/4/30 12:00-2016/5/1
                             if (_testType == 0)
                             {
-                                dta = _caseDate.AddHours(-12);    
+                                windowStart = _caseDate.AddHours(-12);    
                             }
                             else
                             {
                                 // Model fields for non-weather cases reach back only one day.
-                                dta = _caseDate.AddDays(-1);
+                                windowStart = _caseDate.AddDays(-1);
                             }
 
                             var yy = fname.Substring(0, 10);
@@ -260,7 +260,7 @@ namespace Module.Faits.View
                         else if (Regex.IsMatch(fname, @"^\d{8}.\d{6}.\d{2}.\d{2}|\d{3}.\d{3}$"))   //雷达图形文件
                         {
                             // Radar files are taken from the 2 hours before the case time.
-                            dta = _caseDate.AddHours(-2);
+                            windowStart = _caseDate.AddHours(-2);
                             var yy = fname.Substring(0, 15);
                             dtime = DateTime.ParseExact(yy, "yyyyMMdd.HHmmss", CultureInfo.CurrentCulture);
                             // Radar names carry UTC. Example: 20160331.230000 becomes 2016-04-01
@@ -271,11 +271,11 @@ namespace Module.Faits.View
                         {
                             continue;
                         }
-                        // A file is kept only if dta <= file time < case time. Example: a weather
-                        // case dated 2016-04-01 00:00 gives dta = 2016-03-31 12:00. Satellite file
+                        // A file is kept only if windowStart <= file time < case time. Example: a weather
+                        // case dated 2016-04-01 00:00 gives windowStart = 2016-03-31 12:00. Satellite file
                         // 16033118.xxx (18:00) is kept, but 16040100.xxx equals the case time and
                         // is skipped.
-                        if (dtime >= dta && dtime < _caseDate)
+                        if (dtime >= windowStart && dtime < _caseDate)
                         {
                             fileNames.Add(fname);
                         }                        
@@ -290,20 +290,20 @@ namespace Module.Faits.View
                 // One event is shared by every file queued for this directory. The counter holds
                 // the files left; the worker that ends the last one, done or failed, sets it.
                 waitObject = new ManualResetEvent(false);
-                int cnt_2 = fileNames.Count;
-                iThreads = new int[] { cnt_2 };
+                int fileCount = fileNames.Count;
+                filesLeft = new int[] { fileCount };
                 // Pool limits are process-wide and are set again for every directory, so at most
                 // 10 workers run at once.
                 ThreadPool.SetMinThreads(1, 1);        //设置线程池中最小线程数为1
                 ThreadPool.SetMaxThreads(10, 10);      //设置线程池中最大线程数为10
-                for (int i = 0; i < cnt_2; i++)
+                for (int i = 0; i < fileCount; i++)
                 {
                     FtpState state = new FtpState();
                     state.RemotePath = souPath;
                     state.LocalPath = tarPath;
                     state.FileName = fileNames[i];
                     state.OperationComplete = this.waitObject;
-                    state.FilesLeft = iThreads;
+                    state.FilesLeft = filesLeft;
                     _states.Add(state);
                     ThreadPool.QueueUserWorkItem(new WaitCallback(this.DownLoadFiles), state);
                 }
@@ -319,18 +319,18 @@ namespace Module.Faits.View
         {
             waitObject = new ManualResetEvent(false);
             //状态对象时用于在线程间传递信息
-            int cnt_1 = files.Length;
-            iThreads = new int[] { cnt_1 };
+            int fileCount = files.Length;
+            filesLeft = new int[] { fileCount };
             ThreadPool.SetMinThreads(1, 1);        //设置线程池中最小线程数为1
             ThreadPool.SetMaxThreads(10, 10);      //设置线程池中最大线程数为10
-            for (int i = 0; i < cnt_1; i++)
+            for (int i = 0; i < fileCount; i++)
             {
                 FtpState state = new FtpState();
                 state.RemotePath = remotePath;
                 state.LocalPath = localPath;
                 state.FileName = files[i];
                 state.OperationComplete = this.waitObject;
-                state.FilesLeft = iThreads;
+                state.FilesLeft = filesLeft;
                 _states.Add(state);
                 ThreadPool.QueueUserWorkItem(new WaitCallback(this.DownLoadFiles), state);
             }
@@ -342,19 +342,19 @@ namespace Module.Faits.View
         {
             FtpState state = (FtpState)obj;
 
-            FtpClient cl = new FtpClient();
+            FtpClient client = new FtpClient();
             try
             {
                 string tarfilename = Path.Combine(state.LocalPath, state.FileName);
                 string remotpath = Path.Combine(state.RemotePath, state.FileName);
 
-                cl.Host = "ftp://" + _ip;
-                cl.Credentials = new NetworkCredential(_user, _pwd);
+                client.Host = "ftp://" + _ip;
+                client.Credentials = new NetworkCredential(_user, _pwd);
 
                 byte[] data;
 
-                cl.Download(out data, remotpath);
-                long l = data.Length;
+                client.Download(out data, remotpath);
+                long size = data.Length;
                 using (FileStream fs = new FileStream(tarfilename, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite))
                 {
                     fs.Write(data, 0, data.Length);
@@ -362,7 +362,7 @@ namespace Module.Faits.View
                     fs.Close();
                 }
                 
-                UpdateLabellText(0, remotpath, l.ToString());
+                UpdateLabellText(0, remotpath, size.ToString());
             }
             catch (Exception ex)
             {
@@ -374,8 +374,8 @@ namespace Module.Faits.View
             {
                 state.OperationComplete.Set();
             }
-            cl.Disconnect();
-            cl.Dispose();
+            client.Disconnect();
+            client.Dispose();
         }
         /// <summary>
         /// 文件夹与文件复制
@@ -448,7 +448,7 @@ namespace Module.Faits.View
                         }
 
                         //修改文本数据
-                        string strfname = "";
+                        string newName = "";
                         // Year is added before days, so a leap day moves first. Example:
                         // 2016-02-29 +1 year becomes 2017-02-28, then the day shift applies. With
                         // difYear=1 and difDay=3, 2016-03-31 18:00 becomes 2017-04-03 18:00.
@@ -458,9 +458,9 @@ namespace Module.Faits.View
                         // yyMMddHH, or for radar by the shifted yyyyMMdd in UTC. Example:
                         // 16033118.000 becomes 17040318.000, 20160331.230000.00.19.731 becomes
                         // 20170403.230000.00.19.731.
-                        strfname = (radar ? dtime.AddHours(-8).ToString("yyyyMMdd") : dtime.ToString("yyMMddHH")) + fname.Substring(8, fname.Length - 8);
-                        CopyFile(file, TargetPath, strfname, dtime);
-                        UpdateLabellText(1, strfname, "");
+                        newName = (radar ? dtime.AddHours(-8).ToString("yyyyMMdd") : dtime.ToString("yyMMddHH")) + fname.Substring(8, fname.Length - 8);
+                        CopyFile(file, TargetPath, newName, dtime);
+                        UpdateLabellText(1, newName, "");
                     }
                     catch (Exception ex)
                     {
@@ -555,7 +555,7 @@ namespace Module.Faits.View
                     string fileinfo = "";
                     string begTime = "";
 
-                    int diamon = 0;
+                    int diamondType = 0;
                     sr = new StreamReader(fstream, System.Text.Encoding.Default);
                     fstream.Seek(0, SeekOrigin.Begin);
                     string strLine = sr.ReadLine();
@@ -575,12 +575,12 @@ namespace Module.Faits.View
                         {
                             throw new Exception("文件格式错误：" + sourcrFileName);
                         }
-                        if (!int.TryParse(strs[1], out diamon))
+                        if (!int.TryParse(strs[1], out diamondType))
                         {
                             throw new Exception("文件格式错误：" + sourcrFileName);
                         }
 
-                        fileinfo = GetFileInfo(diamon, destPath, destName, strs[2], dt);
+                        fileinfo = GetFileInfo(diamondType, destPath, destName, strs[2], dt);
                         fileinfo = strs[0] + " " + strs[1] + " " + fileinfo + "\r\n";
                         break;
                     }
@@ -766,12 +766,12 @@ namespace Module.Faits.View
             return title;
         }
 
-        private void UpdateLabellText(int flag, string text1, string text2)
+        private void UpdateLabellText(int stage, string file, string size)
         {
-            string sflag = "";
-            if (flag == 1)
+            string prefix = "";
+            if (stage == 1)
             {
-                sflag = "修改文件时间：";
+                prefix = "修改文件时间：";
             }
             try
             {
@@ -780,8 +780,8 @@ namespace Module.Faits.View
                 this.labFile.Invoke(
                     new EventHandler(delegate
                     {
-                        this.labFile.Text = sflag + text1;
-                        this.labSize.Text = text2;
+                        this.labFile.Text = prefix + file;
+                        this.labSize.Text = size;
                     }
                 ));
             }
@@ -804,7 +804,7 @@ namespace Module.Faits.View
         private void butKeepOnDown_Click(object sender, EventArgs e)
         {
             // "继续下载" releases a stuck wait only when no worker is counted as running.
-            if (waitObject != null && iThreads[0] == 0)
+            if (waitObject != null && filesLeft[0] == 0)
             {
                 waitObject.Set();
             }

@@ -24,7 +24,7 @@ namespace Module.Faits.View
         private string _destPath = "";
         private string _user = "";
         // Files of the folder being waited for not yet ended; each folder's states share their own.
-        private int[] iThreads = new int[1];
+        private int[] filesLeft = new int[1];
         private ManualResetEvent waitObject;
         // Every file queued in this run, with its error if it failed.
         private List<FtpState> _states = new List<FtpState>();
@@ -110,47 +110,47 @@ namespace Module.Faits.View
 
         private void DownLoadFile(string souPath, string tarPath)
         {
-            var litems = FtpReader.ListFilesAndDirectories(_ip, _user, _pwd, souPath);
+            var items = FtpReader.ListFilesAndDirectories(_ip, _user, _pwd, souPath);
             // A failed listing returns before the local folder is created.
-            if (litems == null) return;
+            if (items == null) return;
             if (!System.IO.Directory.Exists(tarPath)) System.IO.Directory.CreateDirectory(tarPath);
-            foreach (var l in litems)
-                if (l.Type != FtpFileSystemObjectType.File)
+            foreach (var item in items)
+                if (item.Type != FtpFileSystemObjectType.File)
                 {
                     // Skips "." and "..", which would recurse into the same or the parent
                     // directory.
-                    if (!IsPlainName(l.Name)) continue;
-                    var sname = l.FullName;
-                    var tname = System.IO.Path.Combine(tarPath, System.IO.Path.GetFileName(l.Name));
+                    if (!IsPlainName(item.Name)) continue;
+                    var sname = item.FullName;
+                    var tname = System.IO.Path.Combine(tarPath, System.IO.Path.GetFileName(item.Name));
                     // Folders under a "radar" path are entered only if the path also contains the
                     // station ID; "radar" itself is always entered. With ID "ABC":
                     // "/case/radar/ABC" kept, "/case/radar/XYZ" skipped.
-                    if (sname.IndexOf("radar") > 0 && l.Name != "radar" && (sname.IndexOf(_radarID) < 1)) continue;
+                    if (sname.IndexOf("radar") > 0 && item.Name != "radar" && (sname.IndexOf(_radarID) < 1)) continue;
                     DownLoadFile(sname, tname);
                 }
 
             var fileNames = new List<string>();
-            foreach (var l in litems)
-                if (l.Type != FtpFileSystemObjectType.Directory && IsPlainName(l.Name))
-                    fileNames.Add(l.Name);
+            foreach (var item in items)
+                if (item.Type != FtpFileSystemObjectType.Directory && IsPlainName(item.Name))
+                    fileNames.Add(item.Name);
             if (fileNames.Count > 0)
             {
                 // Subdirectories finish before this level's files are queued, so only one wait
                 // event is live at a time.
                 waitObject = new ManualResetEvent(false);
-                var _NumberOfFiles = fileNames.Count;
-                iThreads = new[] { _NumberOfFiles };
+                var fileCount = fileNames.Count;
+                filesLeft = new[] { fileCount };
                 // These limits apply to the whole process's thread pool.
                 ThreadPool.SetMinThreads(1, 1);
                 ThreadPool.SetMaxThreads(500, 500);
-                for (var i = 0; i < _NumberOfFiles; i++)
+                for (var i = 0; i < fileCount; i++)
                 {
                     var state = new FtpState();
                     state.RemotePath = souPath;
                     state.LocalPath = tarPath;
                     state.FileName = fileNames[i];
                     state.OperationComplete = waitObject;
-                    state.FilesLeft = iThreads;
+                    state.FilesLeft = filesLeft;
                     _states.Add(state);
                     ThreadPool.QueueUserWorkItem(DownLoadFiles, state);
                 }
@@ -171,11 +171,11 @@ namespace Module.Faits.View
         private void BeginDownLoadFiles(string remotePath, string localPath, string[] files)
         {
             var waitObject = new ManualResetEvent(false);
-            var _NumberOfFiles = files.Length;
-            var filesLeft = new[] { _NumberOfFiles };
+            var fileCount = files.Length;
+            var filesLeft = new[] { fileCount };
             ThreadPool.SetMinThreads(1, 1);
             ThreadPool.SetMaxThreads(10, 10);
-            for (var i = 0; i < _NumberOfFiles; i++)
+            for (var i = 0; i < fileCount; i++)
             {
                 var state = new FtpState();
                 state.RemotePath = remotePath;
@@ -282,7 +282,7 @@ namespace Module.Faits.View
         private void butKeepOnDown_Click(object sender, EventArgs e)
         {
             if (waitObject != null)
-                if (iThreads[0] == 0)
+                if (filesLeft[0] == 0)
                 {
                     waitObject.Set();
                 }
