@@ -16,7 +16,7 @@ namespace Module.Faits.View
         /// This order is the order of the returned string.
         /// </summary>
         string[] _types = new string[] {"暴雨","大雪","高温","寒潮","大风","雾","沙尘暴","无"};
-        string _type = "";
+        string _checkedTypes = "";
         public DisasterTypeForm()
         {
             InitializeComponent();
@@ -35,41 +35,41 @@ namespace Module.Faits.View
             }
         }
 
-        private string GetCheckedAreas()
+        private string GetCheckedTypes()
         {
            
-            string areas = "";
+            string types = "";
             for (int i = 0; i < lstType.Items.Count; i++)
             {
                 if (lstType.GetItemChecked(i))
                 {
-                    if (areas == "")
+                    if (types == "")
                     {
                         // The first ticked item has no leading separator, so ticking the first and
                         // sixth types gives "暴雨;雾".
-                        areas = lstType.GetItemText(lstType.Items[i]);
+                        types = lstType.GetItemText(lstType.Items[i]);
                     }
                     else
-                       areas = areas + ";" + lstType.GetItemText(lstType.Items[i]);
+                       types = types + ";" + lstType.GetItemText(lstType.Items[i]);
                 }
             }
-            return areas;
+            return types;
         }
 
         /// <summary>
         /// 获取选中的灾害性天气类型字符串
         /// </summary>
-        public string getCheckAreas()
+        public string getCheckTypes()
         {
             // Empty until OK is clicked, and also when OK is clicked with nothing ticked.
-            return _type;
+            return _checkedTypes;
         }
 
         private void butOK_Click(object sender, EventArgs e)
         {
             // Set only here, so cancelling or closing the window any other way leaves the string
             // empty.
-            _type = GetCheckedAreas();
+            _checkedTypes = GetCheckedTypes();
             Close();
         }
 

@@ -263,7 +263,7 @@ namespace Module.Faits.View
                         // This writes to the column just left of the button, which is "type" only
                         // while the button column is added directly after it in InitGridViewCtrl.
                         grdAnswer.Rows[e.RowIndex].Cells[e.ColumnIndex - 1].Value =
-                        disasterTypeForm.getCheckAreas();
+                        disasterTypeForm.getCheckTypes();
                     }
                     disasterTypeForm.Dispose();
                 }
