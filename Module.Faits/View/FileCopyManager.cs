@@ -613,10 +613,8 @@ namespace Module.Faits.View
                     // Everything after the two header lines is copied unchanged.
                     string otherinfo = sr.ReadToEnd();
 
-                    string nstrFile = fileinfo + begTime + otherinfo;
-
                     StreamWriter sw = new StreamWriter(destFileName, false, System.Text.Encoding.Default);
-                    sw.Write(nstrFile);
+                    sw.Write(fileinfo + begTime + otherinfo);
                     sw.Close();
                 }
             }

@@ -256,8 +256,7 @@ namespace Module.Faits.View
 
             // The total is the plain sum of the five class counts, so a station listed in two
             // classes is counted twice; for example, counts 3, 2, 1, 0 and 0 give "6".
-            int ns = nR0p1 + nR10 + nR25 + nR50 + nR100;
-            _nStations = ns.ToString();
+            _nStations = (nR0p1 + nR10 + nR25 + nR50 + nR100).ToString();
 
             _Area = txtArea.Text;
             _Systems = txtSystems.Text;

@@ -17,8 +17,7 @@ namespace Module.Faits.View
         public FormSelectRadarSite(string radars)
         {
             InitializeComponent();
-            var radarnames = radars.Split(';');
-            cmbRadars.DataSource = radarnames;
+            cmbRadars.DataSource = radars.Split(';');
         }
 
         /// <summary>

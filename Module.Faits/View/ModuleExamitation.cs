@@ -378,8 +378,7 @@ namespace Module.Faits.View
                 }
                 dt.Clear();
 
-                DateTime now = DateTime.Now;
-                Random ran = new Random((int)now.Ticks);
+                Random ran = new Random((int)DateTime.Now.Ticks);
                 int pick = ran.Next(0, nTime);
                 if (pick == nTime)
                 {
@@ -1718,8 +1717,7 @@ namespace Module.Faits.View
 
             _AnswerCardYb.SetGridCellBkColor(aryRes);
 
-            string info = string.Format("本次测试成绩为：{0:N1}分", fRes);
-            MessageBox.Show(info);
+            MessageBox.Show(string.Format("本次测试成绩为：{0:N1}分", fRes));
 
             EnableOtherWindows(this, true, 0, _testDate);
 
