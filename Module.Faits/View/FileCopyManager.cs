@@ -235,8 +235,7 @@ namespace Module.Faits.View
                             {
                                 windowStart = _caseDate.AddDays(-2);
                             }
-                            var yy = fname.Substring(0, 8);
-                            dtime = DateTime.ParseExact(yy, "yyMMddHH", CultureInfo.CurrentCulture);
+                            dtime = DateTime.ParseExact(fname.Substring(0, 8), "yyMMddHH", CultureInfo.CurrentCulture);
                         }
                         else if (Regex.IsMatch(fname, @"^\d{10}.\d{3}$"))  //EC，Grapes 72小时形势预报场
                         {
@@ -254,15 +253,13 @@ namespace Module.Faits.View
                                 windowStart = _caseDate.AddDays(-1);
                             }
 
-                            var yy = fname.Substring(0, 10);
-                            dtime = DateTime.ParseExact(yy, "yyMMddHHmm", CultureInfo.CurrentCulture);
+                            dtime = DateTime.ParseExact(fname.Substring(0, 10), "yyMMddHHmm", CultureInfo.CurrentCulture);
                         }
                         else if (Regex.IsMatch(fname, @"^\d{8}.\d{6}.\d{2}.\d{2}|\d{3}.\d{3}$"))   //雷达图形文件
                         {
                             // Radar files are taken from the 2 hours before the case time.
                             windowStart = _caseDate.AddHours(-2);
-                            var yy = fname.Substring(0, 15);
-                            dtime = DateTime.ParseExact(yy, "yyyyMMdd.HHmmss", CultureInfo.CurrentCulture);
+                            dtime = DateTime.ParseExact(fname.Substring(0, 15), "yyyyMMdd.HHmmss", CultureInfo.CurrentCulture);
                             // Radar names carry UTC. Example: 20160331.230000 becomes 2016-04-01
                             // 07:00 Beijing time.
                             dtime = dtime.AddHours(8);   //北京时需加8小时
@@ -407,8 +404,7 @@ namespace Module.Faits.View
                         // Length 12 is a cloud image name such as 16040108.000.
                         if (len == 12)     //云图
                         {
-                            var yy = fname.Substring(0, 8);
-                            dtime = DateTime.ParseExact(yy, "yyMMddHH", CultureInfo.CurrentCulture);    //格式化数据中的，年，月，日，小时
+                            dtime = DateTime.ParseExact(fname.Substring(0, 8), "yyMMddHH", CultureInfo.CurrentCulture);    //格式化数据中的，年，月，日，小时
                         }
                         else if (len == 14)    //EC场文件
                         {
@@ -420,8 +416,7 @@ namespace Module.Faits.View
                                 continue;
                             }
 
-                            var yy = fname.Substring(0, 10);
-                            dtime = DateTime.ParseExact(yy, "yyMMddHHmm", CultureInfo.CurrentCulture);    //格式化数据中的，年，月，日，小时，分钟
+                            dtime = DateTime.ParseExact(fname.Substring(0, 10), "yyMMddHHmm", CultureInfo.CurrentCulture);    //格式化数据中的，年，月，日，小时，分钟
                         }
                         else if (len > 20) //雷达图片文件
                         {
@@ -433,8 +428,7 @@ namespace Module.Faits.View
                                     continue;
                                 }
 
-                                var yy = fname.Substring(0, 15);
-                                dtime = DateTime.ParseExact(yy, "yyyyMMdd.HHmmss", CultureInfo.CurrentCulture);    //格式化数据中的
+                                dtime = DateTime.ParseExact(fname.Substring(0, 15), "yyyyMMdd.HHmmss", CultureInfo.CurrentCulture);    //格式化数据中的
                                 dtime = dtime.AddHours(8);  //北京时 8小时
                                 radar = true;
                             }
