@@ -163,8 +163,8 @@ namespace Module.Faits.View
         private void DownLoadFile(string souPath, string tarPath)
         {
             //获取目录下所有文件夹以及文件
-            FtpListItem[] lis = FtpReader.ListFilesAndDirectories(_ip, _user, _pwd, souPath);
-            if (lis == null)
+            FtpListItem[] items = FtpReader.ListFilesAndDirectories(_ip, _user, _pwd, souPath);
+            if (items == null)
             {
                 return;
             }
@@ -174,7 +174,7 @@ namespace Module.Faits.View
             }
             // Subdirectories are walked first (depth-first); files of this level are queued only
             // after all subtrees are done.
-            foreach (FtpListItem f in lis)
+            foreach (FtpListItem f in items)
             {
                 if (f.Type != FtpFileSystemObjectType.File)    //文件夹时
                 {
@@ -206,7 +206,7 @@ namespace Module.Faits.View
             }
             // Names in the time window for this directory only.
             List<string> fileNames = new  List<string>();
-            foreach (FtpListItem f in lis)
+            foreach (FtpListItem f in items)
             {
                 if (f.Type != FtpFileSystemObjectType.Directory)    //文件时
                 {

@@ -2057,8 +2057,8 @@ namespace Module.Faits.View
             }
             else if (_testType == 0)
             {
-                int val = radStrongConv1.Checked ? 1 : 2;
-                answerTableTxt = parent._workPath + "答案_强对流预报" + val.ToString() + ".txt";
+                int question = radStrongConv1.Checked ? 1 : 2;
+                answerTableTxt = parent._workPath + "答案_强对流预报" + question.ToString() + ".txt";
 
                 answerInput = "站名站号,强冰雹,雷暴大风,短时强降水\r\n";
             }
