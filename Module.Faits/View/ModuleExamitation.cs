@@ -122,7 +122,7 @@ namespace Module.Faits.View
             {
                 // LoadAnswerFromFile sets _testType and _testSubType, so it must run before the
                 // combos are positioned below.
-                bool b = LoadAnswerFromFile();
+                bool resumed = LoadAnswerFromFile();
 
                 cmbTestType.SelectedIndex = _testType;
 
@@ -132,7 +132,7 @@ namespace Module.Faits.View
                 cmbSubType.SelectedIndex = _testSubType;
                 
                 // The session resumes with an editable grid only when answer.dat was read.
-                if (b)
+                if (resumed)
                 {
                     _AnswerCardYb.updateTableHeader(_aryStations);
                     _AnswerCardYb.SetAnswer(_answerYb);
@@ -317,23 +317,23 @@ namespace Module.Faits.View
         /// Picks one past case at random from the table for _testType, limited to the selected
         /// sub-type and the date pickers' range. Returns its [DT] text, or "" when no row matches.
         /// The out values give station counts and ';'-separated station lists. For the 3h type they
-        /// follow the nRain0p1, nRain10 and nRain25 columns, with nRain50 and nRain100 merged into
-        /// num4. For the 24h type only num1 and sta1 are filled.
+        /// follow the columns of their names, with the nRain100 column merged into nRain50. For
+        /// the 24h type only nRain0p1 and staRain0p1 are filled, from nStations and StationList.
         /// </summary>
-        private string getCaseDate(out int num1, out int num2, out int num3, out int num4,
-            out string sta1, out string sta2, out string sta3, out string sta4)
+        private string getCaseDate(out int nRain0p1, out int nRain10, out int nRain25, out int nRain50,
+            out string staRain0p1, out string staRain10, out string staRain25, out string staRain50)
         {
             string testTime = "";
             string sql = "";
-            num1 = 0;
-            num2 = 0;
-            num3 = 0;
-            num4 = 0;
+            nRain0p1 = 0;
+            nRain10 = 0;
+            nRain25 = 0;
+            nRain50 = 0;
 
-            sta1 = "";
-            sta2 = "";
-            sta3 = "";
-            sta4 = "";
+            staRain0p1 = "";
+            staRain10 = "";
+            staRain25 = "";
+            staRain50 = "";
 
             string tableName = "ConvectiveProcess";
             if (_testType == 1)
@@ -378,15 +378,14 @@ namespace Module.Faits.View
                 }
                 dt.Clear();
 
-                DateTime now = DateTime.Now;
-                Random ran = new Random((int)now.Ticks);
-                int num = ran.Next(0, nTime);
-                if (num == nTime)
+                Random ran = new Random((int)DateTime.Now.Ticks);
+                int pick = ran.Next(0, nTime);
+                if (pick == nTime)
                 {
-                    num = nTime - 1;
+                    pick = nTime - 1;
                 }
 
-                testTime = aryTime[num];
+                testTime = aryTime[pick];
                 aryTime.Clear();
 
                 if (_testType == 1)
@@ -411,22 +410,22 @@ namespace Module.Faits.View
                     //总和，加在一起组成第三个样例
                     if (dt.Rows[0]["nRain50"] != DBNull.Value)
                     {
-                        // The two top columns merge into num4 and sta4. Three stations under
-                        // nRain50 and two under nRain100 give num4 = 5 and "a;b;c;d;e". The ';'
+                        // The two top columns merge into nRain50 and staRain50. Three stations under
+                        // the nRain50 column and two under nRain100 give 5 and "a;b;c;d;e". The ';'
                         // join happens only when StaRain100 is present.
-                        int.TryParse(dt.Rows[0]["nRain50"].ToString(), out num4);
+                        int.TryParse(dt.Rows[0]["nRain50"].ToString(), out nRain50);
                         if (dt.Rows[0]["StaRain50"] != DBNull.Value)
                         {
-                            sta4 = dt.Rows[0]["StaRain50"].ToString();
+                            staRain50 = dt.Rows[0]["StaRain50"].ToString();
                         }
                         if (dt.Rows[0]["nRain100"] != DBNull.Value)
                         {
-                            int tmp = 0;
-                            int.TryParse(dt.Rows[0]["nRain100"].ToString(), out tmp);
-                            num4 += tmp;
+                            int nRain100 = 0;
+                            int.TryParse(dt.Rows[0]["nRain100"].ToString(), out nRain100);
+                            nRain50 += nRain100;
                             if (dt.Rows[0]["StaRain100"] != DBNull.Value)
                             {
-                                sta4 += ";" + dt.Rows[0]["StaRain100"].ToString();
+                                staRain50 += ";" + dt.Rows[0]["StaRain100"].ToString();
                             }
                         }
                     }
@@ -434,29 +433,29 @@ namespace Module.Faits.View
                     //第一个样例
                     if (dt.Rows[0]["nRain25"] != DBNull.Value)
                     {
-                        int.TryParse(dt.Rows[0]["nRain25"].ToString(), out num3);
+                        int.TryParse(dt.Rows[0]["nRain25"].ToString(), out nRain25);
                         if (dt.Rows[0]["StaRain25"] != DBNull.Value)
                         {
-                            sta3 = dt.Rows[0]["StaRain25"].ToString();
+                            staRain25 = dt.Rows[0]["StaRain25"].ToString();
                         }
                     }
 
                     //第二个样例
                     if (dt.Rows[0]["nRain10"] != DBNull.Value)
                     {
-                        int.TryParse(dt.Rows[0]["nRain10"].ToString(), out num2);
+                        int.TryParse(dt.Rows[0]["nRain10"].ToString(), out nRain10);
                         if (dt.Rows[0]["StaRain10"] != DBNull.Value)
                         {
-                            sta2 = dt.Rows[0]["StaRain10"].ToString();
+                            staRain10 = dt.Rows[0]["StaRain10"].ToString();
                         }
                     }
 
                     if (dt.Rows[0]["nRain0p1"] != DBNull.Value)
                     {
-                        int.TryParse(dt.Rows[0]["nRain0p1"].ToString(), out num1);
+                        int.TryParse(dt.Rows[0]["nRain0p1"].ToString(), out nRain0p1);
                         if (dt.Rows[0]["StaRain0p1"] != DBNull.Value)
                         {
-                            sta1 = dt.Rows[0]["StaRain0p1"].ToString();
+                            staRain0p1 = dt.Rows[0]["StaRain0p1"].ToString();
                         }
                     }
                 }
@@ -464,11 +463,11 @@ namespace Module.Faits.View
                 {
                     if (dt.Rows[0]["nStations"] != DBNull.Value)
                     {
-                        int.TryParse(dt.Rows[0]["nStations"].ToString(), out num1);
+                        int.TryParse(dt.Rows[0]["nStations"].ToString(), out nRain0p1);
                     }
                     if (dt.Rows[0]["StationList"] != DBNull.Value)
                     {
-                        sta1 = dt.Rows[0]["StationList"].ToString();
+                        staRain0p1 = dt.Rows[0]["StationList"].ToString();
                     }
                 }
                 dt.Clear();
@@ -477,7 +476,7 @@ namespace Module.Faits.View
             {
                 // After a failure the message is shown and whatever testTime holds is still
                 // returned. A date can therefore come back with zero counts, and the caller checks
-                // num1 and station1 for that.
+                // nRain0p1 and staRain0p1 for that.
                 MessageBox.Show(ex.Message);
             }
 
@@ -906,94 +905,94 @@ namespace Module.Faits.View
         /// Builds the three stations for the 3h type. Classes are merged from the top class
         /// downward until more than four stations are available. Those stations form the main pool
         /// (nAll, spliceSta); the remaining lower classes form the second pool (nHot, hotSta). For
-        /// example, num4 = 3 and num3 = 2 give nAll = 5 from stalist3 + stalist4, and nHot = num1 +
-        /// num2 from stalist1 + stalist2. Returns an empty list when even num2 + num3 + num4 is
-        /// four or less.
+        /// example, nRain50 = 3 and nRain25 = 2 give nAll = 5 from staRain25 + staRain50, and nHot =
+        /// nRain0p1 + nRain10 from staRain0p1 + staRain10. Returns an empty list when even nRain10 +
+        /// nRain25 + nRain50 is four or less.
         /// </summary>
-        private List<string> getCaseStation1(int num1, string stalist1, int num2, string stalist2, int num3, string stalist3, int num4, string stalist4)
+        private List<string> getCaseStation1(int nRain0p1, string staRain0p1, int nRain10, string staRain10, int nRain25, string staRain25, int nRain50, string staRain50)
         {
             List<string> result = new List<string>();
 
             string[] aryStaNum = new string[_testStaN];
             string[] aryStaName = new string[_testStaN];
-            int nAll = num4;
+            int nAll = nRain50;
             int nHot = 0;
 
-            string spliceSta = stalist4;
+            string spliceSta = staRain50;
             string hotSta = "";
 
             if (nAll > 4)
             {
-                nHot = num1 + num2 + num3;
-                hotSta = stalist1;
+                nHot = nRain0p1 + nRain10 + nRain25;
+                hotSta = staRain0p1;
                 // Lists are joined only when present, so no empty entry sits between separators.
                 if (hotSta != "")
                 {
-                    if (num2 != 0)
+                    if (nRain10 != 0)
                     {
-                        hotSta += ";" + stalist2;
+                        hotSta += ";" + staRain10;
                     }
-                    if (num3 != 0)
+                    if (nRain25 != 0)
                     {
-                        hotSta += ";" + stalist3;
+                        hotSta += ";" + staRain25;
                     }
                 }
                 else
                 {
-                    hotSta = stalist2;
+                    hotSta = staRain10;
                     if (hotSta != "")
                     {
-                        if (num3 != 0)
+                        if (nRain25 != 0)
                         {
-                            hotSta += ";" + stalist3;
+                            hotSta += ";" + staRain25;
                         }
                     }
                     else
                     {
-                        hotSta = stalist3;
+                        hotSta = staRain25;
                     }
                 }
             }
             else
             {
-                nAll = num3 + num4;
+                nAll = nRain25 + nRain50;
                 if (nAll > 4)
                 {
-                    nHot = num1 + num2;
-                    spliceSta = stalist3;
-                    if (stalist4 != "")
+                    nHot = nRain0p1 + nRain10;
+                    spliceSta = staRain25;
+                    if (staRain50 != "")
                     {
-                        spliceSta += ";" + stalist4;
+                        spliceSta += ";" + staRain50;
                     }
-                    hotSta = stalist1;
+                    hotSta = staRain0p1;
                     if (hotSta != "")
                     {
-                        if (stalist2 != "")
+                        if (staRain10 != "")
                         {
-                            hotSta += ";" + stalist2;
+                            hotSta += ";" + staRain10;
                         }
                     }
                     else
                     {
-                        hotSta = stalist2;
+                        hotSta = staRain10;
                     }
                 }
                 else
                 {
-                    nAll += num2;
-                    if (nAll > 4)     //从高值开始找，先搜索独立的局地, num1
+                    nAll += nRain10;
+                    if (nAll > 4)     //从高值开始找，先搜索独立的局地, nRain0p1
                     {
-                        nHot = num1;
-                        spliceSta = stalist2;
-                        if (stalist3 != "")
+                        nHot = nRain0p1;
+                        spliceSta = staRain10;
+                        if (staRain25 != "")
                         {
-                            spliceSta += ";" + stalist3;
+                            spliceSta += ";" + staRain25;
                         }
-                        if (stalist4 != "")
+                        if (staRain50 != "")
                         {
-                            spliceSta += ";" + stalist4;
+                            spliceSta += ";" + staRain50;
                         }
-                        hotSta = stalist1;
+                        hotSta = staRain0p1;
                     }
                     else
                     {
@@ -1022,7 +1021,7 @@ namespace Module.Faits.View
             // name+id strings: ("57687", "长沙") gives "长沙57687". Every id must parse as an int; an
             // empty id throws FormatException.
             int n = no.Length;
-            List<string> text = new List<string>();
+            List<string> result = new List<string>();
 
             int[] ID = new int[n];
             for (int i = 0; i < n; i++)
@@ -1051,10 +1050,10 @@ namespace Module.Faits.View
             }
             for (int i = 0; i < n; i++)
             {
-                text.Add(name[i] + no[i]);
+                result.Add(name[i] + no[i]);
             }
 
-            return text;
+            return result;
         }
 
         /// <summary>
@@ -1381,16 +1380,16 @@ namespace Module.Faits.View
                         throw new Exception(_testTypes[0] + "只能人工出题！");
                     }
 
-                    int num1;
-                    int num2;
-                    int num3;
-                    int num4;
-                    string station1;
-                    string station2;
-                    string station3;
-                    string station4;
-                    strCaseTime = getCaseDate(out num1, out num2, out num3, out num4, out station1, out station2, out station3, out station4);
-                    if (num1 == 0 || station1 == "")
+                    int nRain0p1;
+                    int nRain10;
+                    int nRain25;
+                    int nRain50;
+                    string staRain0p1;
+                    string staRain10;
+                    string staRain25;
+                    string staRain50;
+                    strCaseTime = getCaseDate(out nRain0p1, out nRain10, out nRain25, out nRain50, out staRain0p1, out staRain10, out staRain25, out staRain50);
+                    if (nRain0p1 == 0 || staRain0p1 == "")
                     {
                         throw new Exception("找不到对应的历史个例！");
                     }
@@ -1401,11 +1400,11 @@ namespace Module.Faits.View
 
                     if (_testType == 1)
                     {
-                        _aryStations = getCaseStation1(num1, station1, num2, station2, num3, station3, num4, station4);
+                        _aryStations = getCaseStation1(nRain0p1, staRain0p1, nRain10, staRain10, nRain25, staRain25, nRain50, staRain50);
                     }
                     else if(_testType == 2)
                     {
-                        _aryStations = getCaseStation2(num1, station1);
+                        _aryStations = getCaseStation2(nRain0p1, staRain0p1);
                     }
 
                     if(_aryStations.Count()==0)
@@ -1601,21 +1600,21 @@ namespace Module.Faits.View
             butSaveAnswer.Enabled = false;
             _AnswerCardYb.SetGridReadOnly(true);
 
-            string c = _casePath + "surface/answer/" + _caseDate.ToString("yyyyMMdd");
+            string answerBase = _casePath + "surface/answer/" + _caseDate.ToString("yyyyMMdd");
             string answerTxt = "";
 
             //此处要区分出grapes的预报
             if (_testType == 1)
             {   
                 //文件名不同，加载不同的文件在不同的界面
-                answerTxt = c + ".003";
+                answerTxt = answerBase + ".003";
                 if (_answerGrapes != null)
                 {
                     Array.Clear(_answerGrapes, 0, _answerGrapes.Length);
                     _answerGrapes = null;
                 }
 
-                _answerGrapes = GetAnswerFromFile(c + ".gps");
+                _answerGrapes = GetAnswerFromFile(answerBase + ".gps");
 
                 if (_answerGrapes == null)
                 {
@@ -1632,7 +1631,7 @@ namespace Module.Faits.View
             }
             else if(_testType == 2)
             {
-                answerTxt = c + ".024";
+                answerTxt = answerBase + ".024";
             }
 
             _answerSk = GetAnswerFromFile(answerTxt);
@@ -1718,8 +1717,7 @@ namespace Module.Faits.View
 
             _AnswerCardYb.SetGridCellBkColor(aryRes);
 
-            string info = string.Format("本次测试成绩为：{0:N1}分", fRes);
-            MessageBox.Show(info);
+            MessageBox.Show(string.Format("本次测试成绩为：{0:N1}分", fRes));
 
             EnableOtherWindows(this, true, 0, _testDate);
 
@@ -1805,28 +1803,28 @@ namespace Module.Faits.View
             {
                 try
                 {
-                    for (string text = txtReader.ReadLine(); text != null; text = txtReader.ReadLine())
+                    for (string line = txtReader.ReadLine(); line != null; line = txtReader.ReadLine())
                     {
-                        string[] array = text.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] columns = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
                         //第一列为站号，其余为各项结果
-                        int num = array.Length;
+                        int columnCount = columns.Length;
 
                         // The first line whose column count is not n+1 ends reading. Later lines
                         // are ignored even if they are well formed.
-                        if (num != n + 1)
+                        if (columnCount != n + 1)
                         {
                             break;
                         }
 
                         // Lines for stations outside the selection are skipped and do not add to
                         // sum.
-                        int staId = GetIndexOfIdInList(array[0]);
+                        int staId = GetIndexOfIdInList(columns[0]);
                         if (staId != -1)
                         {
-                            for (int k = 1; k < num; k++)
+                            for (int k = 1; k < columnCount; k++)
                             {
-                                answer[staId, k - 1] = array[k];
+                                answer[staId, k - 1] = columns[k];
                             }
 
                             sum++;
@@ -1861,8 +1859,8 @@ namespace Module.Faits.View
         {
             int l = 0;
             int n = -1;
-            int num = _aryStations.Count();
-            for (l = 0; l < num; l++)
+            int count = _aryStations.Count();
+            for (l = 0; l < count; l++)
             {
                 if(_aryStations[l].IndexOf(id)!=-1)
                 {
@@ -1870,7 +1868,7 @@ namespace Module.Faits.View
                     break;
                 }
             }
-            if (l == num)
+            if (l == count)
             {
                 n = -1;
             }
@@ -1886,7 +1884,7 @@ namespace Module.Faits.View
             // Y/M/D/H, station count, item count, case path, test path, the station names, then
             // the answers row by row. A missing file, a short file or a year before 1970 makes it
             // return false. Fields read before the failure keep their new values.
-            bool b = false;
+            bool loaded = false;
             string path = parent._appPath + "answer.dat";
 
             BinaryReader file = null;
@@ -1947,7 +1945,7 @@ namespace Module.Faits.View
                         j++;
                     }
                 }
-                b = true;
+                loaded = true;
             }
             catch (Exception)
             {
@@ -1958,7 +1956,7 @@ namespace Module.Faits.View
                 file.Close();
             }
 
-            return b;
+            return loaded;
         }
 
         /// <summary>
@@ -2022,10 +2020,10 @@ namespace Module.Faits.View
         }
 
 
-        public void SetCanOperate(bool b)
+        public void SetCanOperate(bool enable)
         {
-            tabAnswerCard.Enabled = b;
-            grpTestType.Enabled = b;
+            tabAnswerCard.Enabled = enable;
+            grpTestType.Enabled = enable;
         }
 
         /// <summary>
@@ -2037,13 +2035,13 @@ namespace Module.Faits.View
         /// </summary>
         private void ExportTestAnswerAndContent()
         {
-            string tmpDir = parent._workPath;
+            string workDir = parent._workPath;
             string answerTableTxt;
             string answerInput;
-            string str3;
-            if (!Directory.Exists(tmpDir))
+            string answerFile;
+            if (!Directory.Exists(workDir))
             {
-                Directory.CreateDirectory(tmpDir);
+                Directory.CreateDirectory(workDir);
             }
 
             //答案文件名
@@ -2059,8 +2057,8 @@ namespace Module.Faits.View
             }
             else if (_testType == 0)
             {
-                int val = radStrongConv1.Checked ? 1 : 2;
-                answerTableTxt = parent._workPath + "答案_强对流预报" + val.ToString() + ".txt";
+                int question = radStrongConv1.Checked ? 1 : 2;
+                answerTableTxt = parent._workPath + "答案_强对流预报" + question.ToString() + ".txt";
 
                 answerInput = "站名站号,强冰雹,雷暴大风,短时强降水\r\n";
             }
@@ -2080,20 +2078,20 @@ namespace Module.Faits.View
                 _answerSk = null;
             }
 
-            string str1 = _casePath + "surface/answer/" + _caseDate.ToString("yyyyMMdd");
+            string answerBase = _casePath + "surface/answer/" + _caseDate.ToString("yyyyMMdd");
 
             //实际上的标准结果
-            str3 = "";
+            answerFile = "";
             if (_testType == 1)
             {
-                str3 = str1 + ".003";
+                answerFile = answerBase + ".003";
             }
             else if (_testType == 2)
             {
-                str3 = str1 + ".024";
+                answerFile = answerBase + ".024";
             }
 
-            _answerSk = GetAnswerFromFile(str3);
+            _answerSk = GetAnswerFromFile(answerFile);
 
             //是否获取到标准答案
             bool bAnswer = _answerSk == null ? false : true;
@@ -2103,7 +2101,7 @@ namespace Module.Faits.View
             _answerGrapes = null;
             if (_testType == 1)
             {
-                _answerGrapes = GetAnswerFromFile(str1 + ".gps");
+                _answerGrapes = GetAnswerFromFile(answerBase + ".gps");
                 if (_answerGrapes != null)
                 {
                     bGrapes = true;
@@ -2127,63 +2125,63 @@ namespace Module.Faits.View
             
             for (int i = 0; i < count; i++)
             {
-                string value1 = _aryStations[i];
-                string grapesStr = value1;
+                string answerRows = _aryStations[i];
+                string grapesStr = answerRows;
                 if (_testType == 2)
                 {
                     for (int j = 0; j < (bAnswer ? _answerSk.GetLength(1) : _testItemN); j++)
                     {
-                        string value2 = ",";
+                        string cell = ",";
                         if (bAnswer)
                         {
-                            value2 = "," + _answerSk[i, j];
+                            cell = "," + _answerSk[i, j];
                         }
-                        value1 += value2;
+                        answerRows += cell;
                     }
-                    value1 += "\r\n";
+                    answerRows += "\r\n";
                 }
                 //精细化要素预报分雨量和气温两行
                 else if (_testType == 1)
                 {
                     //实际预报结果的标题
-                    string value3 = "雨量";
-                    string value4 = "气温";
+                    string rainRow = "雨量";
+                    string temperatureRow = "气温";
 
                     //Grapes预报结果的标题
-                    string value7 = "雨量";
-                    string value8 = "气温";
+                    string grapesRainRow = "雨量";
+                    string grapesTemperatureRow = "气温";
 
                     for(int j=0; j<_testItemN; j++)
                     {
                         //8 3小时精细化预报
                         if (bAnswer)
                         {
-                            value3 = value3 + "," + _answerSk[i, j];
-                            value4 = value4 + "," + _answerSk[i, j + _testItemN];
+                            rainRow = rainRow + "," + _answerSk[i, j];
+                            temperatureRow = temperatureRow + "," + _answerSk[i, j + _testItemN];
                         }
                         else
                         {
-                            value3 += ",";
-                            value4 += ",";
+                            rainRow += ",";
+                            temperatureRow += ",";
                         }
                         
                         //8 3小时精细化结果
                         if (bGrapes)
                         {
-                            value7 = value7 + "," + _answerGrapes[i, j];
-                            value8 = value8 + "," + _answerGrapes[i, j + _testItemN];
+                            grapesRainRow = grapesRainRow + "," + _answerGrapes[i, j];
+                            grapesTemperatureRow = grapesTemperatureRow + "," + _answerGrapes[i, j + _testItemN];
                         }
                         else
                         {
-                            value7 += ",";
-                            value8 += ",";
+                            grapesRainRow += ",";
+                            grapesTemperatureRow += ",";
                         }
                     }
                     
 
-                    value1 = value1 + value3 + "\r\n" + _aryStations[i] + value4 + "\r\n";
+                    answerRows = answerRows + rainRow + "\r\n" + _aryStations[i] + temperatureRow + "\r\n";
                     
-                    grapesStr = grapesStr + value7 + "\r\n" + _aryStations[i] + value8 + "\r\n";
+                    grapesStr = grapesStr + grapesRainRow + "\r\n" + _aryStations[i] + grapesTemperatureRow + "\r\n";
 
                     answerGrapesTxt += grapesStr;
                 
@@ -2191,9 +2189,9 @@ namespace Module.Faits.View
                 else
                 {
                     // The 1h table has no downloaded answer, so X fills its three columns.
-                    value1 += ",X,X,X\r\n";
+                    answerRows += ",X,X,X\r\n";
                 }
-                answerInput += value1;
+                answerInput += answerRows;
             }
 
             if(_testType == 1)
@@ -2265,9 +2263,9 @@ namespace Module.Faits.View
             //写考试站点文件
             answerInput = txtTestID.Text + "\r\n" + forecat[0] + "\r\n" + forecat[1];
             // Both files use Encoding.Default, the system ANSI code page, not UTF-8.
-            StreamWriter writer4 = new StreamWriter(path, false, Encoding.Default);
-            writer4.Write(answerInput);
-            writer4.Close();
+            StreamWriter stationWriter = new StreamWriter(path, false, Encoding.Default);
+            stationWriter.Write(answerInput);
+            stationWriter.Close();
         }
 
         public string GetTestingPath()
