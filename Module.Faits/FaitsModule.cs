@@ -1,6 +1,7 @@
 using CMA.MICAPS.CompositeUI.Modularity;
 using CMA.MICAPS.CompositeUI.Regions;
 using CMA.MICAPS.Infrastructures;
+using Infrastructure;
 using System;
 using System.Data;
 using System.ComponentModel;
@@ -175,7 +176,7 @@ namespace Module.Faits
                 Model.IniReader.WriteIniValue(path, "testing", "testtype", _testType.ToString());
 
             }
-            else if (nrole == 2)
+            else if (nrole == UserRoleType.Examiner)
             {
                 main_form.TestItem = _testItem;
                 main_form.TestNumber = _testID;
@@ -183,7 +184,7 @@ namespace Module.Faits
                 main_form.TestBeginTime = _testBeginTime;
                 main_form.TestEndTime = _testEndTime;
             }
-            else if (nrole == 3)
+            else if (nrole == UserRoleType.Administrator)
                 main_form.RolePassWord = _rolePwd;
             main_form.Show();
         }
@@ -201,9 +202,9 @@ namespace Module.Faits
             string role = "预报员";
             if (nrole == 1)
                 role = "预报员";
-            else if (nrole == 2)
+            else if (nrole == UserRoleType.Examiner)
                 role = "考官";
-            else if (nrole == 3)
+            else if (nrole == UserRoleType.Administrator)
                 role = "管理员";
 
             Database.SQLDB db = new Database.SQLDB();
@@ -274,7 +275,7 @@ namespace Module.Faits
                     }
                 }
                 // 考官登录和预报组登录
-                else if((nrole == 2)||(nrole == 1))
+                else if((nrole == UserRoleType.Examiner)||(nrole == 1))
                 {
                     if (_testType == (int)Model.TestType.random)
                         unit = "预报处";
@@ -307,7 +308,7 @@ namespace Module.Faits
                     tab.Clear();
                 }
                 // 管理员
-                else if (nrole == 3)
+                else if (nrole == UserRoleType.Administrator)
                 {
                     // 读取管理员角色密码
                     sql = "select [RolePassWord] from [SystemInfo]";

@@ -8,6 +8,7 @@ using DevComponents.DotNetBar.Metro;
 using Module.Faits.Model;
 using Module.Faits.Login;
 using DevComponents.DotNetBar;
+using Infrastructure;
 
 namespace Module.Faits.View
 {
@@ -184,11 +185,11 @@ namespace Module.Faits.View
                 if (float.TryParse(IniReader.ReadIniValue(this._iniFile, "Faits", "distance"), out float distance))
                     _distance = distance;
                 IniReader.ReadIniValue(this._iniFile, "Faits", "savescore");
-                if (_userRole != 2)
+                if (_userRole != UserRoleType.Examiner)
                 {
                     int.TryParse(IniReader.ReadIniValue(this._iniFile, "testing", "teststate"), out this._testState);
                 }
-                else if (this._userRole == 2)
+                else if (this._userRole == UserRoleType.Examiner)
                 {
                     this.UpdateTestNumber(this._testNumber);
                 }
