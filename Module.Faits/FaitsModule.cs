@@ -126,15 +126,15 @@ namespace Module.Faits
             int.TryParse(str_testType, out _testType);
             int.TryParse(teststate, out test_state);
 
-            bool b = false;
+            bool loggedIn = false;
             // 如果非预报员角色，自动登录
             if ((autologin == "1") && (nrole != 1))
             {
-                b = AutoLogin(_ip, _lib, _user, _pw, unit, name, pwd, nrole, id);
+                loggedIn = AutoLogin(_ip, _lib, _user, _pw, unit, name, pwd, nrole, id);
             }
 
             // 登录界面
-            if ((autologin != "1") || (b == false))
+            if ((autologin != "1") || (loggedIn == false))
             {
                 Login.LoginView form_login = new Login.LoginView(_ip, _lib, _user, _pw, unit, name, pwd, dir_path, autologin, str_save_password, _encodeKey, id, nrole, _testType, test_state);
                 if (form_login.ShowDialog() != DialogResult.OK)
@@ -153,10 +153,10 @@ namespace Module.Faits
                 _rolePwd = form_login.GetRolwPassWord();
                 _testBeginTime = form_login.GetBeginTestTime();
                 _testEndTime = form_login.GetEndTestTime();
-                b = true;
+                loggedIn = true;
             }
 
-            if (!b)
+            if (!loggedIn)
                 return;
 
             // 换了用户或角色: 关闭旧窗口, 按新的用户和角色重建

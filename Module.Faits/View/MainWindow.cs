@@ -218,7 +218,7 @@ namespace Module.Faits.View
             }
         }
 
-        public void EnableOtherWindows(object sender, bool b, int state, DateTime t)
+        public void EnableOtherWindows(object sender, bool canOperate, int state, DateTime caseTime)
         {
             string path = "";
 
@@ -230,20 +230,20 @@ namespace Module.Faits.View
                 path = _examForm.GetTestingPath();
                 if (_forecastContest != null)
                 {
-                    _forecastContest.SetCanOperate(b);
+                    _forecastContest.SetCanOperate(canOperate);
                 }
             }
             else if (sender == _forecastContest)
             {
-                _remotePath = b;
+                _remotePath = canOperate;
                 path = _forecastContest.GetTestingPath();
                 if (_examForm != null)
                 {
-                    _examForm.SetCanOperate(b);
+                    _examForm.SetCanOperate(canOperate);
                 }
             }
 
-            _caseSearch.SetCanOperate(b, path, t);
+            _caseSearch.SetCanOperate(canOperate, path, caseTime);
         }
 
         private void AddContent(Control content, string title, string name)

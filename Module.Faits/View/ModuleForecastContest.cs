@@ -50,10 +50,10 @@ namespace Module.Faits.View
         public event EnableOperateOtherWindows EnableOtherWindows;
 
 
-        public ModuleForecastContest(MainWindow content)
+        public ModuleForecastContest(MainWindow mainWindow)
         {
             InitializeComponent();
-            parent = content;
+            parent = mainWindow;
         }
         #region IForecastContest 成员
 
@@ -876,10 +876,10 @@ namespace Module.Faits.View
             }
         }
 
-        public void SetCanOperate(bool b)
+        public void SetCanOperate(bool canOperate)
         {
-            tabAnswerCard.Enabled = b;
-            grpCard.Enabled = b;
+            tabAnswerCard.Enabled = canOperate;
+            grpCard.Enabled = canOperate;
         }
         public string GetTestingPath()
         {

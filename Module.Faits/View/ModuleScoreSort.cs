@@ -66,10 +66,10 @@ namespace Module.Faits.View
         /// The parent window supplies the connection settings, work path, unit, case titles and
         /// rules, and it is read throughout, so it must not be null.
         /// </summary>
-        public ModuleScoreSort(MainWindow conent)
+        public ModuleScoreSort(MainWindow mainWindow)
         {
             InitializeComponent();
-            this.parent = conent;
+            this.parent = mainWindow;
         }
         public object Content
         {

@@ -25,9 +25,9 @@ namespace Module.Faits.View
         private bool _responseMessage = true;
         private string[] _testItems = new string[] { "历史天气个例预报", "强对流天气临近预报" };
 
-        public ModuleSetting(MainWindow content)
+        public ModuleSetting(MainWindow mainWindow)
         {
-            parent = content;
+            parent = mainWindow;
             InitializeComponent();
         }
 
