@@ -20,10 +20,10 @@ namespace Module.Faits.View
         // 雨雪量
         string[] _grade = new string[] { "无雨雪","雨夹雪","小雨","小雪","中雨","中雪","大雨","暴雨","大雪","大暴雨以上","暴雪" };
 
-        public AnswerView(int tyoe)
+        public AnswerView(int type)
         {
             InitializeComponent();
-            _type = tyoe;
+            _type = type;
             InitGridViewCtrl();
         }
 
@@ -187,39 +187,39 @@ namespace Module.Faits.View
             if (_type == 1)
             {
                 int nn = num / 2;
-                string[,] road = new string[nn, count + count];
+                string[,] answer = new string[nn, count + count];
                 for (int n = 0; n < nn; n++)
                 {
                     for (int i = 0; i < count; i++)
                     {
                         if (this.grdAnswer.Rows[n * 2].Cells[i].Value == null)
-                            road[n, i] = "";
+                            answer[n, i] = "";
                         else
-                            road[n, i] = this.grdAnswer.Rows[n * 2].Cells[i].Value.ToString();
+                            answer[n, i] = this.grdAnswer.Rows[n * 2].Cells[i].Value.ToString();
 
                         if (this.grdAnswer.Rows[n * 2 + 1].Cells[i].Value == null)
-                            road[n, i + count] = "";
+                            answer[n, i + count] = "";
                         else
-                            road[n, i + count] = this.grdAnswer.Rows[n * 2 + 1].Cells[i].Value.ToString();
+                            answer[n, i + count] = this.grdAnswer.Rows[n * 2 + 1].Cells[i].Value.ToString();
                     }
                 }
-                return road;
+                return answer;
             }
             // 其他预报类型
             else
             {
-                string[,] road = new string[num, count];
+                string[,] answer = new string[num, count];
                 for (int n = 0; n < num; n++)
                 {
                     for (int i = 0; i < count; i++)
                     {
                         if (this.grdAnswer.Rows[n].Cells[i].Value == null)
-                            road[n, i] = "";
+                            answer[n, i] = "";
                         else
-                            road[n, i] = this.grdAnswer.Rows[n].Cells[i].Value.ToString();
+                            answer[n, i] = this.grdAnswer.Rows[n].Cells[i].Value.ToString();
                     }
                 }
-                return road;
+                return answer;
             }   
         }
     }

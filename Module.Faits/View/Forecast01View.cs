@@ -13,22 +13,22 @@ namespace Module.Faits.View
         /// type of severe convective weather and X means it does not.
         /// </summary>
         private string[] _selectItem = new[] { "X", "O" };
-        public Forecast01View(int flag)
+        public Forecast01View(int tabType)
         {
             InitializeComponent();
-            _tabType = flag;
-            InitGridViewCtrl(flag);
+            _tabType = tabType;
+            InitGridViewCtrl(tabType);
         }
 
         // 初始化界面表格
-        private void InitGridViewCtrl(int flag)
+        private void InitGridViewCtrl(int tabType)
         {
             grdAnswer.Rows.Clear();
             grdAnswer.Columns.Clear();
 
             // Flag 1 builds plain read-only text columns. Any other value builds editable
             // drop-down columns that share the X/O list.
-            if (flag == 1)
+            if (tabType == 1)
             {
                 grdAnswer.Columns.Add("Col", "强冰雹");
                 grdAnswer.Columns.Add("Col", "雷暴大风");
@@ -92,17 +92,17 @@ namespace Module.Faits.View
             grdAnswer.Rows.Clear(); // 注意顺序，要先清空rows再添加times
             grdAnswer.Rows.Add(n);
             string[,] gridAnswer = new string[n, m];
-            for (int rows = 0; rows < n; rows++)
+            for (int row = 0; row < n; row++)
             {
-                grdAnswer.Rows[rows].HeaderCell.Value = list[rows];
+                grdAnswer.Rows[row].HeaderCell.Value = list[row];
 
                 for (int col = 0; col < m; col++)
                 {
                     // Resetting the background removes score colours from an earlier grading,
                     // which is why the legend is hidden again below.
-                    grdAnswer.Rows[rows].Cells[col].Style.BackColor = Color.FromArgb(240, 240, 240);
+                    grdAnswer.Rows[row].Cells[col].Style.BackColor = Color.FromArgb(240, 240, 240);
                     // Every cell starts as "X", so an untouched cell reads as "does not occur".
-                    gridAnswer[rows, col] = "X";
+                    gridAnswer[row, col] = "X";
                 }
             }
             SetAnswer(gridAnswer);
@@ -185,7 +185,7 @@ namespace Module.Faits.View
             labLegend.Visible = visible;
         }
 
-        public void SetGridCellBkColor(int[,] clr)
+        public void SetGridCellBkColor(int[,] scores)
         {
             int rowNum = grdAnswer.Rows.Count;
             int colNum = grdAnswer.Columns.Count;
@@ -194,8 +194,8 @@ namespace Module.Faits.View
                 for (int col = 0; col < colNum; col++)
                 {
                     // Only a score of exactly 10 is drawn green; every other score, partial ones
-                    // included, is drawn red. clr must cover at least the grid's rows and columns.
-                    if (clr[row, col] == 10)
+                    // included, is drawn red. scores must cover at least the grid's rows and columns.
+                    if (scores[row, col] == 10)
                         grdAnswer.Rows[row].Cells[col].Style.BackColor = Color.FromArgb(0,180,0);
                     else
                         grdAnswer.Rows[row].Cells[col].Style.BackColor = Color.FromArgb(253, 133, 133);

@@ -17,14 +17,14 @@ namespace Module.Faits.View
         private int[] rs = new[] { 0, 0, 80, 134, 187, 48, 40, 32, 24, 16, 8, 0, 253 };
         private int[] gs = new[] { 180, 240, 255, 255, 255, 60, 93, 125, 157, 189, 222, 253, 133 };
         private int[] bs = new[] { 0, 0, 80, 134, 187, 253, 253, 253, 253, 253, 253, 253, 133 };
-        public Forecast03View(int flag)
+        public Forecast03View(int tabType)
         {
             InitializeComponent();
-            InitGridViewCtrl(flag);
+            InitGridViewCtrl(tabType);
         }
 
         // 初始化界面表格
-        private void InitGridViewCtrl(int flag)
+        private void InitGridViewCtrl(int tabType)
         {
             grdAnswer.Rows.Clear();
             grdAnswer.Columns.Clear();
@@ -49,7 +49,7 @@ namespace Module.Faits.View
             }
             grdAnswer.AllowUserToResizeRows = false; // 不允许单元表宽度、高度修改
             grdAnswer.RowHeadersWidth = 150;
-            if (flag == 1)
+            if (tabType == 1)
                 grdAnswer.ReadOnly = true; // 只读属性
         }
 
@@ -154,7 +154,7 @@ namespace Module.Faits.View
             }
         }
 
-        public void SetGridCellBkColor(int[,] clr)
+        public void SetGridCellBkColor(int[,] scores)
         {
             int rowNum = grdAnswer.Rows.Count;
             int n= rowNum / 2;
@@ -168,7 +168,7 @@ namespace Module.Faits.View
                     // 12, so it is drawn red like a score of 0.
                     for (i = 0; i < 13; i++)
                     {
-                        if (clr[row,col] == values[i])
+                        if (scores[row,col] == values[i])
                         {
                             break;
                         }
@@ -177,12 +177,12 @@ namespace Module.Faits.View
                     { --i; }
                     grdAnswer.Rows[row*2].Cells[col].Style.BackColor = Color.FromArgb(rs[i],gs[i],bs[i]);
                     // Temperature has four outcomes: 10 green, 6 and 3 in their table colours,
-                    // anything else red. clr uses the layout GetAnswer returns.
-                    if (clr[row, col+ colNum] == 10)
+                    // anything else red. scores uses the layout GetAnswer returns.
+                    if (scores[row, col+ colNum] == 10)
                         grdAnswer.Rows[row * 2+1].Cells[col].Style.BackColor = Color.FromArgb(rs[0], gs[0], bs[0]);
-                    else if (clr[row, col + colNum] == 6)
+                    else if (scores[row, col + colNum] == 6)
                         grdAnswer.Rows[row * 2 + 1].Cells[col].Style.BackColor = Color.FromArgb(rs[8], gs[8], bs[8]);
-                    else if (clr[row, col + colNum] == 3)
+                    else if (scores[row, col + colNum] == 3)
                         grdAnswer.Rows[row * 2 + 1].Cells[col].Style.BackColor = Color.FromArgb(rs[10], gs[10], bs[10]);
                     else
                         grdAnswer.Rows[row * 2 + 1].Cells[col].Style.BackColor = Color.FromArgb(rs[12], gs[12], bs[12]);

@@ -25,19 +25,19 @@ namespace Module.Faits.View
         private string[] _fs = { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12" };
         private string[] _grade = { "无雨雪", "雨夹雪", "小雨", "小雪", "中雨", "中雪", "大雨", "暴雨", "大雪", "大暴雨以上", "暴雪" };
 
-        public Forecast24View(int flag)
+        public Forecast24View(int tabType)
         {
             InitializeComponent();
-            _tabType = flag;
-            InitGridViewCtrl(flag);
+            _tabType = tabType;
+            InitGridViewCtrl(tabType);
 
-            if (flag == 0)
+            if (tabType == 0)
             {
                 // Only tab type 0 shows this definition of the disaster types.
                 labWarning.Text = @"灾害性天气类型包括：暴雨（24小时降雨量≥50mm）；大雪（24小时降水量≥5mm纯雪）；高温（≥37℃）；寒潮（24小时最低气温下降≥8℃，且最低气温≤4℃）；大风（平均风力≥6级或瞬时风力≥8级）；雾（能见度≤1000m）；沙尘暴（能见度≤1000m）";
             }
         }
-        private void InitGridViewCtrl(int flag)
+        private void InitGridViewCtrl(int tabType)
         {
             //清除datagridview中之前的行和列
             grdAnswer.Rows.Clear();
@@ -46,7 +46,7 @@ namespace Module.Faits.View
             grdAnswer.Columns.Clear();
 
 
-            if (flag == 1)
+            if (tabType == 1)
             {
                 grdAnswer.Columns.Add("fs", "08-08最大风力(级)");
                 grdAnswer.Columns.Add("fx", "08-08最大风力时风向");
@@ -105,7 +105,7 @@ namespace Module.Faits.View
                 grdAnswer.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             }
 
-            if (flag == 0)
+            if (tabType == 0)
             {
                 // ColumnCount - 2 is the "type" column, because the button column comes last.
                 grdAnswer.Columns[grdAnswer.ColumnCount - 2].Width = 90;
@@ -179,17 +179,17 @@ namespace Module.Faits.View
         }
         public string[,] GetAnswer()
         {
-            int row = grdAnswer.RowCount;
-            int col = grdAnswer.ColumnCount;
+            int rowCount = grdAnswer.RowCount;
+            int colCount = grdAnswer.ColumnCount;
             // Tab type 0 has a trailing button column that holds no answer, so answers are always
             // rows × 6 in both modes.
             if (_tabType == 0) // "选择类型"按钮这列不算！
-                col = col - 1;
+                colCount = colCount - 1;
 
-            string[,] result = new string[row, col];
-            for (int i = 0; i < row; i++)
+            string[,] result = new string[rowCount, colCount];
+            for (int i = 0; i < rowCount; i++)
             {
-                for (int j = 0; j < col; j++)
+                for (int j = 0; j < colCount; j++)
                 {
                     // An untouched cell reads back as "" rather than null, so callers can compare
                     // strings directly.
@@ -204,17 +204,17 @@ namespace Module.Faits.View
 
         public void SetAnswer(string[,] answer)
         {
-            int row = grdAnswer.RowCount;
-            int col = grdAnswer.ColumnCount;
+            int rowCount = grdAnswer.RowCount;
+            int colCount = grdAnswer.ColumnCount;
             if (_tabType == 0) // "选择类型"按钮这列不算！
-                col = col - 1;
+                colCount = colCount - 1;
 
             // A mismatched shape is ignored silently and the grid keeps its current values.
-            if (row != answer.GetLength(0) || col != answer.GetLength(1))
+            if (rowCount != answer.GetLength(0) || colCount != answer.GetLength(1))
                 return;
-            for (int i = 0; i < row; i++)
+            for (int i = 0; i < rowCount; i++)
             {
-                for (int j = 0; j < col; j++)
+                for (int j = 0; j < colCount; j++)
                 {
                     try
                     {
@@ -246,7 +246,7 @@ namespace Module.Faits.View
             return Regex.IsMatch(value, @"^[+-]?\d*[.]?\d*$");
         }
 
-        private void grdForecast24h_CellContentClick(object sender, DataGridViewCellEventArgs e)
+        private void grdAnswer_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             if (_tabType == 1)
                 return;
@@ -270,10 +270,10 @@ namespace Module.Faits.View
             }
         }
 
-        public void SetGridCellBkColor(int[,] clr)
+        public void SetGridCellBkColor(int[,] scores)
         {
             int rows = grdAnswer.Rows.Count;
-            // The last column is never coloured, so clr needs at least rows × (ColumnCount - 1)
+            // The last column is never coloured, so scores needs at least rows × (ColumnCount - 1)
             // entries. In tab type 0 that last column is the button column.
             int cols = grdAnswer.Columns.Count - 1;
 
@@ -284,15 +284,15 @@ namespace Module.Faits.View
                 {
                     // Any score other than 10, 8 or 6, including 0 or a negative one, falls
                     // through to red.
-                    if (clr[row, col] == 10)
+                    if (scores[row, col] == 10)
                     {
                         grdAnswer.Rows[row].Cells[col].Style.BackColor = Color.FromArgb(0, 180, 0);
                     }
-                    else if (clr[row, col] == 8)
+                    else if (scores[row, col] == 8)
                     {
                         grdAnswer.Rows[row].Cells[col].Style.BackColor = Color.FromArgb(48, 60, 253);
                     }
-                    else if (clr[row, col] == 6)
+                    else if (scores[row, col] == 6)
                     {
                         grdAnswer.Rows[row].Cells[col].Style.BackColor = Color.FromArgb(8, 222, 253);
                     }
@@ -346,7 +346,7 @@ namespace Module.Faits.View
             grdAnswer.RowTemplate.Height = 25;
             grdAnswer.Size = new Size(726, 180);
             grdAnswer.TabIndex = 1;
-            grdAnswer.CellContentClick += new DataGridViewCellEventHandler(grdForecast24h_CellContentClick);
+            grdAnswer.CellContentClick += new DataGridViewCellEventHandler(grdAnswer_CellContentClick);
             // 
             // Column1
             // 
