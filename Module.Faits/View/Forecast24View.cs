@@ -142,9 +142,9 @@ namespace Module.Faits.View
                     // so each row needs this caption.
                     if (grdAnswer.Rows[i].Cells[6] is
 
-                        DataGridViewButtonCell tab6 && grdAnswer.Rows[i].Cells[6] is DataGridViewButtonCell)
+                        DataGridViewButtonCell buttonCell)
                     {
-                        tab6.Value = "选择类型";
+                        buttonCell.Value = "选择类型";
                     }
                 }
                 for (int j = 0; j < grdAnswer.ColumnCount; j++)

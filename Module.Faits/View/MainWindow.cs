@@ -119,15 +119,13 @@ namespace Module.Faits.View
 
             //Add CaseSearch Tab 
             _caseSearch = new ModuleCaseSearch(this);
-            Control caseSearch = _caseSearch.Content as Control;
-            this.AddContent(caseSearch, " 个例检索和显示 ", "CaseSearch");
+            this.AddContent(_caseSearch.Content as Control, " 个例检索和显示 ", "CaseSearch");
             
             //数据服务器上放出来的考试
             if (_userRole != 1)
             {
                 _examForm = new ModuleExamitation(this);
-                Control examForm = _examForm.Content as Control;
-                this.AddContent(examForm, " 培训出题和评分 ", "ExamForm");
+                this.AddContent(_examForm.Content as Control, " 培训出题和评分 ", "ExamForm");
                 _examForm.EnableOtherWindows += new EnableOperateOtherWindows(this.EnableOtherWindows);
             }
 
@@ -135,8 +133,7 @@ namespace Module.Faits.View
             if (_userRole == 1)
             {
                 _forecastContest = new ModuleForecastContest(this);
-                Control forecastContest = _forecastContest.Content as Control;
-                this.AddContent(forecastContest, " 预报竞赛 ", "ForecastContest");
+                this.AddContent(_forecastContest.Content as Control, " 预报竞赛 ", "ForecastContest");
                 _forecastContest.EnableOtherWindows += new EnableOperateOtherWindows(this.EnableOtherWindows);
             }
 
@@ -144,16 +141,14 @@ namespace Module.Faits.View
             if (_userRole > 1)
             {
                 _scoreSort = new ModuleScoreSort(this);
-                Control scoreSort = _scoreSort.Content as Control;
-                this.AddContent(scoreSort, " 阅卷和统分排名 ", "ScoreSort");
+                this.AddContent(_scoreSort.Content as Control, " 阅卷和统分排名 ", "ScoreSort");
             }
 
             //seting Form
             if (_userRole != 1)
             {
                 _setingForm = new ModuleSetting(this);
-                Control setingForm = _setingForm.Content as Control;
-                this.AddContent(setingForm, " 系统维护和管理 ", "SetingForm");
+                this.AddContent(_setingForm.Content as Control, " 系统维护和管理 ", "SetingForm");
                 _setingForm.updateTestNumber += new UpdateTestNumber(this.UpdateTestNumber);
             }
 

@@ -383,7 +383,6 @@ namespace Module.Faits.View
             {
                 return;
             }
-            string _answerfile = GetAnswerFileName();
             // The file is written first and then uploaded byte for byte, so the database copy
             // matches the local file.
             if (!SaveAnswerToFile())
@@ -732,7 +731,7 @@ namespace Module.Faits.View
                     {
                         float fval = 0;
                         if (float.TryParse(answer[i, j], out fval))
-                            bw.Write((float)fval);
+                            bw.Write(fval);
                         else
                             bw.Write(9999f);
                     }
@@ -751,12 +750,12 @@ namespace Module.Faits.View
                     bw.Write(fx);
                     float fval = 0;
                     if (float.TryParse(answer[i, 2], out fval))
-                        bw.Write((float)fval);
+                        bw.Write(fval);
                     else
                         bw.Write(9999f);
                     float fva2 = 0;
                     if (float.TryParse(answer[i, 3], out fva2))
-                        bw.Write((float)fva2);
+                        bw.Write(fva2);
                     else
                         bw.Write(9999f);
                     //答案路径文件

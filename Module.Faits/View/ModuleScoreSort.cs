@@ -231,7 +231,7 @@ namespace Module.Faits.View
         {
             // True only in history case mode. In that mode the Grapes card is filled from the same
             // lines as card 1, but with the third argument set to 2.
-            Boolean type = (this._testType == 1) ? true : false;
+            Boolean type = this._testType == 1;
             string filename1 = "", filename2 = "";
             if (this._testType == 1)
             {
@@ -769,10 +769,6 @@ namespace Module.Faits.View
                 int n = dt.Rows.Count;
                 for (int i = 0; i < n; ++i)
                 {
-                    string v1 = dt.Rows[i]["TestID"].ToString();
-                    string v2 = dt.Rows[i]["Unit"].ToString();
-                    string v3 = dt.Rows[i]["Name"].ToString();
-                    string v4 = dt.Rows[i]["ID"].ToString();
                     this.gridScore.Rows.Add();
                     this.gridScore.Rows[i].Cells["unit"].Value = dt.Rows[i]["unit"];
                     this.gridScore.Rows[i].Cells["name"].Value = dt.Rows[i]["name"];

@@ -55,9 +55,8 @@ namespace Module.Faits.View
         private void SetingView_Load(object sender, System.EventArgs e)
         {
             _responseMessage = false;
-            var sdistance = parent._distance;
             txtWorkPath.Text = parent._workPath;
-            txtDistance.Text = sdistance.ToString();
+            txtDistance.Text = parent._distance.ToString();
             txtScoringRule.Text = parent._scorineRules;
             _responseMessage = true;
 
