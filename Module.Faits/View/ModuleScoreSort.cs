@@ -98,13 +98,13 @@ namespace Module.Faits.View
                 // The rules string must split into exactly four parts. float.TryParse sets its out
                 // value to 0 when it fails, so a bad part leaves that weight at 0 even though the
                 // message is shown. Weights parsed before it keep their new values.
-                string[] txt = parent._scorineRules.Split('/');
-                if (txt.Length != 4) throw new Exception("评分规则有误：" + parent._scorineRules);
-                bool b1 = float.TryParse(txt[0], out this._proportion0);
-                bool b2 = float.TryParse(txt[1], out this._proportion1);
-                bool b3 = float.TryParse(txt[2], out this._proportion2);
-                bool b4 = float.TryParse(txt[3], out this._proportion3);
-                if (!b1 || !b2 || !b3 || !b4) throw new Exception("评分规则有误：" + parent._scorineRules);                
+                string[] weights = parent._scorineRules.Split('/');
+                if (weights.Length != 4) throw new Exception("评分规则有误：" + parent._scorineRules);
+                bool parsed0 = float.TryParse(weights[0], out this._proportion0);
+                bool parsed1 = float.TryParse(weights[1], out this._proportion1);
+                bool parsed2 = float.TryParse(weights[2], out this._proportion2);
+                bool parsed3 = float.TryParse(weights[3], out this._proportion3);
+                if (!parsed0 || !parsed1 || !parsed2 || !parsed3) throw new Exception("评分规则有误：" + parent._scorineRules);                
             }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
@@ -231,7 +231,7 @@ namespace Module.Faits.View
         {
             // True only in history case mode. In that mode the Grapes card is filled from the same
             // lines as card 1, but with the third argument set to 2.
-            Boolean type = this._testType == 1;
+            Boolean historyCase = this._testType == 1;
             string filename1 = "", filename2 = "";
             if (this._testType == 1)
             {
@@ -244,9 +244,9 @@ namespace Module.Faits.View
                 filename2 = System.IO.Path.Combine(this.parent._workPath, "答案_强对流预报2.txt");
             }
             System.Collections.Generic.List<string> lines = this.LoadAnawer(filename1);
-            _answerCard1.FillGrid(lines, type, 1);        //=== 装载答案1的文字
-            if (type == true)     // 历史个例预报1时, 装进 Grapes 答案 
-                _answerCard3.FillGrid(lines, type, 2);
+            _answerCard1.FillGrid(lines, historyCase, 1);        //=== 装载答案1的文字
+            if (historyCase == true)     // 历史个例预报1时, 装进 Grapes 答案 
+                _answerCard3.FillGrid(lines, historyCase, 2);
             lines.Clear();
 
             lines = this.LoadAnawer(filename2);
@@ -283,11 +283,11 @@ namespace Module.Faits.View
                 StringBuilder str = new StringBuilder("单位,姓名,身份证号码,强对流预报理由成绩,理论考试成绩,现场问答成绩");
                 for (int i = 0; i < n; ++i)
                 {
-                    string v3 = dt1.Rows[i]["Unit"].ToString();
-                    string v1 = dt1.Rows[i]["Name"].ToString();
-                    string v2 = dt1.Rows[i]["ID"].ToString();
+                    string unit = dt1.Rows[i]["Unit"].ToString();
+                    string name = dt1.Rows[i]["Name"].ToString();
+                    string id = dt1.Rows[i]["ID"].ToString();
                     // The "C" before the ID is removed again on import.
-                    str.Append( "\r\n" + v3 + "," + v1 + ",C" + v2);
+                    str.Append( "\r\n" + unit + "," + name + ",C" + id);
                 }
                 dt1.Clear();
                
@@ -412,7 +412,7 @@ namespace Module.Faits.View
             float score = 0.0f;
             int i;
             BinaryReader br = null;
-            string str = "导入答案失败!";
+            string errorMessage = "导入答案失败!";
             try
             {
                 // 获取答案1和2的存储矩阵大小
@@ -424,12 +424,12 @@ namespace Module.Faits.View
                 string stationurl = br.ReadString();
                 string uri = br.ReadString();
                 string time = br.ReadString();
-                string unit1 = br.ReadString();
-                string name1 = br.ReadString();
+                string answerUnit = br.ReadString();
+                string answerName = br.ReadString();
                 // A submission whose embedded unit or name differs from the database row is not
                 // scored. The message is shown and -1 is returned, so that nothing is stored.
-                if (unit != unit1 || name != name1) throw new Exception("文件名的单位或姓名与答案的单位或姓名不符！\r\n文件名的单位: " + unit + ",  姓名: " + name
-                    + "\r\n答案的单位: " + unit1 + ",  姓名: " + name1);
+                if (unit != answerUnit || name != answerName) throw new Exception("文件名的单位或姓名与答案的单位或姓名不符！\r\n文件名的单位: " + unit + ",  姓名: " + name
+                    + "\r\n答案的单位: " + answerUnit + ",  姓名: " + answerName);
 
                 // Five integers before the row and column counts are skipped without being
                 // checked.
@@ -453,7 +453,7 @@ namespace Module.Faits.View
                 if (this._testType1 == 1) mmj += nj;
                 // 获取答案1
                 string[,] answer = this.GetAnswer(this._testType1, ni, mmj, br);
-                if (answer == null) throw new Exception(str);
+                if (answer == null) throw new Exception(errorMessage);
 
                 // 获取答案2
                 br.ReadInt32();
@@ -471,7 +471,7 @@ namespace Module.Faits.View
                     br.ReadString();
                 }
                 string[,] answer_2 = this.GetAnswer(this._testType2, ni2, nj2, br);
-                if (answer_2 == null) throw new Exception(str);
+                if (answer_2 == null) throw new Exception(errorMessage);
 
                 // 计算成绩，
                 int[,] scoremark = null;
@@ -539,33 +539,33 @@ namespace Module.Faits.View
                 {
                     // These columns are cast directly, so a NULL unit, name or ID throws and stops
                     // scoring of all remaining rows.
-                    string v3 = (string)dt1.Rows[i]["Unit"];
-                    string v1 = (string)dt1.Rows[i]["Name"];
-                    string v2 = (string)dt1.Rows[i]["ID"];
+                    string unit = (string)dt1.Rows[i]["Unit"];
+                    string name = (string)dt1.Rows[i]["Name"];
+                    string id = (string)dt1.Rows[i]["ID"];
                     byte[] bin = null;
                     // A candidate with no stored submission is skipped and gets no score row.
                     if (dt1.Rows[i][col1] != System.DBNull.Value)
                         bin = (byte[])dt1.Rows[i][col1];
                     if (bin != null)   // 评分
                     {
-                        float sc = this.CalculateScore(bin, grid1, grid2, grid3, v3, v1);
+                        float sc = this.CalculateScore(bin, grid1, grid2, grid3, unit, name);
                         if (sc < 0) continue;
 
 
                         // 装入 成绩
                         sql1 = "select [Unit], [Name], [ID] from [" + dbTable + "] where [TestID]='"
-                            + SqlEscape(this.txtTestID.Text) + "' and [Unit]='" + SqlEscape(v3) + "' and [Name]='" + SqlEscape(v1) + "' and [ID]='" + SqlEscape(v2) + "'";
+                            + SqlEscape(this.txtTestID.Text) + "' and [Unit]='" + SqlEscape(unit) + "' and [Name]='" + SqlEscape(name) + "' and [ID]='" + SqlEscape(id) + "'";
                         DataTable dt2 = db.ExecSQLToDataTable(sql1, dbTable);
                         if (dt2 == null) throw new Exception(db.Message);
                         if (dt2.Rows.Count == 1)
                         {
                             sql1 = "update [" + dbTable + "] set [" + col2 + "]=" + sc +
-                                " where [unit]='" + SqlEscape(v3) + "' and [name]='" + SqlEscape(v1) + "' and [ID]='" + SqlEscape(v2) + "' and [TestID]='" + SqlEscape(this.txtTestID.Text) + "'";
+                                " where [unit]='" + SqlEscape(unit) + "' and [name]='" + SqlEscape(name) + "' and [ID]='" + SqlEscape(id) + "' and [TestID]='" + SqlEscape(this.txtTestID.Text) + "'";
                         }
                         else
                         {
                             sql1 = "insert into [" + dbTable + "] ([TestID], [Unit], [Name], [ID], [" + col2 + "]) values ('"
-                                + SqlEscape(this.txtTestID.Text) + "', '" + SqlEscape(v3) + "', '" + SqlEscape(v1) + "', '" + SqlEscape(v2) + "',"
+                                + SqlEscape(this.txtTestID.Text) + "', '" + SqlEscape(unit) + "', '" + SqlEscape(name) + "', '" + SqlEscape(id) + "',"
                                 + sc + ")";
                         }
                         db.ExecSQL(sql1);
@@ -614,10 +614,10 @@ namespace Module.Faits.View
                 int n = dt.Rows.Count;
                 for (int i = 0; i < n; ++i)
                 {
-                    string v1 = dt.Rows[i]["TestID"].ToString();
-                    string v2 = dt.Rows[i]["Unit"].ToString();
-                    string v3 = dt.Rows[i]["Name"].ToString();
-                    string v4 = dt.Rows[i]["ID"].ToString();
+                    string testId = dt.Rows[i]["TestID"].ToString();
+                    string unit = dt.Rows[i]["Unit"].ToString();
+                    string name = dt.Rows[i]["Name"].ToString();
+                    string id = dt.Rows[i]["ID"].ToString();
                     this.gridScore.Rows.Add();
                     this.gridScore.Rows[i].Cells["unit"].Value = dt.Rows[i]["unit"];
                     this.gridScore.Rows[i].Cells["name"].Value = dt.Rows[i]["name"];
@@ -636,7 +636,7 @@ namespace Module.Faits.View
 
                     // Update [Score].[ScoreTotal] value
                     sql = "update [" + dbTable1 + "] set [ScoreTotal]=@total"
-                        + " where [unit]='" + SqlEscape(v2) + "' and [name]='" + SqlEscape(v3) + "' and [TestID]='" + SqlEscape(v1) + "' and [ID]='" + SqlEscape(v4) + "'";
+                        + " where [unit]='" + SqlEscape(unit) + "' and [name]='" + SqlEscape(name) + "' and [TestID]='" + SqlEscape(testId) + "' and [ID]='" + SqlEscape(id) + "'";
                     db.ExecSQL(sql, new System.Data.SqlClient.SqlParameter("@total", dt.Rows[i]["ScoreTotal"]));
                 }
                 dt.Clear();
@@ -681,46 +681,46 @@ namespace Module.Faits.View
                         // Fields are split on commas and spaces, with empty entries removed. A
                         // unit or name containing a space therefore yields more than six fields
                         // and is rejected.
-                        string[] txt = str.Split(new char[] { ',', ' ', '　' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] fields = str.Split(new char[] { ',', ' ', '　' }, StringSplitOptions.RemoveEmptyEntries);
                         // A bad line stops the import. Lines before it have already been written
                         // to the database.
-                        if (txt.Length != 6) throw new Exception("该条记录有问题: " + str);
+                        if (fields.Length != 6) throw new Exception("该条记录有问题: " + str);
 
                         // 身份证号，去掉导出花名册时加的前缀 C
-                        string id = txt[2].ToUpper();
+                        string id = fields[2].ToUpper();
                         // "C123456" or "c123456" becomes "123456", and all IDs are upper-cased.
                         if (id.Substring(0, 1) == "C") id = id.Substring(1);
-                        float v1 = 0.0f, v2 = 0.0f, v3 = 0.0f;
-                        bool b1 = float.TryParse(txt[3], out v1);
-                        bool b2 = float.TryParse(txt[4], out v2);
-                        bool b3 = float.TryParse(txt[5], out v3);
-                        if (!b1 || !b2 || !b3) throw new Exception("数字转换失败：" + str);
+                        float reasonScore = 0.0f, theoryScore = 0.0f, liveAnswerScore = 0.0f;
+                        bool reasonParsed = float.TryParse(fields[3], out reasonScore);
+                        bool theoryParsed = float.TryParse(fields[4], out theoryScore);
+                        bool liveAnswerParsed = float.TryParse(fields[5], out liveAnswerScore);
+                        if (!reasonParsed || !theoryParsed || !liveAnswerParsed) throw new Exception("数字转换失败：" + str);
 
                         // 将分数导入数据库
                         string sql = "select [TestID], [Unit], [Name], [ID] from [" + dbTable1 + "] where [TestID]='"
-                            + SqlEscape(this.txtTestID.Text) + "' and [Name]='" + SqlEscape(txt[1])
+                            + SqlEscape(this.txtTestID.Text) + "' and [Name]='" + SqlEscape(fields[1])
                             + "' and [ID]='" + SqlEscape(id) + "'" + condition;
                         DataTable dt1 = db.ExecSQLToDataTable(sql, dbTable1);
                         if (dt1 == null) throw new Exception(db.Message);
-                        bool b = true;
+                        bool mayWrite = true;
                         // For an ordinary unit, lines belonging to another unit are looked up but
                         // not written, and no error is raised.
-                        if (this.parent._userUnit != "预报处" && this.parent._userUnit != txt[0])
-                            b = false;
+                        if (this.parent._userUnit != "预报处" && this.parent._userUnit != fields[0])
+                            mayWrite = false;
                         if (dt1.Rows.Count == 1)
                         {
-                            sql = "update [" + dbTable1 + "] set [ScoreStrongConvection_R]=" + v1 + ", [ScoreTheoryTest]=" + v2 + ", [ScoreLiveAnswer]=" + v3
-                                + " where [Unit]='" + SqlEscape(txt[0]) + "' and [Name]='" + SqlEscape(txt[1]) + "' and [ID]='" + SqlEscape(id) + "' and [TestID]='" + SqlEscape(this.txtTestID.Text) + "'";
+                            sql = "update [" + dbTable1 + "] set [ScoreStrongConvection_R]=" + reasonScore + ", [ScoreTheoryTest]=" + theoryScore + ", [ScoreLiveAnswer]=" + liveAnswerScore
+                                + " where [Unit]='" + SqlEscape(fields[0]) + "' and [Name]='" + SqlEscape(fields[1]) + "' and [ID]='" + SqlEscape(id) + "' and [TestID]='" + SqlEscape(this.txtTestID.Text) + "'";
                         }
                         else
                         {
                             sql = "insert into [" + dbTable1 + "] ([TestID], [Unit], [Name], [ID], [ScoreStrongConvection_R], [ScoreTheoryTest], [ScoreLiveAnswer]) values ('"
-                                + SqlEscape(this.txtTestID.Text) + "', '" + SqlEscape(txt[0]) + "', '" + SqlEscape(txt[1]) + "','" + SqlEscape(id) + "'," + v1 + "," + v2 + "," + v3
+                                + SqlEscape(this.txtTestID.Text) + "', '" + SqlEscape(fields[0]) + "', '" + SqlEscape(fields[1]) + "','" + SqlEscape(id) + "'," + reasonScore + "," + theoryScore + "," + liveAnswerScore
                                 + ")";
                         }
                         // Each write must affect exactly one row, otherwise the import stops with
                         // the database message.
-                        if (b && db.ExecSQL(sql) != 1) throw new Exception(db.Message);
+                        if (mayWrite && db.ExecSQL(sql) != 1) throw new Exception(db.Message);
                         dt1.Clear();
 
                         // read the next line 
@@ -793,9 +793,9 @@ namespace Module.Faits.View
         // 获取排序的成绩
         private string GetSortedScore(string sep)
         {
-            // halfCol is replaced by the result's column count before it is used, so these initial
+            // colCount is replaced by the result's column count before it is used, so these initial
             // values have no effect.
-            int halfCol = 3;
+            int colCount = 3;
             string sql = "", strH = "";
             string dbTable1 = "SimulateScore", condition = " and [Unit]='"
                 + SqlEscape(this.parent._userUnit) + "'";
@@ -819,7 +819,7 @@ namespace Module.Faits.View
                 + "[" + dbTable1 + "] where [TestID]='" + SqlEscape(this.txtTestID.Text) + "'" + condition;
                     strH = "单位" + sep + "姓名" + sep + "身份证号码" + sep
                         + "历史个例预报" + sep + "强对流预报" + sep + "理论知识" + sep + "现场问答" + sep + "总分\r\n";
-                    halfCol = 7;
+                    colCount = 7;
                     break;
                 case 1:  // 历史个例预报成绩
                     sql = "select [unit], [name], [ID], [ScoreHistoryCase] from [" + dbTable1
@@ -857,7 +857,7 @@ namespace Module.Faits.View
                     sql = "SELECT [unit], sum([ScoreTotal]) as [总分] from [" + dbTable1
                         + "] where [TestID]='" + SqlEscape(this.txtTestID.Text) + "'" + condition + " group by [unit] order by [总分] desc";
                     strH = "单位" + sep + "总分\r\n";
-                    halfCol = 2;
+                    colCount = 2;
                     break;
                 default:
                     break;
@@ -870,13 +870,13 @@ namespace Module.Faits.View
                 if (db.Connection == null) throw new Exception(db.Message);
                 DataTable dt = db.ExecSQLToDataTable(sql, dbTable1);
                 if (dt == null) throw new Exception();
-                halfCol = dt.Columns.Count;
+                colCount = dt.Columns.Count;
                 int n = dt.Rows.Count;
                 for (int i = 0; i < n; ++i)
                 {
                     StringBuilder s = new StringBuilder();
                     s.Append(dt.Rows[i][0].ToString());
-                    for (int j = 1; j < halfCol; ++j)
+                    for (int j = 1; j < colCount; ++j)
                     {
                         // Column 2 is the ID in cases 0 to 5, and it gets the same "C" prefix as
                         // the roster. Case 6 has only two columns, so no prefix is added there.
