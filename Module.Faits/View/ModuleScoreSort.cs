@@ -22,7 +22,7 @@ namespace Module.Faits.View
         private System.Windows.Forms.RadioButton radTestType01;
         private System.Windows.Forms.RadioButton radTestType02;
         private System.Windows.Forms.DataGridView gridScore;
-        private System.Windows.Forms.Button butDeleteAllRecord;
+        private System.Windows.Forms.Button butExportRoster;
         private System.Windows.Forms.Button butLoadScore;
         private System.Windows.Forms.Button butLoadIntoGrid;
         private System.Windows.Forms.ComboBox cmbScoreSort;
@@ -254,7 +254,7 @@ namespace Module.Faits.View
         }
 
         // 导出考生花名册
-        private void butDeleteAllRecord_Click(object sender, EventArgs e)
+        private void butExportRoster_Click(object sender, EventArgs e)
         {
             // The unit "预报处" works on [Score] across all units. Every other unit works on
             // [SimulateScore] restricted to its own [Unit]. The same rule is repeated in each
@@ -971,7 +971,7 @@ namespace Module.Faits.View
 			this.label2 = new System.Windows.Forms.Label();
 			this.cmbScoreSort = new System.Windows.Forms.ComboBox();
 			this.butLoadScore = new System.Windows.Forms.Button();
-			this.butDeleteAllRecord = new System.Windows.Forms.Button();
+			this.butExportRoster = new System.Windows.Forms.Button();
 			this.butLoadIntoGrid = new System.Windows.Forms.Button();
 			this.butExportMemory = new System.Windows.Forms.Button();
 			this.butExportFile = new System.Windows.Forms.Button();
@@ -1084,7 +1084,7 @@ namespace Module.Faits.View
 			this.groupBox4.Controls.Add(this.label2);
 			this.groupBox4.Controls.Add(this.cmbScoreSort);
 			this.groupBox4.Controls.Add(this.butLoadScore);
-			this.groupBox4.Controls.Add(this.butDeleteAllRecord);
+			this.groupBox4.Controls.Add(this.butExportRoster);
 			this.groupBox4.Controls.Add(this.butLoadIntoGrid);
 			this.groupBox4.Controls.Add(this.butExportMemory);
 			this.groupBox4.Controls.Add(this.butExportFile);
@@ -1124,16 +1124,16 @@ namespace Module.Faits.View
 			this.butLoadScore.UseVisualStyleBackColor = true;
 			this.butLoadScore.Click += new System.EventHandler(this.butLoadScoreIntoLib_Click);
 			// 
-			// butDeleteAllRecord
+			// butExportRoster
 			// 
-			this.butDeleteAllRecord.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.butDeleteAllRecord.Location = new System.Drawing.Point(20, 22);
-			this.butDeleteAllRecord.Name = "butDeleteAllRecord";
-			this.butDeleteAllRecord.Size = new System.Drawing.Size(100, 27);
-			this.butDeleteAllRecord.TabIndex = 1;
-			this.butDeleteAllRecord.Text = "导出花名册";
-			this.butDeleteAllRecord.UseVisualStyleBackColor = true;
-			this.butDeleteAllRecord.Click += new System.EventHandler(this.butDeleteAllRecord_Click);
+			this.butExportRoster.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+			this.butExportRoster.Location = new System.Drawing.Point(20, 22);
+			this.butExportRoster.Name = "butExportRoster";
+			this.butExportRoster.Size = new System.Drawing.Size(100, 27);
+			this.butExportRoster.TabIndex = 1;
+			this.butExportRoster.Text = "导出花名册";
+			this.butExportRoster.UseVisualStyleBackColor = true;
+			this.butExportRoster.Click += new System.EventHandler(this.butExportRoster_Click);
 			// 
 			// butLoadIntoGrid
 			// 

@@ -284,7 +284,7 @@ namespace Faits.Tests
                 ModuleFixture.Exec("insert into [Score] ([TestID], [Unit], [Name], [ID], [ScoreHistoryCase], [ScoreStrongConvection_F]) values ('201901', '长沙市气象台', '张三', '43010119900101123X', 90, 60)");
                 Open("预报处");
                 _file = Path.Combine(Path.GetTempPath(), "roster-" + Guid.NewGuid() + ".csv");
-                Click("butDeleteAllRecord");
+                Click("butExportRoster");
                 string[] roster = File.ReadAllLines(_file);
                 Assert.Equal(new[] { "单位,姓名,身份证号码,强对流预报理由成绩,理论考试成绩,现场问答成绩", "长沙市气象台,张三,C43010119900101123X" }, roster);
 
