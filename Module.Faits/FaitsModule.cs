@@ -286,15 +286,15 @@ namespace Module.Faits
                         throw new Exception(db.Message);
                     if (tab.Rows.Count == 1)
                     {
-                        string str = "";
+                        string testContent = "";
                         if (tab.Rows[0]["TestNumber"] != System.DBNull.Value)
                             _testID = tab.Rows[0]["TestNumber"].ToString();
                         if (tab.Rows[0]["TestDataPath"] != System.DBNull.Value)
                             _testPath = tab.Rows[0]["TestDataPath"].ToString();
                         if (tab.Rows[0]["TestContent"] != System.DBNull.Value)
-                            str = tab.Rows[0]["TestContent"].ToString();
+                            testContent = tab.Rows[0]["TestContent"].ToString();
 
-                        int.TryParse(str, out _testItem);
+                        int.TryParse(testContent, out _testItem);
 
                         if (tab.Rows[0]["BeginTime"] != System.DBNull.Value)
                         {

@@ -346,8 +346,8 @@ namespace Module.Faits.View
                 MessageBox.Show("考试已结束...");
                 return;
             }
-            DateTime end2 = parent.TestBeginTime.AddMinutes(15);
-            if (now > end2)
+            DateTime latestStart = parent.TestBeginTime.AddMinutes(15);
+            if (now > latestStart)
             {
                 MessageBox.Show("超过考试时间15分钟，已取消考试资格...");
                 return;
@@ -549,12 +549,12 @@ namespace Module.Faits.View
             // Every cell starts as "", so cells with no stored value show empty rather than null.
             // Any read failure, such as a truncated file, returns null, and the caller turns that
             // into an error.
-            string[,] m_pointBf = new string[ni, nj];
+            string[,] answer = new string[ni, nj];
             for (i = 0; i < ni; i++)
             {
                 for (j = 0; j < nj; j++)
                 {
-                    m_pointBf[i, j] = "";
+                    answer[i, j] = "";
                 }
             }
             try
@@ -567,9 +567,9 @@ namespace Module.Faits.View
                         {
                             int code = br.ReadInt32();
                             if (code == 1)
-                                m_pointBf[i, j] = "O";
+                                answer[i, j] = "O";
                             else if (code == 9)
-                                m_pointBf[i, j] = "X";
+                                answer[i, j] = "X";
                         }
                     }
                 }
@@ -583,7 +583,7 @@ namespace Module.Faits.View
                             // Values of 999 or more are the 9999 empty marker from WriteAnswer, so
                             // the cell stays "".
                             if (sVal < 999f)
-                                m_pointBf[i, j] = sVal.ToString();
+                                answer[i, j] = sVal.ToString();
                         }
                     }
                 }
@@ -595,23 +595,23 @@ namespace Module.Faits.View
                     {
                         int tim = br.ReadInt32();
                         if (tim < 999)
-                            m_pointBf[i, 0] = tim.ToString();
+                            answer[i, 0] = tim.ToString();
                         int fx = br.ReadInt32();
                         // A direction of 999 or more is the 9999 that GetFxByCode returns when
                         // nothing matches. Only values below that are used to index _fx.
                         if (fx < 999)
-                            m_pointBf[i, 1] = _fx[fx];
+                            answer[i, 1] = _fx[fx];
                         float val1 = br.ReadSingle();
                         if (val1 < 999f)
-                            m_pointBf[i, 2] = val1.ToString();
+                            answer[i, 2] = val1.ToString();
                         float val2 = br.ReadSingle();
                         if (val2 < 999f)
-                            m_pointBf[i, 3] = val2.ToString();
+                            answer[i, 3] = val2.ToString();
 
                         // Column 5 is read before column 4 because WriteAnswer writes them in that
                         // order.
-                        m_pointBf[i, 5] = br.ReadString();
-                        m_pointBf[i, 4] = br.ReadString();
+                        answer[i, 5] = br.ReadString();
+                        answer[i, 4] = br.ReadString();
                     }
                 }
             }
@@ -619,7 +619,7 @@ namespace Module.Faits.View
             {
                 return null;
             }
-            return m_pointBf;
+            return answer;
         }
         //保存答案文件
         // Returns false when the file could not be written whole; the error has been shown.
@@ -664,8 +664,8 @@ namespace Module.Faits.View
                     // the name. Example: "ABC54511" writes 54511, then "ABC". An entry shorter
                     // than five characters, or one with a non-digit tail, throws here and aborts
                     // the save.
-                    int len = int.Parse(_staList1[i].Substring(_staList1[i].Length - 5, 5));
-                    bw.Write(len);
+                    int stationNo = int.Parse(_staList1[i].Substring(_staList1[i].Length - 5, 5));
+                    bw.Write(stationNo);
                     bw.Write(_staList1[i].Substring(0, _staList1[i].Length - 5));
                 }
                 // For card type 1 the grid holds temperature and precipitation side by side, so
@@ -688,8 +688,8 @@ namespace Module.Faits.View
                 bw.Write(testItemN2);
                 for (i = 0; i < testStaN2; i++)
                 {
-                    int len = int.Parse(_staList2[i].Substring(_staList2[i].Length - 5, 5));
-                    bw.Write(len);
+                    int stationNo = int.Parse(_staList2[i].Substring(_staList2[i].Length - 5, 5));
+                    bw.Write(stationNo);
                     bw.Write(_staList2[i].Substring(0, _staList2[i].Length - 5));
                 }
                 WriteAnswer(_testType2, testStaN2, testItemN2, _answerYb2, bw);
@@ -753,9 +753,9 @@ namespace Module.Faits.View
                         bw.Write(fval);
                     else
                         bw.Write(9999f);
-                    float fva2 = 0;
-                    if (float.TryParse(answer[i, 3], out fva2))
-                        bw.Write(fva2);
+                    float fval2 = 0;
+                    if (float.TryParse(answer[i, 3], out fval2))
+                        bw.Write(fval2);
                     else
                         bw.Write(9999f);
                     //答案路径文件
@@ -785,19 +785,19 @@ namespace Module.Faits.View
         {
             bool rtn = false;
             // parent.TestType 1 targets the Answer table; any other value targets SimulateAnswer.
-            string DataTable = "SimulateAnswer";//模拟
+            string table = "SimulateAnswer";//模拟
             if (parent.TestType == 1)
-                DataTable = "Answer";//考试
+                table = "Answer";//考试
             Database.SQLDB sqle = new Database.SQLDB();
             string answerfile = GetAnswerFileName();
-            Byte[] thumbnailBytes = null;
+            Byte[] answerBytes = null;
             try
             {
                 //***保存文件***//
                 FileInfo fi = new FileInfo(answerfile);
                 FileStream fs = fi.OpenRead();
-                thumbnailBytes = new Byte[fs.Length];
-                fs.Read(thumbnailBytes, 0, Convert.ToInt32(fs.Length));
+                answerBytes = new Byte[fs.Length];
+                fs.Read(answerBytes, 0, Convert.ToInt32(fs.Length));
                 fs.Close();
 
                 string sql;
@@ -813,8 +813,8 @@ namespace Module.Faits.View
                 }
                 // Table and column names come from the fixed strings above. Every quoted value
                 // passes through EscapeSql, and the answer bytes travel as the @bin parameter.
-                sql = "select [name] from [" + DataTable + "] where [ID]='" + EscapeSql(parent._userID) + "' and [unit]='" + EscapeSql(txtUnit.Text) + "' and [Name]='" + EscapeSql(txtName.Text) + "' and [TestID]='" + EscapeSql(txtTestID.Text) + "'";
-                DataTable tab1 = sqle.ExecSQLToDataTable(sql, DataTable);
+                sql = "select [name] from [" + table + "] where [ID]='" + EscapeSql(parent._userID) + "' and [unit]='" + EscapeSql(txtUnit.Text) + "' and [Name]='" + EscapeSql(txtName.Text) + "' and [TestID]='" + EscapeSql(txtTestID.Text) + "'";
+                DataTable tab1 = sqle.ExecSQLToDataTable(sql, table);
                 if (tab1 == null)
                 {
                     throw new Exception(sqle.Message);
@@ -823,15 +823,15 @@ namespace Module.Faits.View
                 // count leads to an insert.
                 if (tab1.Rows.Count == 1)
                 {
-                    sql = "update [" + DataTable + "] set [" + FieldName + "]= @bin " +
+                    sql = "update [" + table + "] set [" + FieldName + "]= @bin " +
                         " where [Unit]='" + EscapeSql(txtUnit.Text) + "' and [Name]='" + EscapeSql(txtName.Text) + "' and [ID]='" + EscapeSql(parent._userID) + "' and [TestID]='" + EscapeSql(txtTestID.Text) + "'";
                 }
                 else
                 {
-                    sql = "insert into [" + DataTable + "] ([TestID], [unit], [name], [ID], " + FieldName + ") values('" + EscapeSql(txtTestID.Text) + "', '" + EscapeSql(txtUnit.Text) + "', '" + EscapeSql(txtName.Text) + "', '" + EscapeSql(parent._userID) + "',@bin)";
+                    sql = "insert into [" + table + "] ([TestID], [unit], [name], [ID], " + FieldName + ") values('" + EscapeSql(txtTestID.Text) + "', '" + EscapeSql(txtUnit.Text) + "', '" + EscapeSql(txtName.Text) + "', '" + EscapeSql(parent._userID) + "',@bin)";
                 }
                 // Success requires exactly one affected row.
-                if (sqle.ExecSQL(sql, "@bin", SqlDbType.Image, thumbnailBytes) != 1)
+                if (sqle.ExecSQL(sql, "@bin", SqlDbType.Image, answerBytes) != 1)
                 {
                     throw new Exception("答案保存失败，请再试一次！");
                 }
@@ -845,12 +845,12 @@ namespace Module.Faits.View
                 MessageBox.Show(_err.Message);
             }
             sqle.Close();
-            if (thumbnailBytes != null)
+            if (answerBytes != null)
             {
                 // The in-memory copy of the file is zeroed after the upload, whether or not the
                 // upload succeeded.
-                Array.Clear(thumbnailBytes, 0, thumbnailBytes.Length);
-                thumbnailBytes = null;
+                Array.Clear(answerBytes, 0, answerBytes.Length);
+                answerBytes = null;
             }
             return rtn;
         }

@@ -391,8 +391,8 @@ namespace Module.Faits.View
                 return;
             }
             if (GridCaseList.Columns["DT"] == null) return;
-            string update1 = "";
-            string update2 = "";
+            string insert = "";
+            string columns = "";
             string value = "";
             bool updatCase = false;
             string table = "";
@@ -406,34 +406,34 @@ namespace Module.Faits.View
                 if (form.ShowDialog() == DialogResult.OK)
                 {
                     table = "ConvectiveProcess";
-                    update1 = "insert into [ConvectiveProcess] ([DT], [Type], [Editor], [BeginTime]";
+                    insert = "insert into [ConvectiveProcess] ([DT], [Type], [Editor], [BeginTime]";
                     value = ") values('" + SqlText(form.DT) + "', '" + SqlText(form.Type) + "'" + ",'" + SqlText(parent._userName) + "', " + SqlLiteral(form.BeginTime);
                     if (form.LastHours != "")
                     {
-                        update2 += ", [LastHours]";
+                        columns += ", [LastHours]";
                         value += " ," + SqlLiteral(form.LastHours);
                     }
                     if (form.ConvectiveType != "")
                     {
-                        update2 += ", [ConvectiveType]";
+                        columns += ", [ConvectiveType]";
                         value += " ,'" + SqlText(form.ConvectiveType) + "'";
                     }
                     if (form.RadarSites != "")
                     {
-                        update2 += ", [RadarSites]";
+                        columns += ", [RadarSites]";
                         value += " ,'" + SqlText(form.RadarSites) + "'";
                     }
                     if (form.Area != "")
                     {
-                        update2 += ", [Area]";
+                        columns += ", [Area]";
                         value += " ,'" + SqlText(form.Area) + "'";
                     }
                     if (form.Systems != "")
                     {
-                        update2 += ", [Systems]";
+                        columns += ", [Systems]";
                         value += " ,'" + SqlText(form.Systems) + "'";
                     }
-                    update1 += update2 + value + ")";
+                    insert += columns + value + ")";
                     updatCase = true;
                     GridCaseList.Rows.Add(new object[] {
                         form.DT, form.Type,
@@ -454,51 +454,51 @@ namespace Module.Faits.View
                 if (form.ShowDialog() == DialogResult.OK)
                 {
                     table = "RainyProcess";
-                    update1 = "insert into [RainyProcess] ([DT], [Type], [Editor]";
+                    insert = "insert into [RainyProcess] ([DT], [Type], [Editor]";
                     value = ") values('" + SqlText(form.DT) + "', '" + SqlText(form.Type) + "'" + ",'" + SqlText(parent._userName) + "'";
 
                     if (form.nStations != "")
                     {
-                        update2 += ", [nStations]";
+                        columns += ", [nStations]";
                         value += " ," + SqlLiteral(form.nStations);
                     }
                     if (form.StaRain0p1 != "")
                     {
-                        update2 += ", [nRain0p1], [StaRain0p1]";
+                        columns += ", [nRain0p1], [StaRain0p1]";
                         value += " ," + SqlLiteral(form.nRain0p1) + " ,'" + SqlText(form.StaRain0p1) + "'";
                     }
                     if (form.StaRain10 != "")
                     {
-                        update2 += ", [nRain10], [StaRain10]";
+                        columns += ", [nRain10], [StaRain10]";
                         value += " ," + SqlLiteral(form.nRain10) + " ,'" + SqlText(form.StaRain10) + "'";
                     }
                     if (form.StaRain25 != "")
                     {
-                        update2 += ", [nRain25], [StaRain25]";
+                        columns += ", [nRain25], [StaRain25]";
                         value += " ," + SqlLiteral(form.nRain25) + " ,'" + SqlText(form.StaRain25) + "'";
                     }
                     if (form.StaRain50 != "")
                     {
-                        update2 += ", [nRain50], [StaRain50]";
+                        columns += ", [nRain50], [StaRain50]";
                         value += " ," + SqlLiteral(form.nRain50) + " ,'" + SqlText(form.StaRain50) + "'";
                     }
                     if (form.StaRain100 != "")
                     {
-                        update2 += ", [nRain100], [StaRain100]";
+                        columns += ", [nRain100], [StaRain100]";
                         value += " ," + SqlLiteral(form.nRain100) + " ,'" + SqlText(form.StaRain100) + "'";
                     }
                     if (form.Area != "")
                     {
-                        update2 += ", [Area]";
+                        columns += ", [Area]";
                         value += " ,'" + SqlText(form.Area) + "'";
                     }
                     if (form.Systems != "")
                     {
-                        update2 += ", [Systems]";
+                        columns += ", [Systems]";
                         value += " ,'" + SqlText(form.Systems) + "'";
                     }
 
-                    update1 += update2 + value + ")";
+                    insert += columns + value + ")";
                     updatCase = true;
                     GridCaseList.Rows.Add(new object[] {
                         form.DT, form.Type,
@@ -517,24 +517,24 @@ namespace Module.Faits.View
                 if (form.ShowDialog() == DialogResult.OK)
                 {
                     table = "DisasterProcess";
-                    update1 = "insert into [DisasterProcess] ([DT], [Type], [Editor]";
+                    insert = "insert into [DisasterProcess] ([DT], [Type], [Editor]";
                     value = ") values('" + SqlText(form.DT) + "', '" + SqlText(form.Type) + "'" + ",'" + SqlText(parent._userName) + "'";
                     if (form.StatonList != "")
                     {
-                        update2 += ", [nStations], [StationList]";
+                        columns += ", [nStations], [StationList]";
                         value += " ," + SqlLiteral(form.nStations) + " ,'" + SqlText(form.StatonList) + "'";
                     }
                     if (form.Area != "")
                     {
-                        update2 += ", [Area]";
+                        columns += ", [Area]";
                         value += " ,'" + SqlText(form.Area) + "'";
                     }
                     if (form.Systems != "")
                     {
-                        update2 += ", [Systems]";
+                        columns += ", [Systems]";
                         value += " ,'" + SqlText(form.Systems) + "'";
                     }
-                    update1 += update2 + value + ")";
+                    insert += columns + value + ")";
                     updatCase = true;
                     GridCaseList.Rows.Add(new object[] {
                         form.DT, form.Type,
@@ -545,7 +545,7 @@ namespace Module.Faits.View
             }
             if (updatCase)
             {
-                InsertOneRecord(update1, table);
+                InsertOneRecord(insert, table);
             }
         }
 
@@ -1125,16 +1125,16 @@ namespace Module.Faits.View
                 labNewVersion.Text = "最新版本：" + _versionNew;
                 var ov = this._versionOld.Split('.');
                 var nv = (this._versionNew + ".0.0.0").Split('.');
-                short oldmain = 0, oldsub = 0, oldb1 = 0, oldb2 = 0;
-                short newmain = 0, newsub = 0, newb1 = 0, newb2 = 0;
+                short oldmain = 0, oldsub = 0, oldBuild = 0, oldRevision = 0;
+                short newmain = 0, newsub = 0, newBuild = 0, newRevision = 0;
                 short.TryParse(ov[0], out oldmain);
                 short.TryParse(ov[1], out oldsub);
-                short.TryParse(ov[2], out oldb1);
-                short.TryParse(ov[3], out oldb2);
+                short.TryParse(ov[2], out oldBuild);
+                short.TryParse(ov[3], out oldRevision);
                 short.TryParse(nv[0], out newmain);
                 short.TryParse(nv[1], out newsub);
-                short.TryParse(nv[2], out newb1);
-                short.TryParse(nv[3], out newb2);
+                short.TryParse(nv[2], out newBuild);
+                short.TryParse(nv[3], out newRevision);
                 bool needUpdate = false;
                 if (newmain > oldmain)
                 {
@@ -1148,13 +1148,13 @@ namespace Module.Faits.View
                     }
                     else if (newsub == oldsub)
                     {
-                        if (newb1 > oldb1)
+                        if (newBuild > oldBuild)
                         {
                             needUpdate = true;
                         }
-                        else if (newb1 == oldb1)
+                        else if (newBuild == oldBuild)
                         {
-                            if (newb2 > oldb2)
+                            if (newRevision > oldRevision)
                             {
                                 needUpdate = true;
                             }
