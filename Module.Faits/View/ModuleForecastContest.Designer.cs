@@ -214,7 +214,7 @@ namespace Module.Faits.View
             this.txtCasePath2.Size = new System.Drawing.Size(260, 25);
             this.txtCasePath2.TabIndex = 4;
             this.txtCasePath2.TextChanged += new System.EventHandler(this.OnTextChanged);
-            this.txtCasePath2.Leave += new System.EventHandler(this.txtCasePath1_Leave);
+            this.txtCasePath2.Leave += new System.EventHandler(this.txtCasePath_Leave);
             // 
             // txtCasePath1
             // 
@@ -223,7 +223,7 @@ namespace Module.Faits.View
             this.txtCasePath1.Size = new System.Drawing.Size(260, 25);
             this.txtCasePath1.TabIndex = 5;
             this.txtCasePath1.TextChanged += new System.EventHandler(this.OnTextChanged);
-            this.txtCasePath1.Leave += new System.EventHandler(this.txtCasePath1_Leave);
+            this.txtCasePath1.Leave += new System.EventHandler(this.txtCasePath_Leave);
             // 
             // butDataPath2
             // 

@@ -925,7 +925,7 @@ namespace Module.Faits.View
             _pathChanged = true;
         }
 
-        private void txtCasePath1_Leave(object sender, EventArgs e)
+        private void txtCasePath_Leave(object sender, EventArgs e)
         {
             TextBox tbox = (TextBox)sender;
             // A trailing backslash is added only after a typed edit, so both path boxes end the

@@ -67,7 +67,7 @@ namespace Module.Faits.View
             this.txtDistance = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
             this.txtWorkPath = new System.Windows.Forms.TextBox();
-            this.butSelectTestPath = new System.Windows.Forms.Button();
+            this.butSelectWorkPath = new System.Windows.Forms.Button();
             this.pageCaseManage = new System.Windows.Forms.TabPage();
             this.DtEndTime = new System.Windows.Forms.DateTimePicker();
             this.DtBeginTime = new System.Windows.Forms.DateTimePicker();
@@ -467,7 +467,7 @@ namespace Module.Faits.View
             this.grpDirection.Controls.Add(this.txtDistance);
             this.grpDirection.Controls.Add(this.label2);
             this.grpDirection.Controls.Add(this.txtWorkPath);
-            this.grpDirection.Controls.Add(this.butSelectTestPath);
+            this.grpDirection.Controls.Add(this.butSelectWorkPath);
             this.grpDirection.Location = new System.Drawing.Point(10, 10);
             this.grpDirection.Name = "grpDirection";
             this.grpDirection.Size = new System.Drawing.Size(349, 139);
@@ -507,23 +507,23 @@ namespace Module.Faits.View
             this.txtWorkPath.Name = "txtWorkPath";
             this.txtWorkPath.Size = new System.Drawing.Size(310, 25);
             this.txtWorkPath.TabIndex = 4;
-            this.txtWorkPath.TextChanged += new System.EventHandler(this.txtTestPath_TextChanged);
+            this.txtWorkPath.TextChanged += new System.EventHandler(this.txtWorkPath_TextChanged);
             // 
-            // butSelectTestPath
+            // butSelectWorkPath
             // 
-            this.butSelectTestPath.AutoSize = true;
-            this.butSelectTestPath.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-            this.butSelectTestPath.FlatAppearance.BorderSize = 0;
-            this.butSelectTestPath.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(224, 224, 224);
-            this.butSelectTestPath.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(224, 224, 224);
-            this.butSelectTestPath.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.butSelectTestPath.Image = global::Module.Faits.Properties.Resources.SelectFolder;
-            this.butSelectTestPath.Location = new System.Drawing.Point(321, 50);
-            this.butSelectTestPath.Name = "butSelectTestPath";
-            this.butSelectTestPath.Size = new System.Drawing.Size(22, 22);
-            this.butSelectTestPath.TabIndex = 2;
-            this.butSelectTestPath.UseVisualStyleBackColor = true;
-            this.butSelectTestPath.Click += new System.EventHandler(this.butSelectTestPath_Click);
+            this.butSelectWorkPath.AutoSize = true;
+            this.butSelectWorkPath.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            this.butSelectWorkPath.FlatAppearance.BorderSize = 0;
+            this.butSelectWorkPath.FlatAppearance.MouseDownBackColor = System.Drawing.Color.FromArgb(224, 224, 224);
+            this.butSelectWorkPath.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(224, 224, 224);
+            this.butSelectWorkPath.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.butSelectWorkPath.Image = global::Module.Faits.Properties.Resources.SelectFolder;
+            this.butSelectWorkPath.Location = new System.Drawing.Point(321, 50);
+            this.butSelectWorkPath.Name = "butSelectWorkPath";
+            this.butSelectWorkPath.Size = new System.Drawing.Size(22, 22);
+            this.butSelectWorkPath.TabIndex = 2;
+            this.butSelectWorkPath.UseVisualStyleBackColor = true;
+            this.butSelectWorkPath.Click += new System.EventHandler(this.butSelectWorkPath_Click);
             // 
             // pageCaseManage
             // 
@@ -770,7 +770,7 @@ namespace Module.Faits.View
         private System.Windows.Forms.GroupBox grpDirection;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.TextBox txtWorkPath;
-        private System.Windows.Forms.Button butSelectTestPath;
+        private System.Windows.Forms.Button butSelectWorkPath;
         private System.Windows.Forms.TabPage pageCaseManage;
         private System.Windows.Forms.DataGridView GridCaseList;
         private System.Windows.Forms.DataGridViewTextBoxColumn begintime;

@@ -124,7 +124,7 @@ namespace Module.Faits.View
             this.cmbSubType.SelectedIndex = 0;
         }
 
-        private void butSelectTestPath_Click(object sender, System.EventArgs e)
+        private void butSelectWorkPath_Click(object sender, System.EventArgs e)
         {
             string path = GetDirectory(parent._workPath);
             if (path != "")
@@ -149,7 +149,7 @@ namespace Module.Faits.View
             return "";
         }
 
-        private void txtTestPath_TextChanged(object sender, System.EventArgs e)
+        private void txtWorkPath_TextChanged(object sender, System.EventArgs e)
         {
             if (_responseMessage)
             {
