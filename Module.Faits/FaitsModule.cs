@@ -1,6 +1,7 @@
 using CMA.MICAPS.CompositeUI.Modularity;
 using CMA.MICAPS.CompositeUI.Regions;
 using CMA.MICAPS.Infrastructures;
+using Infrastructure;
 using System;
 using System.Data;
 using System.ComponentModel;
@@ -125,15 +126,15 @@ namespace Module.Faits
             int.TryParse(str_testType, out _testType);
             int.TryParse(teststate, out test_state);
 
-            bool b = false;
+            bool loggedIn = false;
             // 如果非预报员角色，自动登录
             if ((autologin == "1") && (nrole != 1))
             {
-                b = AutoLogin(_ip, _lib, _user, _pw, unit, name, pwd, nrole, id);
+                loggedIn = AutoLogin(_ip, _lib, _user, _pw, unit, name, pwd, nrole, id);
             }
 
             // 登录界面
-            if ((autologin != "1") || (b == false))
+            if ((autologin != "1") || (loggedIn == false))
             {
                 Login.LoginView form_login = new Login.LoginView(_ip, _lib, _user, _pw, unit, name, pwd, dir_path, autologin, str_save_password, _encodeKey, id, nrole, _testType, test_state);
                 if (form_login.ShowDialog() != DialogResult.OK)
@@ -152,10 +153,10 @@ namespace Module.Faits
                 _rolePwd = form_login.GetRolwPassWord();
                 _testBeginTime = form_login.GetBeginTestTime();
                 _testEndTime = form_login.GetEndTestTime();
-                b = true;
+                loggedIn = true;
             }
 
-            if (!b)
+            if (!loggedIn)
                 return;
 
             // 换了用户或角色: 关闭旧窗口, 按新的用户和角色重建
@@ -175,7 +176,7 @@ namespace Module.Faits
                 Model.IniReader.WriteIniValue(path, "testing", "testtype", _testType.ToString());
 
             }
-            else if (nrole == 2)
+            else if (nrole == UserRoleType.Examiner)
             {
                 main_form.TestItem = _testItem;
                 main_form.TestNumber = _testID;
@@ -183,7 +184,7 @@ namespace Module.Faits
                 main_form.TestBeginTime = _testBeginTime;
                 main_form.TestEndTime = _testEndTime;
             }
-            else if (nrole == 3)
+            else if (nrole == UserRoleType.Administrator)
                 main_form.RolePassWord = _rolePwd;
             main_form.Show();
         }
@@ -201,9 +202,9 @@ namespace Module.Faits
             string role = "预报员";
             if (nrole == 1)
                 role = "预报员";
-            else if (nrole == 2)
+            else if (nrole == UserRoleType.Examiner)
                 role = "考官";
-            else if (nrole == 3)
+            else if (nrole == UserRoleType.Administrator)
                 role = "管理员";
 
             Database.SQLDB db = new Database.SQLDB();
@@ -274,7 +275,7 @@ namespace Module.Faits
                     }
                 }
                 // 考官登录和预报组登录
-                else if((nrole == 2)||(nrole == 1))
+                else if((nrole == UserRoleType.Examiner)||(nrole == 1))
                 {
                     if (_testType == (int)Model.TestType.random)
                         unit = "预报处";
@@ -285,15 +286,15 @@ namespace Module.Faits
                         throw new Exception(db.Message);
                     if (tab.Rows.Count == 1)
                     {
-                        string str = "";
+                        string testContent = "";
                         if (tab.Rows[0]["TestNumber"] != System.DBNull.Value)
                             _testID = tab.Rows[0]["TestNumber"].ToString();
                         if (tab.Rows[0]["TestDataPath"] != System.DBNull.Value)
                             _testPath = tab.Rows[0]["TestDataPath"].ToString();
                         if (tab.Rows[0]["TestContent"] != System.DBNull.Value)
-                            str = tab.Rows[0]["TestContent"].ToString();
+                            testContent = tab.Rows[0]["TestContent"].ToString();
 
-                        int.TryParse(str, out _testItem);
+                        int.TryParse(testContent, out _testItem);
 
                         if (tab.Rows[0]["BeginTime"] != System.DBNull.Value)
                         {
@@ -307,7 +308,7 @@ namespace Module.Faits
                     tab.Clear();
                 }
                 // 管理员
-                else if (nrole == 3)
+                else if (nrole == UserRoleType.Administrator)
                 {
                     // 读取管理员角色密码
                     sql = "select [RolePassWord] from [SystemInfo]";
