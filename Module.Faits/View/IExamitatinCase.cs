@@ -10,7 +10,7 @@ namespace Module.Faits.View
         event EnableOperateOtherWindows EnableOtherWindows;
         void ChangeTestNumber(string testid);
         string GetTestingPath();
-        void SetCanOperate(bool b);
+        void SetCanOperate(bool enable);
         void SaveAnswerToFile();
     }
 }

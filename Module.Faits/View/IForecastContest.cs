@@ -9,7 +9,7 @@ namespace Module.Faits.View
         bool IsTesting { get; set; }
         event EnableOperateOtherWindows EnableOtherWindows;
         string GetTestingPath();
-        void SetCanOperate(bool b);
+        void SetCanOperate(bool canOperate);
         bool SaveAnswerToFile();
     }
 }

@@ -17,6 +17,6 @@ namespace Module.Faits.View
         void setBeginTime(string stime);
         void setSeason(string season);
         void SetLegendVisible(bool visible);
-        void SetGridCellBkColor(int[,] clr);
+        void SetGridCellBkColor(int[,] scores);
     }
 }
